@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LaundryClothes : MonoBehaviour {
+
+    public LaundryClothesType Type;
+}

@@ -1,0 +1,4 @@
+public interface IDoorEvents
+{
+    void OnDoorChanged(bool isDoorOpen);
+}

@@ -1,0 +1,8 @@
+public interface IDragAndDropEvents
+{
+    void OnDraggingOver(Interactable interactable);
+
+    void OnDragExit(Interactable interactable);
+
+    bool OnDragEndedOverThis(Interactable interactable);
+}

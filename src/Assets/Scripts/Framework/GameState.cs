@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum GameState
+{
+    Intro,
+    GameTitle,
+    Playing,
+    Paused
+}

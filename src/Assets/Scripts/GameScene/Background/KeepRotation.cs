@@ -1,0 +1,10 @@
+using UnityEngine;
+using ZenraNia;
+
+public class KeepRotation : MonoBehaviour
+{
+    void Update()
+    {
+        transform.rotation = Quaternion.identity;
+    }
+}

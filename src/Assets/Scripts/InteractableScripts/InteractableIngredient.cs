@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class InteractableIngredient : MonoBehaviour {
+
+	public RecipeIngredients IngredientType;
+
+}

@@ -1,0 +1,258 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Classe base de Animações de um personagem
+/// </summary>
+public class CharacterAnimationsBase : MonoBehaviour
+{
+
+    [Header("Face Parts")]
+    public GameObject Mouth;
+    public GameObject EyesNormal;
+    public GameObject EyesSurprise;
+    public GameObject EyesSmile;
+
+    [Header("Should change to new pose?")]
+    public bool AllowPoseChange = true;
+
+    [Header("Initial Animation")]
+    public CharacterAnimation InitialAnimation;
+
+    protected bool isMouthActive;
+    protected bool isEyesNormalActive;
+    protected bool isEyesSurpriseActive;
+    protected bool isEyesSmileActive;
+    protected CharacterAnimation actualAnimation;
+    protected Animator animator;
+    protected Interactable interactable;
+    protected Tweener blinkTweener;
+    protected Character character;
+
+    public virtual void ShowAnimation(CharacterAnimation animation)
+    {
+        if (blinkTweener != null)
+        {
+            blinkTweener.Kill();
+            EyesNormal.transform.localScale = Vector3.one;
+        }
+
+        if (animation == CharacterAnimation.SIT_DOWN)
+        {
+            character.isSitting = true;
+        }
+        else
+        {
+            character.isSitting = false;
+        }
+
+        actualAnimation = animation;
+        Blink();
+    }
+
+    public void ShowEating()
+    {
+        if (Mouth != null)
+        {
+
+
+            ShowEyesSmile();
+
+            var _s = DOTween.Sequence();
+
+            _s.AppendCallback(() => {
+                this.Mouth.SetActive(true);
+            });
+
+            _s.AppendInterval(0.2f);
+
+            _s.AppendCallback(() =>
+            {
+                this.Mouth.SetActive(false);
+            });
+
+            _s.AppendInterval(0.2f);
+
+            _s.AppendCallback(() =>
+            {
+                this.Mouth.SetActive(true);
+            });
+
+            _s.AppendInterval(0.2f);
+
+            _s.AppendCallback(() =>
+            {
+                this.Mouth.SetActive(false);
+            });
+
+            _s.AppendInterval(0.2f);
+
+            _s.AppendCallback(() =>
+            {
+                this.Mouth.SetActive(true);
+            });
+
+            _s.AppendInterval(0.2f);
+
+            _s.AppendCallback(() =>
+            {
+                this.Mouth.SetActive(false);
+            });
+
+            _s.AppendInterval(0.2f);
+
+            _s.AppendCallback(() =>
+            {
+                this.Mouth.SetActive(true);
+            });
+
+            _s.AppendInterval(0.2f);
+
+            _s.AppendCallback(() =>
+            {
+                this.Mouth.SetActive(false);
+            });
+
+            _s.AppendInterval(0.2f);
+
+            _s.AppendCallback(ShowEyesNormal);
+
+        }
+    }
+
+
+    public void ShowSurprise(string AnimationName)
+    {
+        interactable.SetBusy(true);
+
+        var _s = DOTween.Sequence();
+
+        _s.AppendInterval(0.5f);
+        _s.AppendCallback(() =>
+        {
+            actualAnimation = CharacterAnimation.SURPRISE;
+            animator.Play(AnimationName);
+            ShowEyesSurprise();
+        });
+        _s.AppendInterval(animator.GetCurrentAnimatorStateInfo(0).length);
+
+        _s.OnComplete(() =>
+        {
+            ShowAnimation(CharacterAnimation.IDLE);
+            ShowEyesNormal();
+            interactable.SetBusy(false);
+        });
+    }
+
+
+    public void ShowWearing(string AnimationName)
+    {
+        interactable.SetBusy(true);
+
+        var _s = DOTween.Sequence();
+
+        _s.AppendInterval(0.5f);
+        _s.AppendCallback(() =>
+        {
+            actualAnimation = CharacterAnimation.SURPRISE;
+            animator.Play(AnimationName);
+
+        });
+        _s.AppendInterval(animator.GetCurrentAnimatorStateInfo(0).length + 0.3f);
+
+        _s.OnComplete(() =>
+        {
+            ShowAnimation(CharacterAnimation.IDLE);
+            interactable.SetBusy(false);
+        });
+    }
+
+    public void SetTopHairVisible(bool isTopHairVisible)
+    {
+    }
+
+    public void SetMouthVisible(bool isMouthVisible)
+    {
+        if (Mouth != null)
+        {
+            Mouth.SetActive(isMouthVisible);
+            isMouthActive = isMouthVisible;
+        }
+    }
+
+    public void ShowEyesSmile()
+    {
+        EyesNormal.SetActive(false);
+        EyesSurprise.SetActive(false);
+        EyesSmile.SetActive(true);
+    }
+
+    public void ShowEyesSurprise()
+    {
+        EyesNormal.SetActive(false);
+        EyesSmile.SetActive(false);
+        EyesSurprise.SetActive(true);
+    }
+
+    public void ShowEyesNormal()
+    {
+        EyesNormal.SetActive(true);
+        EyesSmile.SetActive(false);
+        EyesSurprise.SetActive(false);
+    }
+
+    void Blink()
+    {
+        var delayTime = Random.Range(2.0f, 4.0f);
+
+        blinkTweener = EyesNormal.transform.DOScaleY(0.05f, 0.05f)
+            .SetLoops(2, LoopType.Yoyo)
+            .SetDelay(delayTime)
+            .OnComplete(Blink);
+    }
+
+    void OnEnable()
+    {
+        if (animator == null)
+        {
+            return;
+        }
+
+        EyesNormal.SetActive(isEyesNormalActive);
+        EyesSmile.SetActive(isEyesSmileActive);
+        EyesSurprise.SetActive(isEyesSurpriseActive);
+        if (Mouth != null)
+        {
+            Mouth.SetActive(isMouthActive);
+        }
+        ShowAnimation(actualAnimation);
+    }
+
+    void OnDisable()
+    {
+        if (Mouth != null)
+        {
+            isMouthActive = Mouth.activeSelf;
+        }
+
+        isEyesNormalActive = EyesNormal.activeSelf;
+        isEyesSurpriseActive = EyesSurprise.activeSelf;
+        isEyesSmileActive = EyesSmile.activeSelf;
+    }
+
+    void Awake()
+    {
+        interactable = GetComponentInParent<Interactable>();
+        character = GetComponent<Character>();
+
+        animator = interactable.View.GetComponent<Animator>();
+
+        actualAnimation = InitialAnimation;
+    }
+
+    void Start()
+    {
+
+    }
+
+}

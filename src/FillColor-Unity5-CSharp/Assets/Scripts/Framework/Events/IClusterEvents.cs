@@ -1,0 +1,6 @@
+public interface IClusterEvents
+{
+    void OnInteractableCollected(Interactable interactable);
+
+    void OnInteractableReleased(Interactable interactable);
+}

@@ -1,0 +1,6 @@
+public interface IReceiverStorableEvents
+{
+    void OnStoredInteractable(Interactable interactable);
+
+    void OnReleasedInteractable(Interactable interactable);
+}

@@ -1,0 +1,4 @@
+public interface IServingEvents
+{
+    void OnServedContent();
+}

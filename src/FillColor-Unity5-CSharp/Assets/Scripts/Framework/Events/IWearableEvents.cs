@@ -1,0 +1,6 @@
+public interface IWearableEvents
+{
+    void OnWearing();
+
+    void OnReleaseFromWearing();
+}

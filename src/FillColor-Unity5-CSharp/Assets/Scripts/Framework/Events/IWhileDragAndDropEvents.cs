@@ -1,0 +1,6 @@
+public interface IWhileDragAndDropEvents
+{
+    void OnDrag();
+
+    void OnDrop(bool isCaptured);
+}

@@ -1,0 +1,8 @@
+public enum CharacterBodyPart : int
+{
+  NONE,
+  LEFTARM,
+  RIGHTARM,
+  HEAD,
+  BODY
+}

@@ -1,0 +1,4 @@
+public enum LaundryClothesType : int
+{
+    DRESS, SOCKS, TSHIRT
+}

@@ -1,0 +1,6 @@
+public enum RecipeIngredients : int
+{
+    TOMATO, ONION, LETTUCE,
+    BREAD, EGG, MUSHROOM, PASTA, TOFU,
+    ORANGE, APPLE, STRAWBERRY, BANANA, PEAR
+}

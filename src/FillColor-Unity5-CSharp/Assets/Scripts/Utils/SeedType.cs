@@ -1,0 +1,4 @@
+public enum SeedType : int
+{
+    BEET, CARROT, LETTUCE, TURNIP
+}

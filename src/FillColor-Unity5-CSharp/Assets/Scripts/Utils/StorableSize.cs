@@ -1,0 +1,8 @@
+public enum StorableSize : int
+{
+  NULL,
+  SMALL,
+  MEDIUM,
+  BIG,
+  EXTRA_LARGE
+}

@@ -1,0 +1,6 @@
+public enum StyleType
+{
+    Haircut,
+    HairColor,
+    Beard
+}

@@ -1,0 +1,7 @@
+public enum WashingMachineState : int
+{
+  CLOSED,
+  WAITING_CLOTHES,
+  WAITING_DETERGENT,
+  WORKING
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ZenraNia
+{
+	public static class MessageKit
+	{
+		private static Dictionary<int, List<Action>> observersList = new Dictionary<int, List<Action>>();
+
+		public static void AddObserver(int messageType,  Action handler)
+		{
+			List<Action> messageTypeObserversList = null;
+
+			if(!observersList.TryGetValue(messageType, out messageTypeObserversList))
+			{
+				messageTypeObserversList = new List<Action>();
+				observersList.Add(messageType, messageTypeObserversList);
+			}
+
+			if(!messageTypeObserversList.Contains(handler))
+				observersList[messageType].Add(handler);
+		}
+
+		public static void RemoveObserver(int messageType, Action handler)
+		{
+			List<Action> messageTypeObserversList = null;
+
+			if(observersList.TryGetValue(messageType, out messageTypeObserversList))
+				if(messageTypeObserversList.Contains(handler))
+					messageTypeObserversList.Remove(handler);
+		}
+
+		public static void Post(int messageType)
+		{
+			List<Action> messageTypeObserversList = null;
+
+			if(observersList.TryGetValue(messageType, out messageTypeObserversList))
+			{
+				for(int i = messageTypeObserversList.Count - 1 ; i >= 0 ; i--)
+					messageTypeObserversList[i]();
+			}
+		}
+
+		public static void ClearMessageTable(int messageType)
+		{
+			if(observersList.ContainsKey(messageType)) 
+				observersList.Remove(messageType);
+		}
+
+		public static void ClearMessageTable()
+		{
+			observersList.Clear();
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HideOnDispose : MonoBehaviour, IDisposeEvents {
+	public void OnDispose()
+	{
+		gameObject.SetActive(false);
+	}
+}
