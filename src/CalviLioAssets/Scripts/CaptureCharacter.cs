@@ -189,7 +189,7 @@ public class CaptureCharacter : MonoBehaviour, IDragAndDropEvents {
                     characterCaptured.InteractableCharacter.IsCaptured = true;
 
 
-                    if ((interactable.InteractableCharacter.CharacterType & CharacterType.Parent) > 0)
+                    if ((interactable.InteractableCharacter.CharacterType & CharacterType.Any_Adult) > 0)
                     {
 
                         characterPositionWhenCaptured = AdultPositionWhenCaptured;
@@ -197,7 +197,7 @@ public class CaptureCharacter : MonoBehaviour, IDragAndDropEvents {
                         characterAnimationWhenCaptured = AdultAnimationWhenCaptured;
 
                     }
-                    else if ((interactable.InteractableCharacter.CharacterType & CharacterType.Kid) > 0)
+                    else if ((interactable.InteractableCharacter.CharacterType & CharacterType.Any_Kid) > 0)
                     {
 
                         characterPositionWhenCaptured = KidPositionWhenCaptured;

@@ -34,7 +34,7 @@ public class CaptureCat_CatPlate : MonoBehaviour, ICaptureCharacterEvents
 	{
 
 		if(otherInteractable.InteractableCharacter != null){
-			if((otherInteractable.InteractableCharacter.CharacterType & CharacterType.CAT) > 0){
+			if((otherInteractable.InteractableCharacter.CharacterType & CharacterType.Cat) > 0){
 				catInPlate = otherInteractable.InteractableCharacter;
 				if(foodReceiver.isFullOfFood){
 					StartEating();
@@ -50,7 +50,7 @@ public class CaptureCat_CatPlate : MonoBehaviour, ICaptureCharacterEvents
 	{
 		if(otherInteractable.InteractableCharacter != null){
 			
-			if((otherInteractable.InteractableCharacter.CharacterType & CharacterType.CAT) > 0){
+			if((otherInteractable.InteractableCharacter.CharacterType & CharacterType.Cat) > 0){
 				catInPlate = null;
 				foodReceiver.CatStopsEating();
 			}

@@ -16,7 +16,7 @@ public class InteractableEdible : InteractableWithCharacter {
 
 	public override bool OnReleasedOnCharacter(Character character)
 	{
-		if (((int)character.CharacterType & (int)(CharacterType.Adult | CharacterType.Kid)) > 0)
+		if (((int)character.CharacterType & (int)(CharacterType.Any_Adult | CharacterType.Any_Kid)) > 0)
 		{
 			if (allowToEat)
 			{

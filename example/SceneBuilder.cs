@@ -1,0 +1,76 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using ZenraNia;
+
+/// <summary>What a scene file would hold, written as code: objects, components and blank placeholder art.</summary>
+public static class SceneBuilder
+{
+    public static GameObject Obj(string name, Transform parent = null, float x = 0f, float y = 0f, float z = 0f)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = new Vector3(x, y, z);
+        return go;
+    }
+
+    public static T Add<T>(string name, Transform parent = null, float x = 0f, float y = 0f, float z = 0f) where T : Component
+    {
+        return Obj(name, parent, x, y, z).AddComponent<T>();
+    }
+
+    public static GameObject UI(string name, Transform parent)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    public static AudioClip Clip(string name, float seconds = 0.5f)
+    {
+        return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
+    }
+
+    public static LocalizedTextCollection Texts(string english, string spanish = null, string portuguese = null)
+    {
+        var texts = ScriptableObject.CreateInstance<LocalizedTextCollection>();
+        texts.name = english;
+        texts.localizations = new[]
+        {
+            new LocalizedTextCollection.LocalizationText { language = SupportedLanguage.English, text = english },
+            new LocalizedTextCollection.LocalizationText { language = SupportedLanguage.Spanish, text = spanish ?? english },
+            new LocalizedTextCollection.LocalizationText { language = SupportedLanguage.Portuguese, text = portuguese ?? english },
+        };
+        return texts;
+    }
+
+    /// <summary>Fills every empty serialized field of engine type with a child object or a blank asset, as the scene's
+    /// author would have assigned it; fields of the game's own types and the names in skip stay as they are.</summary>
+    public static T Wire<T>(T component, params string[] skip) where T : Component
+    {
+        for (Type type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (skip.Contains(f.Name) || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(component) != null) continue;
+                object value = Placeholder(f.FieldType, f.Name, component.transform);
+                if (value != null) f.SetValue(component, value);
+            }
+        return component;
+    }
+
+    static object Placeholder(Type type, string name, Transform parent)
+    {
+        if (type == typeof(AudioClip)) return Clip(name);
+        if (type == typeof(Sprite)) return Sprite.Create(name);
+        if (type == typeof(Material)) return new Material { name = name };
+        if (type == typeof(LocalizedTextCollection)) return Texts(name);
+        if (type.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType())) return Array.CreateInstance(type.GetElementType(), 0);
+        if (type == typeof(GameObject)) return Obj(name, parent);
+        if (!typeof(Component).IsAssignableFrom(type) || type.Assembly != typeof(Component).Assembly) return null;
+        bool ui = type == typeof(RectTransform) || typeof(Graphic).IsAssignableFrom(type) || type == typeof(CanvasGroup);
+        GameObject go = ui ? UI(name, parent) : Obj(name, parent);
+        return type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : (object)go.AddComponent(type);
+    }
+}

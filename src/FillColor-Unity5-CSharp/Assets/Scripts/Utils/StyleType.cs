@@ -1,6 +1,0 @@
-public enum StyleType
-{
-    Haircut,
-    HairColor,
-    Beard
-}

@@ -1,7 +1,0 @@
-public enum WashingMachineState : int
-{
-  CLOSED,
-  WAITING_CLOTHES,
-  WAITING_DETERGENT,
-  WORKING
-}

@@ -1,0 +1,216 @@
+// Stand-in for UnityEngine's physics, plain: Rigidbody integrates velocity and gravity and comes to rest on
+// non-trigger boxes; trigger and collision messages come from box overlaps; raycasts hit oriented boxes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class PhysicMaterial : Object { }
+
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+
+    public class Collider : Component
+    {
+        bool enabledValue = true;
+        public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
+        public bool isTrigger;
+        public PhysicMaterial material;
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        internal bool Live { get { return !destroyed && enabledValue && gameObject.activeInHierarchy; } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        internal virtual bool Raycast(Ray ray, float maxDistance, out float distance) { distance = 0f; return false; }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public Vector3 size = Vector3.one;
+
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 min = Vector3.one * float.MaxValue, max = Vector3.one * float.MinValue;
+                for (int i = 0; i < 8; i++)
+                {
+                    var corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
+                    Vector3 p = transform.TransformPoint(center + Vector3.Scale(corner, size));
+                    min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
+                    max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
+                }
+                return new Bounds((min + max) * 0.5f, max - min);
+            }
+        }
+
+        internal override bool Raycast(Ray ray, float maxDistance, out float distance)
+        {
+            Vector3 o = transform.InverseTransformPoint(ray.origin);
+            Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+            float tmin = 0f, tmax = maxDistance;
+            distance = 0f;
+            for (int a = 0; a < 3; a++)
+            {
+                float lo = center[a] - size[a] * 0.5f, hi = center[a] + size[a] * 0.5f;
+                if (Math.Abs(d[a]) < 1e-8f)
+                {
+                    if (o[a] < lo || o[a] > hi) return false;
+                    continue;
+                }
+                float t1 = (lo - o[a]) / d[a], t2 = (hi - o[a]) / d[a];
+                tmin = Math.Max(tmin, Math.Min(t1, t2));
+                tmax = Math.Min(tmax, Math.Max(t1, t2));
+                if (tmin > tmax) return false;
+            }
+            distance = tmin;
+            return true;
+        }
+    }
+
+    public class Rigidbody : Component, ITickable
+    {
+        public Vector3 velocity = Vector3.zero;
+        public bool useGravity = true, isKinematic, detectCollisions = true;
+        public float mass = 1f;
+        readonly HashSet<Collider> contacts = new HashSet<Collider>();
+
+        public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
+
+        IEnumerable<Collider> OwnColliders()
+        {
+            return GetComponentsInChildren<Collider>().Where(c => c.Live && !c.isTrigger && c.attachedRigidbody == this);
+        }
+
+        void ITickable.Tick(float dt) { }
+        void ITickable.FixedTick(float dt)
+        {
+            if (isKinematic) { contacts.Clear(); return; }
+            if (useGravity) velocity += Physics.gravity * dt;
+            Vector3 step = velocity * dt;
+            transform.position += step;
+            if (!detectCollisions) return;
+            var touching = new HashSet<Collider>();
+            foreach (Collider own in OwnColliders().ToArray())
+                foreach (Collider other in Physics.all.Where(c => c is BoxCollider && c.Live && !c.isTrigger && c.attachedRigidbody != this).ToArray())
+                {
+                    Bounds me = own.bounds, them = other.bounds;
+                    if (!Physics.Overlap(me, them)) continue;
+                    if (step.y <= 0f && me.min.y - step.y >= them.max.y - 0.05f)
+                    {
+                        transform.position += new Vector3(0f, them.max.y - me.min.y, 0f);
+                        velocity = new Vector3(velocity.x * 0.8f, 0f, velocity.z * 0.8f);
+                    }
+                    touching.Add(other);
+                }
+            foreach (Collider c in touching)
+                if (!contacts.Contains(c))
+                {
+                    Collider own = OwnColliders().FirstOrDefault();
+                    gameObject.SendMessage("OnCollisionEnter", new Collision { collider = c });
+                    if (own != null) c.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = own });
+                }
+            contacts.Clear();
+            contacts.UnionWith(touching);
+        }
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        static readonly HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
+
+        internal static IEnumerable<Collider> all
+        {
+            get { return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>(); }
+        }
+
+        internal static bool Overlap(Bounds a, Bounds b)
+        {
+            return a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y &&
+                   a.min.z <= b.max.z && a.max.z >= b.min.z;
+        }
+
+        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask)
+        {
+            int n = 0;
+            foreach (Collider c in all.ToArray())
+            {
+                if (n >= results.Length) break;
+                if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (c.Raycast(ray, maxDistance, out float d))
+                    results[n++] = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+            }
+            return n;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            var hits = new RaycastHit[64];
+            int n = RaycastNonAlloc(ray, hits, maxDistance, layerMask);
+            hit = hits.Take(n).OrderBy(h => h.distance).FirstOrDefault();
+            return n > 0;
+        }
+
+        /// <summary>Trigger enter/exit messages for the overlapping pairs of this frame.</summary>
+        internal static void Simulate()
+        {
+            Collider[] live = all.Where(c => c.Live).ToArray();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < live.Length; i++)
+                for (int j = i + 1; j < live.Length; j++)
+                {
+                    Collider a = live[i], b = live[j];
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if ((ra == null && rb == null) || ra == rb || (ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions)) continue;
+                    if (Overlap(a.bounds, b.bounds)) now.Add((a, b));
+                }
+            foreach (var p in now.Where(p => !triggerPairs.Contains(p)).ToArray()) Notify(p, "OnTriggerEnter");
+            foreach (var p in triggerPairs.Where(p => !now.Contains(p) && p.Item1.Live && p.Item2.Live).ToArray()) Notify(p, "OnTriggerExit");
+            triggerPairs.Clear();
+            triggerPairs.UnionWith(now);
+        }
+
+        static void Notify((Collider, Collider) p, string message)
+        {
+            p.Item1.gameObject.SendMessage(message, p.Item2);
+            p.Item2.gameObject.SendMessage(message, p.Item1);
+        }
+
+        internal static void Reset() { triggerPairs.Clear(); }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public Vector2 offset = Vector2.zero;
+        internal virtual bool Contains(Vector2 local) { return false; }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        internal override bool Contains(Vector2 local)
+        {
+            return Math.Abs(local.x - offset.x) <= size.x * 0.5f && Math.Abs(local.y - offset.y) <= size.y * 0.5f;
+        }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        internal override bool Contains(Vector2 local) { return (local - offset).magnitude <= radius; }
+    }
+}

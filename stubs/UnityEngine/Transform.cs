@@ -1,0 +1,109 @@
+// Stand-in for UnityEngine.Transform and RectTransform: hierarchy in order, local and world pose.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentValue;
+        internal readonly List<Transform> children = new List<Transform>();
+        public Vector3 localPosition = Vector3.zero;
+        public Quaternion localRotation = Quaternion.identity;
+        public Vector3 localScale = Vector3.one;
+
+        public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
+        public Transform root { get { return parentValue == null ? this : parentValue.root; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+
+        public void SetParent(Transform newParent) { SetParent(newParent, true); }
+        public void SetParent(Transform newParent, bool worldPositionStays)
+        {
+            Vector3 pos = position, scale = lossyScale;
+            Quaternion rot = rotation;
+            bool wasActive = gameObject.activeInHierarchy;
+            if (parentValue != null) parentValue.children.Remove(this);
+            parentValue = newParent;
+            if (newParent != null) newParent.children.Add(this);
+            if (worldPositionStays)
+            {
+                rotation = rot;
+                position = pos;
+                Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+            bool isActive = gameObject.activeInHierarchy;
+            if (Engine.building > 0) return;
+            if (wasActive && !isActive) Engine.Deactivate(gameObject);
+            else if (!wasActive && isActive) Engine.Activate(gameObject);
+        }
+        static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+
+        public void SetAsFirstSibling() { if (parentValue != null) { parentValue.children.Remove(this); parentValue.children.Insert(0, this); } }
+        public void SetAsLastSibling() { if (parentValue != null) { parentValue.children.Remove(this); parentValue.children.Add(this); } }
+        public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
+
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (string part in path.Split('/'))
+            {
+                t = t.children.Find(c => c.name == part);
+                if (t == null) return null;
+            }
+            return t;
+        }
+
+        public Vector3 position
+        {
+            get { return parentValue == null ? localPosition : parentValue.TransformPoint(localPosition); }
+            set { localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
+        }
+        public Quaternion rotation
+        {
+            get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
+            set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+        }
+        public Vector3 lossyScale
+        {
+            get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
+        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
+            return parentValue == null ? local : parentValue.TransformPoint(local);
+        }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            if (parentValue != null) p = parentValue.InverseTransformPoint(p);
+            Vector3 v = Quaternion.Inverse(localRotation) * (p - localPosition);
+            return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
+        }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+
+        public void Translate(Vector3 d) { localPosition += localRotation * d; }
+        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
+        public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 anchoredPosition
+        {
+            get { return new Vector2(localPosition.x, localPosition.y); }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+        public Vector2 sizeDelta = new Vector2(100f, 100f);
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
+        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
+        internal void CopyTo(RectTransform r) { r.sizeDelta = sizeDelta; r.anchorMin = anchorMin; r.anchorMax = anchorMax; r.pivot = pivot; }
+    }
+}
