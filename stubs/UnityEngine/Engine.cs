@@ -27,6 +27,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) go.DestroyNow();
             objects.Clear(); invokes.Clear(); coroutines.Clear(); errors.Clear();
+            AudioSource.played.Clear(); Debug.log.Clear(); Application.openedURLs.Clear(); Analytics.Analytics.events.Clear();
             Time.Reset();
             Physics.Reset();
             if (reset != null) reset();
