@@ -25,6 +25,7 @@ public static class GameScene
             room.InteractablesGroup = Obj("Interactables", room.transform).transform;
             scene.RoomList[i] = room;
         }
+        Add<BoxCollider>("Floor", scene.transform, RoomDistance * 3.5f, -0.1f, 0f).size = new Vector3(80f, 1f, 30f);
         scene.Musics = new[] { Clip("Music 1", 30f), Clip("Music 2", 30f), Clip("Music 3", 30f) };
         scene.Glow = Add<MeshRenderer>("Glow", scene.transform);
         CharacterSelectionDock dock = Add<CharacterSelectionDock>("CharacterSelectionDock", camera.transform, 0f, -1.5f, 5.5f);

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class FrameworkTests : GameTest
@@ -7,16 +8,33 @@ public class FrameworkTests : GameTest
     public FrameworkTests()
     {
         BootScene.Build();
+        Object.Destroy(GameManager.instance.calviLioIntro);
         Engine.Build(() => GameScene.Stage());
         GameManager.instance.SetGameState(GameState.Playing);
         Engine.Step();
     }
 
-    static Interactable Item(float x, float y = 1f)
+    static T Scene<T>(System.Func<T> build)
     {
-        Interactable item = null;
-        Engine.Build(() => item = Props.Interactable("Cup", GameScene.Room(), new Vector3(x, y, 0f)));
-        return item;
+        T built = default(T);
+        Engine.Build(() => built = build());
+        Engine.Step();
+        return built;
+    }
+
+    static Interactable Item(float x, float y = 1f, string name = "Cup", params System.Type[] parts)
+    {
+        return Scene(() =>
+        {
+            Interactable item = Props.Interactable(name, GameScene.Room(), new Vector3(x, y, 0f));
+            foreach (System.Type part in parts) item.gameObject.AddComponent(part);
+            return item;
+        });
+    }
+
+    static Character Father(float x = 9.5f)
+    {
+        return Scene(() => Props.Character("Father", CharacterType.Adult_Male, GameScene.Room(), new Vector3(x, 1f, 0f)));
     }
 
     [Fact]
@@ -24,20 +42,147 @@ public class FrameworkTests : GameTest
     {
         Interactable cup = Item(9.5f);
         Engine.Run(1f);
-        Vector3 rest = cup.transform.position;
         Vector3 target = new Vector3(11f, 2.5f, 0f);
 
-        Play.Drag(rest, target);
+        Play.Drag(cup.transform.position, target);
         Engine.Run(0.5f);
 
         Assert.True(cup.DragAndDrop.IsDragging);
         Assert.InRange(Play.Screen(cup.transform.position).x, Play.Screen(target).x - 40f, Play.Screen(target).x + 40f);
         Assert.Contains(SceneSound.instance.OnDrag, AudioSource.played);
 
-        UnityEngine.EventSystems.EventSystem.Release();
         float heightAtRelease = cup.transform.position.y;
+        Play.Release();
         Engine.Run(2f);
         Assert.Contains(SceneSound.instance.OnDrop, AudioSource.played);
         Assert.True(cup.transform.position.y < heightAtRelease - 0.5f);
+    }
+
+    [Fact]
+    public void ItemHeldOverAHeadSurprisesTheCharacterUntilItLeaves()
+    {
+        Character father = Father(8.5f);
+        Interactable toy = Item(10.5f, 1f, "Toy", typeof(SetSurpriseEyes));
+
+        Play.Drag(toy.transform.position, Play.Below(father.HeadPivot.position), 30);
+        Engine.Run(0.5f);
+        Assert.True(father.characterAnimation.EyesSurprise.activeSelf);
+
+        Play.MoveTo(new Vector3(11f, 2.5f, 0f));
+        Play.Release();
+        Assert.False(father.characterAnimation.EyesSurprise.activeSelf);
+        Assert.True(father.characterAnimation.EyesNormal.activeSelf);
+    }
+
+    [Fact]
+    public void ItemNotTakenJumpsBackToWhereItStarted()
+    {
+        Interactable cup = Item(9.5f);
+        cup.DragAndDrop.BackToStartingPositionWhenReleased = true;
+        Vector3 start = cup.DragAndDrop.GetInitialPosition();
+
+        Play.DragAndDrop(cup.transform.position, new Vector3(11f, 2.5f, 0f));
+        Engine.Run(1f);
+
+        Assert.True(Vector3.Distance(start, cup.transform.position) < 0.05f);
+        Assert.False(cup.GetBusy());
+    }
+
+    [Fact]
+    public void DraggedCharacterSpeaksAndTurnsItsReceiversOffUntilDropped()
+    {
+        Character father = Father();
+
+        Play.Drag(father.transform.position, new Vector3(10.5f, 2f, 0f));
+        Assert.Contains(SceneSound.instance.FatherPickup, AudioSource.played);
+        Assert.False(father.HeadReceiver.enabled);
+
+        Play.Release();
+        Assert.True(father.HeadReceiver.enabled);
+    }
+
+    [Fact]
+    public void WornHatSitsOnTheHeadAndComesOffWithTheDrag()
+    {
+        Character father = Father(8.5f);
+        Interactable hat = Item(10.5f, 1f, "Hat", typeof(InteractableWearable));
+        InteractableWearable wearable = hat.GetComponent<InteractableWearable>();
+        wearable.IsWearableOnHead = true;
+
+        Play.DragAndDrop(hat.transform.position, Play.Below(father.HeadPivot.position));
+        Assert.Same(wearable, father.HeadInteractable);
+        Assert.Equal(father.HeadPivot.name, hat.transform.parent.name);
+
+        Play.Drag(father.HeadTouchDetector.transform.position, new Vector3(11f, 2.5f, 0f));
+        Engine.Run(0.5f);
+        Assert.Null(father.HeadInteractable);
+        Assert.True(hat.DragAndDrop.IsDragging);
+        Assert.Same(GameScene.Room(), hat.transform.parent);
+    }
+
+    [Fact]
+    public void SeatCapturesACharacterInItsPoseAndReleasesItIntoTheRoomOnDrag()
+    {
+        CaptureCharacter sofa = Scene(() => Props.Seat("Sofa", GameScene.Room(), new Vector3(11f, 1f, 0f)));
+        Character father = Father(8.5f);
+
+        Play.DragAndDrop(father.transform.position, Play.Below(sofa.transform.position));
+        Assert.True(sofa.IsSomeoneCaptured);
+        Assert.Same(sofa.ParentAnchorWhenCaptured, father.transform.parent);
+        Assert.Equal("Adult Idle Sit", father.GetComponent<Interactable>().View.GetComponent<Animator>().currentState);
+
+        Play.Drag(sofa.TouchDetector.transform.position, new Vector3(9f, 2.5f, 0f));
+        Engine.Run(0.5f);
+        Assert.False(sofa.IsSomeoneCaptured);
+        Assert.Same(SceneController.instance.GetActualRoom().transform, father.transform.parent);
+        Assert.True(father.GetComponent<Interactable>().DragAndDrop.IsDragging);
+    }
+
+    [Fact]
+    public void ClusterMemberIsPulledOutByDragAndPutBackOnDrop()
+    {
+        ReceiverCluster box = Scene(() =>
+        {
+            ReceiverCluster cluster = Props.Receiver<ReceiverCluster>("Box", GameScene.Room(), new Vector3(11f, 1f, 0f), new Vector3(1.2f, 1.2f, 1.2f));
+            cluster.ClusterGroup = SceneBuilder.Obj("Group", cluster.transform).transform;
+            cluster.MaxClusterMembers = 3;
+            for (int i = 0; i < 2; i++)
+            {
+                Interactable apple = Props.Interactable("Apple", cluster.ClusterGroup, new Vector3(11f, 1f, 0f));
+                apple.gameObject.AddComponent<InteractableCluster>().ParentCluster = cluster;
+            }
+            BoxCollider2D touch = SceneBuilder.Add<BoxCollider2D>("Touch", cluster.transform, 0f, 0f, -0.7f);
+            touch.gameObject.AddComponent<DragAndDropFromCluster>().Cluster = cluster;
+            return cluster;
+        });
+        Engine.Run(0.5f);
+        Assert.Equal(2, box.ActualClusterMembers);
+
+        Play.Drag(box.transform.position, new Vector3(9f, 2.5f, 0f));
+        Engine.Run(0.5f);
+        Transform room = SceneController.instance.GetActualRoom().transform;
+        Interactable pulled = room.GetComponentsInChildren<Interactable>().First(i => i.transform.parent == room);
+        Assert.Equal(1, box.ActualClusterMembers);
+        Assert.True(pulled.DragAndDrop.IsDragging);
+
+        Play.MoveTo(Play.Below(box.transform.position));
+        Play.Release();
+        Engine.Run(0.5f);
+        Assert.Equal(2, box.ActualClusterMembers);
+        Assert.Same(box.ClusterGroup, pulled.transform.parent);
+    }
+
+    [Fact]
+    public void RoomChangeMovesTheCameraPausesAndResumesPlay()
+    {
+        int before = SceneController.instance.GetActualRoomNumber();
+        SceneController.instance.ChangeRoom(1);
+        Assert.Equal(GameState.Paused, GameManager.instance.gameState);
+
+        Engine.Run(1.2f);
+        Assert.Equal(GameState.Playing, GameManager.instance.gameState);
+        Assert.Equal(GameScene.RoomDistance * (before + 1), Camera.main.transform.localPosition.x, 3);
+        Assert.True(SceneController.instance.GetRoom(before + 1).RoomView.gameObject.activeSelf);
+        Assert.False(SceneController.instance.GetRoom(before).RoomView.gameObject.activeSelf);
     }
 }

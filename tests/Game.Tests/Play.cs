@@ -4,33 +4,53 @@ using UnityEngine.EventSystems;
 /// <summary>A player's finger: screen points of world positions, press, drag and release with frames between.</summary>
 public static class Play
 {
+    static Vector2 finger;
+
     public static Vector2 Screen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
+
+    /// <summary>Where the finger goes so that a dragged item, drawn 6% of the screen above it, lands on a world point.</summary>
+    public static Vector3 Below(Vector3 world)
+    {
+        Vector3 s = Camera.main.WorldToScreenPoint(world);
+        s.y -= UnityEngine.Screen.height * 0.06f;
+        return Camera.main.ScreenToWorldPoint(s);
+    }
 
     public static void Drag(Vector3 from, Vector3 to, int steps = 20)
     {
-        Vector2 a = Screen(from), b = Screen(to);
-        EventSystem.Press(a);
+        finger = Screen(from);
+        EventSystem.Press(finger);
         Engine.Step();
-        for (int i = 1; i <= steps; i++)
+        MoveTo(to, steps);
+    }
+
+    public static void MoveTo(Vector3 to, int steps = 20)
+    {
+        Vector2 a = finger, b = Screen(to);
+        for (int i = 1; i <= steps + 10; i++)
         {
-            EventSystem.Move(Vector2.Lerp(a, b, (float)i / steps));
+            finger = Vector2.Lerp(a, b, Mathf.Min(1f, (float)i / steps));
+            EventSystem.Move(finger);
             Engine.Step();
         }
+    }
+
+    public static void Release()
+    {
+        EventSystem.Release();
+        Engine.Step();
     }
 
     public static void DragAndDrop(Vector3 from, Vector3 to, int steps = 20)
     {
         Drag(from, to, steps);
-        for (int i = 0; i < 10; i++) { EventSystem.Move(Screen(to)); Engine.Step(); }
-        EventSystem.Release();
-        Engine.Step();
+        Release();
     }
 
     public static void Tap(Vector3 world)
     {
         EventSystem.Press(Screen(world));
         Engine.Step();
-        EventSystem.Release();
-        Engine.Step();
+        Release();
     }
 }
