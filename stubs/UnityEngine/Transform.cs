@@ -40,6 +40,7 @@ namespace UnityEngine
             else if (!wasActive && isActive) Engine.Activate(gameObject);
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+        static float Unscale(float a, float b) { return b != 0f ? a / b : a == 0f ? 0f : float.PositiveInfinity; }
 
         public void SetAsFirstSibling() { if (parentValue != null) { parentValue.children.Remove(this); parentValue.children.Insert(0, this); } }
         public void SetAsLastSibling() { if (parentValue != null) { parentValue.children.Remove(this); parentValue.children.Add(this); } }
@@ -85,7 +86,7 @@ namespace UnityEngine
         {
             if (parentValue != null) p = parentValue.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(localRotation) * (p - localPosition);
-            return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
+            return new Vector3(Unscale(v.x, localScale.x), Unscale(v.y, localScale.y), Unscale(v.z, localScale.z));
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 

@@ -185,4 +185,189 @@ public class FrameworkTests : GameTest
         Assert.True(SceneController.instance.GetRoom(before + 1).RoomView.gameObject.activeSelf);
         Assert.False(SceneController.instance.GetRoom(before).RoomView.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void FoodOverAHeadOpensTheMouthIsEatenAndRespawnsTouchable()
+    {
+        Character father = Father(8.5f);
+        Interactable apple = Item(10.5f, 1f, "Apple", typeof(InteractableEdible), typeof(InteractableDisposable));
+        Vector3 start = apple.transform.position;
+
+        Play.Drag(apple.transform.position, Play.Below(father.HeadPivot.position));
+        Assert.True(father.characterAnimation.Mouth.activeSelf);
+        Assert.Contains(SceneSound.instance.FatherOpenMouth, AudioSource.played);
+
+        Play.Release();
+        Assert.Contains(SceneSound.instance.CharacterEating, AudioSource.played);
+        Engine.Run(2f);
+        Assert.True(Vector3.Distance(start, apple.transform.position) < 0.5f);
+        Assert.Equal(Vector3.one, apple.View.transform.localScale);
+
+        Play.Drag(apple.transform.position, new Vector3(10f, 2.5f, 0f));
+        Assert.True(apple.DragAndDrop.IsDragging);
+    }
+
+    [Fact]
+    public void GlassOverAHeadIsDrunkFromAfterARefill()
+    {
+        Character father = Father(8.5f);
+        Interactable glass = Scene(() =>
+        {
+            Interactable item = Props.Interactable("Glass", GameScene.Room(), new Vector3(10.5f, 1f, 0f));
+            InteractableDrinkable drinkable = item.gameObject.AddComponent<InteractableDrinkable>();
+            drinkable.contentGroup = SceneBuilder.Obj("Content", item.View.transform).transform;
+            drinkable.waterContent = SceneBuilder.Obj("Water", drinkable.contentGroup);
+            return item;
+        });
+        InteractableDrinkable drink = glass.GetComponent<InteractableDrinkable>();
+        Assert.True(drink.Refill(DrinkTypes.WATER));
+        Engine.Run(0.6f);
+
+        Play.Drag(glass.transform.position, Play.Below(father.HeadPivot.position));
+        Assert.True(father.characterAnimation.Mouth.activeSelf);
+        Assert.Contains(SceneSound.instance.CharacterDrinking, AudioSource.played);
+        Assert.InRange(drink.contentGroup.localScale.y, 0.1f, 0.9f);
+    }
+
+    [Fact]
+    public void DisposedItemRunsEveryDisposeEvent()
+    {
+        Interactable bottle = Item(10f, 1f, "Bottle", typeof(InteractableDisposable), typeof(HideOnDispose));
+        bottle.InteractableDisposable.RespawnAfterDispose = false;
+
+        bottle.InteractableDisposable.Dispose();
+
+        Assert.False(bottle.gameObject.activeSelf);
+        Assert.True(bottle.GetBusy());
+        Assert.True(bottle.Rigidbody.isKinematic);
+    }
+
+    [Fact]
+    public void ShelfStoresByDropAndKeepsItemsBehindAClosedDoor()
+    {
+        Door door = null;
+        Interactable jar = null;
+        ReceiverStorable shelf = Scene(() =>
+        {
+            ReceiverStorable storage = Props.Receiver<ReceiverStorable>("Shelf", GameScene.Room(), new Vector3(11f, 1.5f, 0f), new Vector3(1.5f, 1f, 1f));
+            storage.DestinationsSmall = new Transform[0];
+            storage.DestinationsMedium = new[] { SceneBuilder.Obj("Slot", storage.transform, 0f, 0f, 0.2f).transform };
+            storage.DestinationsBig = new Transform[0];
+            storage.InteractablesStoredOnStart = new InteractableStorable[0];
+            door = SceneBuilder.Add<BoxCollider2D>("DoorTouch", storage.transform, 0f, 0f, -1f).gameObject.AddComponent<Door>();
+            door.DoorTransform = SceneBuilder.Obj("Door", storage.transform).transform;
+            door.ColliderScaleOpen = door.ColliderScaleClosed = new Vector3(0.3f, 0.3f, 1f);
+            door.ColliderPositionOpen = door.ColliderPositionClosed = new Vector3(-1f, 0f, -1f);
+            door.DetectorsActivatedWhenOpened = new GameObject[0];
+            storage.OwnerDoor = door;
+            jar = Props.Interactable("Jar", GameScene.Room(), new Vector3(9f, 1f, 0f));
+            jar.gameObject.AddComponent<InteractableStorable>();
+            return storage;
+        });
+
+        Play.DragAndDrop(jar.transform.position, Play.Below(shelf.transform.position));
+        Engine.Run(0.3f);
+        Assert.True(jar.InteractableStorable.IsStored);
+        Assert.True(Vector3.Distance(shelf.DestinationsMedium[0].position, jar.transform.position) < 0.01f);
+
+        Play.Drag(jar.transform.position, new Vector3(9f, 2f, 0f));
+        Assert.True(jar.InteractableStorable.IsStored);
+        Assert.False(jar.DragAndDrop.IsDragging);
+        Play.Release();
+
+        Play.Tap(door.transform.position);
+        Assert.True(door.GetIfDoorOpen());
+        Play.Drag(jar.transform.position, new Vector3(9f, 2f, 0f));
+        Assert.False(jar.InteractableStorable.IsStored);
+        Assert.True(jar.DragAndDrop.IsDragging);
+    }
+
+    [Fact]
+    public void DoorTapTogglesItRotatesItAndSwitchesItsDetectors()
+    {
+        GameObject shelfDetector = null;
+        Door door = Scene(() =>
+        {
+            Door d = SceneBuilder.Add<BoxCollider2D>("DoorTouch", GameScene.Room(), 10f, 1.5f, -0.5f).gameObject.AddComponent<Door>();
+            d.DoorTransform = SceneBuilder.Obj("Door", GameScene.Room()).transform;
+            d.ColliderScaleOpen = d.ColliderScaleClosed = Vector3.one;
+            d.ColliderPositionOpen = d.ColliderPositionClosed = d.transform.localPosition;
+            shelfDetector = SceneBuilder.Obj("ShelfDetector", GameScene.Room());
+            d.DetectorsActivatedWhenOpened = new[] { shelfDetector };
+            return d;
+        });
+        Assert.False(shelfDetector.activeSelf);
+
+        Play.Tap(door.transform.position);
+        Engine.Run(0.6f);
+        Assert.True(door.GetIfDoorOpen());
+        Assert.True(shelfDetector.activeSelf);
+        Assert.Equal(90f, door.DoorTransform.localEulerAngles.y, 1);
+        Assert.Contains(SceneSound.instance.OpenDoor, AudioSource.played);
+
+        Play.Tap(door.transform.position);
+        Engine.Run(0.4f);
+        Assert.False(shelfDetector.activeSelf);
+        Assert.Equal(0f, door.DoorTransform.localEulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void SurpriseAndWearingPlayTheirStatesKeepTheCharacterBusyThenIdle()
+    {
+        Character father = Father();
+        Animator animator = father.GetComponent<Interactable>().View.GetComponent<Animator>();
+
+        father.characterAnimation.ShowAnimation(CharacterAnimation.SURPRISE);
+        Engine.Run(0.6f);
+        Assert.Equal("Adult Surprise", animator.currentState);
+        Assert.True(father.characterAnimation.EyesSurprise.activeSelf);
+        Assert.True(father.GetComponent<Interactable>().GetBusy());
+
+        Engine.Run(3f);
+        Assert.Equal("Adult Idle", animator.currentState);
+        Assert.True(father.characterAnimation.EyesNormal.activeSelf);
+        Assert.False(father.GetComponent<Interactable>().GetBusy());
+    }
+
+    [Fact]
+    public void MusicCyclesItsThreeClipsAndChangesOnRequest()
+    {
+        Engine.Step();
+        AudioClip[] musics = SceneController.instance.Musics;
+        Assert.Equal(musics[0], AudioSource.played.Last(c => musics.Contains(c)));
+
+        Engine.Run(musics[0].length + 0.1f);
+        Assert.Equal(musics[1], AudioSource.played.Last(c => musics.Contains(c)));
+
+        SceneController.instance.ChangeMusic(0);
+        Engine.Run(0.6f);
+        Assert.Equal(musics[2], AudioSource.played.Last(c => musics.Contains(c)));
+    }
+
+    [Fact]
+    public void DragHelpersChangeTheViewHideTheirReceiverAndAvoidOverlaps()
+    {
+        GameObject plateReceiver = null;
+        Interactable plate = Scene(() =>
+        {
+            Interactable item = Props.Interactable("Plate", GameScene.Room(), new Vector3(10f, 1f, 0f));
+            ChangeTransformOnDrag change = item.gameObject.AddComponent<ChangeTransformOnDrag>();
+            change.ScaleOnStartDrag = Vector3.one * 1.2f;
+            plateReceiver = SceneBuilder.Obj("PlateReceiver", item.transform);
+            item.gameObject.AddComponent<InteractableReceiver>().Receiver = plateReceiver;
+            return item;
+        });
+        Interactable cup = Item(10f, 1f);
+        Engine.Run(0.5f);
+        Assert.True(cup.BetweenInteractablesTrigger.IsTouchingOtherInteractableTrigger);
+
+        Play.Drag(plate.transform.position, new Vector3(11f, 2.5f, 0f));
+        Assert.Equal(1.2f, plate.View.transform.localScale.x, 2);
+        Assert.False(plateReceiver.activeSelf);
+
+        Play.Release();
+        Engine.Run(0.3f);
+        Assert.Equal(1f, plate.View.transform.localScale.x, 2);
+        Assert.True(plateReceiver.activeSelf);
+    }
 }

@@ -122,6 +122,8 @@ public class InteractableEdible : InteractableWithCharacter {
 		{
 			interactable.View.transform.localPosition = Vector3.zero;
 			interactable.View.transform.localScale = Vector3.one;
+			interactable.SurfaceCollider.enabled = true;
+			interactable.TouchCollider.enabled = true;
 			interactable.InteractableDisposable.Dispose();
 		}
 	}
