@@ -28,6 +28,13 @@ public static class SceneBuilder
         return go;
     }
 
+    public static GameObject[] Many(string name, Transform parent, int count)
+    {
+        var objects = new GameObject[count];
+        for (int i = 0; i < count; i++) objects[i] = Obj(name + " " + i, parent);
+        return objects;
+    }
+
     public static AudioClip Clip(string name, float seconds = 0.5f)
     {
         return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
@@ -66,6 +73,8 @@ public static class SceneBuilder
         if (type == typeof(Sprite)) return Sprite.Create(name);
         if (type == typeof(Material)) return new Material { name = name };
         if (type == typeof(LocalizedTextCollection)) return Texts(name);
+        if (type == typeof(Gradient)) return new Gradient();
+        if (type == typeof(AnimationCurve)) return AnimationCurve.Linear(0f, 0f, 1f, 1f);
         if (type.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType())) return Array.CreateInstance(type.GetElementType(), 0);
         if (type == typeof(GameObject)) return Obj(name, parent);
         if (!typeof(Component).IsAssignableFrom(type) || type.Assembly != typeof(Component).Assembly) return null;

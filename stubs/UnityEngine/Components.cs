@@ -37,7 +37,6 @@ namespace UnityEngine
         public void Pause() { isPlaying = false; }
         void OnEnable() { if (playOnAwake && clip != null) Play(); }
         void OnDisable() { isPlaying = false; }
-        void ITickable.FixedTick(float dt) { }
         void ITickable.Tick(float dt)
         {
             if (!isPlaying || !enabled) return;
@@ -100,7 +99,6 @@ namespace UnityEngine
                 if (e.Key > from && e.Key <= to && current == state) gameObject.SendMessage(e.Value);
         }
 
-        void ITickable.FixedTick(float dt) { }
         void ITickable.Tick(float dt)
         {
             if (current == null || !enabled) return;
@@ -132,7 +130,6 @@ namespace UnityEngine
         public void Emit(int count) { emitted += count; }
         void OnEnable() { if (playOnAwake) Play(); }
         void OnDisable() { isPlaying = false; }
-        void ITickable.FixedTick(float dt) { }
         void ITickable.Tick(float dt)
         {
             if (!isPlaying) return;

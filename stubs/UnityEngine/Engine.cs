@@ -52,8 +52,7 @@ namespace UnityEngine
         {
             float dt = FrameTime;
             Time.Advance(dt);
-            foreach (Component c in Live<Component>()) if (c is ITickable t && c.gameObject.activeInHierarchy) t.FixedTick(dt);
-            Physics.Simulate();
+            Physics.Step(dt);
             foreach (MonoBehaviour b in Live<MonoBehaviour>())
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; Send(b, "Start"); }
             foreach (MonoBehaviour b in Live<MonoBehaviour>()) if (b.started && b.isActiveAndEnabled) Send(b, "Update");
@@ -166,10 +165,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Components the engine advances every frame (physics, audio, animation, particles).</summary>
+    /// <summary>Components the engine advances every frame (audio, animation, particles).</summary>
     internal interface ITickable
     {
-        void FixedTick(float dt);
         void Tick(float dt);
     }
 

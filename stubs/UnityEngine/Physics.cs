@@ -80,7 +80,7 @@ namespace UnityEngine
         }
     }
 
-    public class Rigidbody : Component, ITickable
+    public class Rigidbody : Component
     {
         public Vector3 velocity = Vector3.zero;
         public bool useGravity = true, isKinematic, detectCollisions = true;
@@ -89,38 +89,34 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
 
-        IEnumerable<Collider> OwnColliders()
-        {
-            return GetComponentsInChildren<Collider>().Where(c => c.Live && !c.isTrigger && c.attachedRigidbody == this);
-        }
-
-        void ITickable.Tick(float dt) { }
-        void ITickable.FixedTick(float dt)
+        /// <summary>Moves by velocity and gravity, then comes to rest on the solid boxes it lands on.</summary>
+        internal void Integrate(float dt, List<Physics.Body> solids)
         {
             if (isKinematic) { contacts.Clear(); return; }
             if (useGravity) velocity += Physics.gravity * dt;
             Vector3 step = velocity * dt;
             transform.position += step;
             if (!detectCollisions) return;
+            Collider[] own = GetComponentsInChildren<Collider>().Where(c => c.Live && !c.isTrigger && c.attachedRigidbody == this).ToArray();
             var touching = new HashSet<Collider>();
-            foreach (Collider own in OwnColliders().ToArray())
-                foreach (Collider other in Physics.all.Where(c => c is BoxCollider && c.Live && !c.isTrigger && c.attachedRigidbody != this).ToArray())
+            foreach (Collider mine in own)
+                foreach (Physics.Body other in solids)
                 {
-                    Bounds me = own.bounds, them = other.bounds;
-                    if (!Physics.Overlap(me, them)) continue;
-                    if (step.y <= 0f && me.min.y - step.y >= them.max.y - 0.05f)
+                    if (other.rigidbody == this) continue;
+                    Bounds me = mine.bounds;
+                    if (!Physics.Overlap(me, other.bounds)) continue;
+                    if (step.y <= 0f && me.min.y - step.y >= other.bounds.max.y - 0.05f)
                     {
-                        transform.position += new Vector3(0f, them.max.y - me.min.y, 0f);
+                        transform.position += new Vector3(0f, other.bounds.max.y - me.min.y, 0f);
                         velocity = new Vector3(velocity.x * 0.8f, 0f, velocity.z * 0.8f);
                     }
-                    touching.Add(other);
+                    touching.Add(other.collider);
                 }
             foreach (Collider c in touching)
                 if (!contacts.Contains(c))
                 {
-                    Collider own = OwnColliders().FirstOrDefault();
                     gameObject.SendMessage("OnCollisionEnter", new Collision { collider = c });
-                    if (own != null) c.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = own });
+                    if (own.Length > 0) c.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = own[0] });
                 }
             contacts.Clear();
             contacts.UnionWith(touching);
@@ -164,19 +160,34 @@ namespace UnityEngine
             return n > 0;
         }
 
-        /// <summary>Trigger enter/exit messages for the overlapping pairs of this frame.</summary>
-        internal static void Simulate()
+        internal struct Body
         {
-            Collider[] live = all.Where(c => c.Live).ToArray();
+            public Collider collider;
+            public Rigidbody rigidbody;
+            public Bounds bounds;
+        }
+
+        static List<Body> Bodies()
+        {
+            return all.Where(c => c.Live).Select(c => new Body { collider = c, rigidbody = c.attachedRigidbody, bounds = c.bounds }).ToList();
+        }
+
+        /// <summary>One physics step: bodies move and land, then trigger enter/exit messages for the overlapping pairs.</summary>
+        internal static void Step(float dt)
+        {
+            List<Body> solids = Bodies().Where(b => b.collider is BoxCollider && !b.collider.isTrigger).ToList();
+            foreach (Rigidbody body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToArray())
+                body.Integrate(dt, solids);
+            List<Body> live = Bodies();
             var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < live.Length; i++)
-                for (int j = i + 1; j < live.Length; j++)
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
                 {
-                    Collider a = live[i], b = live[j];
-                    if (!a.isTrigger && !b.isTrigger) continue;
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Body a = live[i], b = live[j];
+                    if (!a.collider.isTrigger && !b.collider.isTrigger) continue;
+                    Rigidbody ra = a.rigidbody, rb = b.rigidbody;
                     if ((ra == null && rb == null) || ra == rb || (ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions)) continue;
-                    if (Overlap(a.bounds, b.bounds)) now.Add((a, b));
+                    if (Overlap(a.bounds, b.bounds)) now.Add((a.collider, b.collider));
                 }
             foreach (var p in now.Where(p => !triggerPairs.Contains(p)).ToArray()) Notify(p, "OnTriggerEnter");
             foreach (var p in triggerPairs.Where(p => !now.Contains(p) && p.Item1.Live && p.Item2.Live).ToArray()) Notify(p, "OnTriggerExit");

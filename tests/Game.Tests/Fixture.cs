@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,8 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         Application.platform = RuntimePlatform.Android;
+        // Each test is a fresh launch of the app: the store connection StoreKit keeps in static fields goes with the process.
+        foreach (FieldInfo f in typeof(ZenraNia.StoreKit).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
     }
 
     public void Dispose() { Engine.Reset(); }

@@ -68,6 +68,12 @@ public class GameUIManager : Singleton<GameUIManager>
 		
 		SceneController.instance.ChangeRoom(direction);
 		SetDirectionArrows();
+
+		if (!GameManager.instance.appDefinition.isFullVersion)
+		{
+			CheckIfShowFullVersionAd();
+			CheckIfHideFullVersionAd();
+		}
 	}
 
 	public void CheckIfShowFullVersionAd()

@@ -1,0 +1,153 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityStandardAssets.ImageEffects;
+using Xunit;
+
+public class GameTests : GameTest
+{
+    readonly GameManager manager;
+
+    public GameTests() { manager = Program.Start(); }
+
+    void ToTitle() { Engine.Run(5f); }
+
+    void ToPlaying()
+    {
+        ToTitle();
+        GameUIManager.instance.OnTapOnPlayButton();
+        Engine.Run(10.5f);
+    }
+
+    [Fact]
+    public void BootRunsTheIntroLoadsTheGameSceneAndOpensTheCurtainOnTheTitle()
+    {
+        Assert.True(manager.userInterface.activeSelf);
+        Engine.Step();
+        Assert.Equal(GameState.Intro, manager.gameState);
+        Engine.Run(1.1f);
+        Assert.Equal("IntroAnimation", manager.calviLioIntro.GetComponent<Animator>().currentState);
+        Assert.Contains(manager.calviLioIntro.GetComponent<Intro>().introClip, AudioSource.played);
+        Assert.Equal(1, SceneManager.sceneCount);
+
+        Engine.Run(3f);
+        Assert.Equal(GameState.GameTitle, manager.gameState);
+        Assert.Equal(2, SceneManager.sceneCount);
+        Assert.NotNull(Object.FindObjectOfType<GameDelegate>());
+        Assert.True(UIController.instance.curtain.curtainRootGroup.gameObject.activeSelf);
+        Engine.Run(3f);
+        Assert.False(UIController.instance.curtain.curtainRootGroup.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void StatesShowTheTitleOrTheMenuAndAllowTouchOnlyWhilePlaying()
+    {
+        ToTitle();
+        Assert.True(GameDelegate.instance.GameTitle.gameObject.activeSelf);
+        Assert.False(GameUIManager.instance.MenuButton.activeSelf);
+        Assert.False(GameDelegate.instance.touchRaycaster.enabled);
+        Assert.True(Camera.main.GetComponent<BlurOptimized>().enabled);
+
+        ToPlaying();
+        Assert.Equal(GameState.Playing, manager.gameState);
+        Assert.False(GameDelegate.instance.GameTitle.gameObject.activeSelf);
+        Assert.True(GameUIManager.instance.MenuButton.activeSelf);
+        Assert.True(GameUIManager.instance.LeftArrow.activeSelf && GameUIManager.instance.RightArrow.activeSelf);
+        Assert.True(GameDelegate.instance.touchRaycaster.enabled);
+        Assert.False(Camera.main.GetComponent<BlurOptimized>().enabled);
+
+        Interactable shirt = GameDelegate.instance.GetComponent<Introduction>().FatherShirt2.interactable;
+        Play.Drag(shirt.transform.position, shirt.transform.position + Vector3.up);
+        Assert.True(shirt.DragAndDrop.IsDragging);
+        manager.SetGameState(GameState.Paused);
+        Assert.False(shirt.DragAndDrop.IsDragging);
+        Assert.False(GameDelegate.instance.touchRaycaster.enabled);
+    }
+
+    [Fact]
+    public void TitleAnimatesItsPiecesAndKeepsItsSmokeAndPlayButtonMoving()
+    {
+        ToTitle();
+        Engine.Run(1f);
+        GameTitleController title = GameDelegate.instance.GameTitle;
+        Assert.Equal(Vector3.one, title.SweetTransform.localScale);
+        Assert.Equal(1f, title.ButtonPlayImage.color.a, 2);
+        Vector3 smoke = title.Smoke1Transform.localPosition, button = title.ButtonPlayTransform.localScale;
+        Engine.Run(0.3f);
+        Assert.NotEqual(smoke, title.Smoke1Transform.localPosition);
+        Assert.NotEqual(button, title.ButtonPlayTransform.localScale);
+    }
+
+    [Fact]
+    public void MenuButtonsPlayGoHomeAndOpenTheParentalControlBehindTheGate()
+    {
+        ToPlaying();
+        GameUIManager.instance.OnTapOnHomeButton();
+        Assert.Equal(GameState.GameTitle, manager.gameState);
+        Assert.True(GameDelegate.instance.GameTitle.gameObject.activeSelf);
+
+        GameUIManager.instance.OnTapOnPlayButton();
+        Assert.Equal(GameState.Playing, manager.gameState);
+        Assert.Contains(SceneSound.instance.GenericButton, AudioSource.played);
+
+        GameUIManager.instance.OnTapOnParentalControlButton();
+        Engine.Run(0.5f);
+        Assert.Same(UIController.instance.parentalGate, UIController.instance.actualPopup);
+    }
+
+    [Fact]
+    public void IntroductionSeatsAnAdultWalksTheFamilyInAndEndsPlaying()
+    {
+        ToTitle();
+        Introduction introduction = GameDelegate.instance.GetComponent<Introduction>();
+        Assert.True(introduction.sofa.IsSomeoneCaptured);
+        GameUIManager.instance.OnTapOnPlayButton();
+        Assert.True(GameUIManager.instance.GameIntroGroup.activeSelf);
+        Engine.Run(10f);
+
+        Assert.Equal(GameState.Playing, manager.gameState);
+        Assert.True(introduction.catBed.IsSomeoneCaptured);
+        Assert.Equal(6, SceneController.instance.GetRoom(1).RoomCharacters.Count);
+        Assert.Equal(new Vector3(9.5f, 5f, -9.7f), introduction.camera.localPosition);
+        Assert.Equal(0f, introduction.houseDoor.localEulerAngles.y, 1);
+        Assert.Contains(SceneSound.instance.KnockDoor, AudioSource.played);
+        Assert.False(GameUIManager.instance.GameIntroGroup.activeSelf);
+        Assert.True(GameDelegate.instance.ambientLightSelection.tapDetector.activeSelf);
+    }
+
+    [Fact]
+    public void ArrowsChangeRoomOnceASecondAndHideAtTheEnds()
+    {
+        ToPlaying();
+        GameUIManager.instance.OnTapChangeRoomButton(-1);
+        GameUIManager.instance.OnTapChangeRoomButton(-1);
+        Assert.Contains(SceneSound.instance.ChangeRoom, AudioSource.played);
+        Engine.Run(1.2f);
+        Assert.Equal(0, SceneController.instance.GetActualRoomNumber());
+        Assert.Equal(0f, Camera.main.transform.position.x, 2);
+        Assert.False(GameUIManager.instance.LeftArrow.activeSelf);
+        Assert.True(GameUIManager.instance.RightArrow.activeSelf);
+    }
+
+    [Fact]
+    public void BuyPanelShowsFromRoomThreeWithThePriceAndHidesBelow()
+    {
+        ToPlaying();
+        GameUIManager ui = GameUIManager.instance;
+        ui.OnTapChangeRoomButton(1);
+        Engine.Run(1.2f);
+        Assert.False(ui.BuyFullVersionGroup.activeSelf);
+        ui.OnTapChangeRoomButton(1);
+        Engine.Run(1.2f);
+        Assert.True(ui.BuyFullVersionGroup.activeSelf);
+        Assert.Equal("$2.99", ui.BuyButtonText.text);
+        Vector3 particle = ui.BuyFullVersionController.ParticleTransform.localScale;
+        Engine.Run(0.2f);
+        Assert.NotEqual(particle, ui.BuyFullVersionController.ParticleTransform.localScale);
+
+        ui.OnTapChangeRoomButton(-1);
+        Engine.Run(1.2f);
+        Assert.False(ui.BuyFullVersionGroup.activeSelf);
+    }
+}
