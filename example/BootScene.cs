@@ -64,6 +64,9 @@ public static class BootScene
             orientations["parentalControl" + orientation] = Popup<ParentalControl>("ParentalControl" + orientation, root.transform);
             orientations["fullScreenPopup" + orientation] = Popup<FullScreenPopup>("FullScreenPopup" + orientation, root.transform);
         }
+        foreach (MoreAppsPopup popup in new[] { orientations["moreAppsPopupPortrait"], orientations["moreAppsPopupLandscape"] })
+            Wire(UI("AdTile", ((MoreAppsPopup)popup).adsGroup).AddComponent<MoreAppsAd>());
+        Wire(root.AddComponent<AndroidButtonController>());
         foreach (var field in orientations)
             typeof(UIController).GetField(field.Key, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ui, field.Value);
         return Wire(ui);

@@ -112,12 +112,12 @@ namespace UnityEngine.Purchasing
     public class FakeStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
         internal static readonly ECDsa key = ECDsa.Create(ECCurve.NamedCurves.nistP256);
-        static string approvedReceiptFor;
+        static string approvedReceiptFor, handedReceipt;
         internal static bool unavailable;
         internal readonly IStoreListener listener;
         public ProductCollection products { get; private set; }
 
-        static FakeStore() { Engine.reset += () => { approvedReceiptFor = null; unavailable = false; }; }
+        static FakeStore() { Engine.reset += () => { approvedReceiptFor = handedReceipt = null; unavailable = false; }; }
 
         internal FakeStore(IStoreListener listener, IEnumerable<ProductDefinition> definitions)
         {
@@ -127,8 +127,13 @@ namespace UnityEngine.Purchasing
                 products.all.Add(new Product { definition = d, availableToPurchase = true, metadata = new ProductMetadata { localizedPriceString = "$2.99" } });
         }
 
-        /// <summary>Test only: the next purchase of this product is approved by the store.</summary>
-        public static void ApproveNextPurchase(string productId) { approvedReceiptFor = productId; }
+        /// <summary>Test only: the next purchase of this product is approved by the store, with its signed receipt or,
+        /// to try the game's validation, with the receipt the test hands in.</summary>
+        public static void ApproveNextPurchase(string productId, string receipt = null)
+        {
+            approvedReceiptFor = productId;
+            handedReceipt = receipt;
+        }
         /// <summary>Test only: the store cannot be reached when the game initialises it.</summary>
         public static void MakeUnavailable() { unavailable = true; }
 
@@ -139,8 +144,8 @@ namespace UnityEngine.Purchasing
                 listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 return;
             }
-            approvedReceiptFor = null;
-            product.receipt = Receipt(product.definition.id);
+            product.receipt = handedReceipt ?? Receipt(product.definition.id);
+            approvedReceiptFor = handedReceipt = null;
             listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
         }
 

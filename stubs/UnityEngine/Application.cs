@@ -98,7 +98,7 @@ namespace UnityEngine
             Directory.CreateDirectory(folder);
             File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + Escape(p.Value)));
         }
-        static void Set(string key, string value) { Values[key] = value; Save(); }
+        static void Set(string key, string value) { Values[key] = value ?? ""; Save(); }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key) { return GetInt(key, 0); }

@@ -149,5 +149,17 @@ public class GameTests : GameTest
         ui.OnTapChangeRoomButton(-1);
         Engine.Run(1.2f);
         Assert.False(ui.BuyFullVersionGroup.activeSelf);
+
+        ui.OnTapChangeRoomButton(1);
+        Engine.Run(1.2f);
+        UnityEngine.Purchasing.FakeStore.ApproveNextPurchase(BootScene.InAppId);
+        ui.BuyFullVersionController.OnBuyFullVersionTap();
+        ShellTests.PassGate();
+        Engine.Run(1.2f);
+        Assert.True(manager.appDefinition.isFullVersion);
+        Assert.False(ui.BuyFullVersionGroup.activeSelf);
+        ui.OnTapChangeRoomButton(1);
+        Engine.Run(1.2f);
+        Assert.False(ui.BuyFullVersionGroup.activeSelf);
     }
 }

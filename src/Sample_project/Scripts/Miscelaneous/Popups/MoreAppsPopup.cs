@@ -21,6 +21,10 @@ public class MoreAppsPopup : PopupUIManagerWindowBase
 
 	public void Show()
 	{
+		if(!isAdLoaded)
+			LoadAds();
+
+		Show(true, 0f);
 	}
 
 	public void OnTapCloseButton()
@@ -36,6 +40,46 @@ public class MoreAppsPopup : PopupUIManagerWindowBase
 
 	private void LoadAds()
 	{
+		// We fill one ad per other app of the loaded bundle, from the tile placed under the ads group
+		if(!GameManager.instance.adBundleLoader.isAdBundleLoaded)
+			return;
+
+		MoreAppsAd tile = adsGroup.GetChild(0).GetComponent<MoreAppsAd>();
+
+		foreach(MoreAppsUnit moreApp in GameManager.instance.adBundleLoader.loadedMoreAppsAssetBundle.moreAppsUnits)
+		{
+			if(moreApp.id == GameManager.instance.appDefinition.appNameID) continue;
+
+			MoreAppsAd ad = Instantiate(tile, adsGroup);
+			ad.Id = moreApp.id;
+			ad.icon.sprite = moreApp.icon;
+
+			switch(GameManager.instance.languageKit.GetLanguage())
+			{
+				case SupportedLanguage.Spanish:
+					ad.title.text = moreApp.titleES;
+					ad.subtitle.text = moreApp.subtitleES;
+					break;
+				case SupportedLanguage.Portuguese:
+					ad.title.text = moreApp.titleBR;
+					ad.subtitle.text = moreApp.subtitleBR;
+					break;
+				default:
+					ad.title.text = moreApp.titleEN;
+					ad.subtitle.text = moreApp.subtitleEN;
+					break;
+			}
+
+			if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXEditor)
+				ad.AppLink = "itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewSoftware?pt=PROVIDER_TOKEN&ct=MoreAppsPopup-" + GameManager.instance.appDefinition.appNameID + "&id=" + moreApp.iosAppId + "&mt=8";
+			else
+				ad.AppLink = "market://details?id=" + moreApp.androidAppId;
+		}
+
+		tile.gameObject.SetActive(false);
+		isAdLoaded = true;
+
+		CalculateScrollBounds();
 	}
 
 	private void CalculateScrollBounds(){

@@ -58,7 +58,7 @@ namespace ZenraNia {
 		}
 
 		void Awake() {
-			string languagePreference = PlayerPrefs.GetString ("LanguagePreference");
+			string languagePreference = PlayerPrefs.GetString ("Language");
 			for (int i = 0; i < supportedLanguages.Length; i++) {
 				if (supportedLanguages [i].ToString () == languagePreference) {
 					languageNum = i;

@@ -74,7 +74,6 @@ public class AdBundleLoader : MonoBehaviour
 
 	void Start()
 	{
-		StartCoroutine(GetLastBundleVersion());
 		StartCoroutine(LoadBundle());
 	}
 
@@ -135,6 +134,8 @@ public class AdBundleLoader : MonoBehaviour
 
 	IEnumerator LoadBundle()
 	{
+		yield return StartCoroutine(GetLastBundleVersion());
+
 		string bundlePath = moreAppsInfo.bundlepathandroid;
 
 		#if UNITY_IOS
