@@ -62,6 +62,7 @@ namespace UnityEngine
         static int downFrame = -1;
         /// <summary>Host: the key goes down in the coming frame.</summary>
         public static void PressKey(KeyCode key) { if (downFrame != Time.frameCount + 1) down.Clear(); downFrame = Time.frameCount + 1; down.Add(key); }
+        internal static void Reset() { down.Clear(); downFrame = -1; }
         public static bool GetKeyDown(KeyCode key) { return downFrame == Time.frameCount && down.Contains(key); }
     }
 

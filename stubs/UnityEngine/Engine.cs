@@ -30,6 +30,7 @@ namespace UnityEngine
             AudioSource.played.Clear(); Debug.log.Clear(); Application.openedURLs.Clear(); Analytics.Analytics.events.Clear();
             Time.Reset();
             Physics.Reset();
+            Input.Reset();
             if (reset != null) reset();
         }
 

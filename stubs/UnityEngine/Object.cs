@@ -215,6 +215,12 @@ namespace UnityEngine
                     if (f.Name == "gameObjectValue" || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     object v = f.GetValue(from);
                     if (v != null && map.TryGetValue(v, out object mapped)) v = mapped;
+                    else if (v is Object[] objects)
+                    {
+                        var copy = (Object[])objects.Clone();
+                        for (int i = 0; i < copy.Length; i++) if (copy[i] != null && map.TryGetValue(copy[i], out object m)) copy[i] = (Object)m;
+                        v = copy;
+                    }
                     else if (v is ICloneable cl && !(v is string)) v = cl.Clone();
                     f.SetValue(to, v);
                 }

@@ -25,7 +25,7 @@ namespace UnityEngine.SceneManagement
     {
         static readonly List<KeyValuePair<string, Action>> registered = new List<KeyValuePair<string, Action>>();
         internal static readonly List<Scene> loaded = new List<Scene>();
-        internal static Scene loading;
+        internal static Scene loading = new Scene { buildIndex = -1 };
         static readonly List<Func<bool>> pending = new List<Func<bool>>();
 
         static SceneManager()

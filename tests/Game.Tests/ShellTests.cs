@@ -13,14 +13,42 @@ public class ShellTests : GameTest
     static UIController UI { get { return UIController.instance; } }
 
     /// <summary>A launch of the app with its boot scene; the game scene is left empty unless a test needs it.</summary>
-    static GameManager Launch(bool withGameScene = false)
+    static GameManager Launch(string moreAppsUrl = null)
     {
-        if (withGameScene) return Program.Start();
-        SceneManager.Register(BootScene.GameSceneName, () => { });
         SceneManager.Register("Boot", () => BootScene.Build());
+        SceneManager.Register(BootScene.GameSceneName, () => { });
         SceneManager.LoadScene("Boot");
+        if (moreAppsUrl != null) GameManager.instance.adBundleLoader.bundleInfoPHP = moreAppsUrl;
         Engine.Step();
         return GameManager.instance;
+    }
+
+    /// <summary>The more-apps server: its info JSON, and a bundle holding this app, a farm game with a full-screen ad
+    /// and a zoo game.</summary>
+    static string ServeBundle(LocalServer server)
+    {
+        var prefab = new GameObject("MoreAppsBundle");
+        prefab.SetActive(false);
+        MoreAppsAssetBundle bundle = prefab.AddComponent<MoreAppsAssetBundle>();
+        bundle.moreAppsUnits = new[] { "HomeAdventure", "Farm", "Zoo" }.Select(id =>
+        {
+            MoreAppsUnit unit = SceneBuilder.Add<MoreAppsUnit>(id, prefab.transform);
+            unit.id = id;
+            unit.androidAppId = "com.example." + id.ToLower();
+            unit.titleEN = id + " Adventure";
+            unit.titleES = id + " Aventura";
+            unit.icon = Sprite.Create(id);
+            unit.fullScreenAds = id == "Farm" ? new[] { new FullScreenAd { appId = id, adName = "farm-1", adSprite = Sprite.Create("FarmAd") } } : new FullScreenAd[0];
+            return unit;
+        }).ToArray();
+        AssetBundle.Register("MoreAppsBundle", prefab);
+        string bundleUrl = server.Add("bundle", "UnityFS");
+        return server.Add("info", "{\"bundleversion\":1,\"bundlepathios\":\"" + bundleUrl + "\",\"bundlepathandroid\":\"" + bundleUrl + "\"}");
+    }
+
+    static void Until(System.Func<bool> condition)
+    {
+        for (int i = 0; i < 600 && !condition(); i++) { Engine.Step(); System.Threading.Thread.Sleep(5); }
     }
 
     static void Relaunch() { Engine.Reset(); Launch(); }
@@ -268,5 +296,88 @@ public class ShellTests : GameTest
         Engine.Run(8f);
         Assert.True(Showing(UI.moreAppsPopup));
         Assert.Equal(5, PlayerPrefs.GetInt("ApplicationSessions"));
+    }
+
+    [Fact]
+    public void AdBundleLoadsFromTheInfoItFetchedAndTheFullScreenAdLeadsThroughTheGateToTheStore()
+    {
+        using (var server = new LocalServer())
+        {
+            Launch(ServeBundle(server));
+            AdBundleLoader loader = GameManager.instance.adBundleLoader;
+            Until(() => loader.isAdBundleLoaded);
+            Assert.True(loader.isAdBundleLoaded);
+            Assert.Equal(server.Url + "bundle", PlayerPrefs.GetString("AdBundleLoaderPath"));
+            Assert.Equal(1, PlayerPrefs.GetInt("AdBundleLoaderLocalVersion"));
+
+            UI.fullScreenPopup.Show();
+            Engine.Run(0.5f);
+            Assert.True(Showing(UI.fullScreenPopup));
+            Assert.Equal("Farm Adventure", UI.fullScreenPopup.titleLabel.text);
+            Assert.Equal(1, PlayerPrefs.GetInt("FullScreenAd_" + Application.version + "_Farm"));
+            UI.fullScreenPopup.OnTapDownloadButton();
+            Engine.Run(0.5f);
+            PassGate();
+            Assert.Contains("market://details?id=com.example.farm", Application.openedURLs);
+            Assert.Equal(-1, PlayerPrefs.GetInt("FullScreenAd_" + Application.version + "_Farm"));
+        }
+    }
+
+    [Fact]
+    public void MoreAppsShowsATileForEachOtherAppAndATileTapOpensItsStorePage()
+    {
+        using (var server = new LocalServer())
+        {
+            Launch(ServeBundle(server));
+            Until(() => GameManager.instance.adBundleLoader.isAdBundleLoaded);
+            UI.moreAppsPopup.Show();
+            Engine.Run(0.5f);
+            MoreAppsAd[] tiles = UI.moreAppsPopup.adsGroup.GetComponentsInChildren<MoreAppsAd>();
+            Assert.Equal(new[] { "Farm", "Zoo" }, tiles.Select(t => t.Id));
+            Assert.Equal("Zoo Adventure", tiles[1].title.text);
+
+            tiles[1].OnTap();
+            Engine.Run(0.5f);
+            PassGate();
+            Assert.Contains("market://details?id=com.example.zoo", Application.openedURLs);
+        }
+    }
+
+    [Fact]
+    public void BackKeyClosesThePopupLeavesPlayAndAsksBeforeQuitting()
+    {
+        GameManager manager = Launch();
+        UI.infoTextWindow.Show("Title", "Text");
+        Engine.Run(0.5f);
+        Input.PressKey(KeyCode.Escape);
+        Engine.Run(0.5f);
+        Assert.Null(UI.actualPopup);
+
+        manager.SetGameState(GameState.Playing);
+        Input.PressKey(KeyCode.Escape);
+        Engine.Step();
+        Assert.Equal(GameState.GameTitle, manager.gameState);
+
+        Input.PressKey(KeyCode.Escape);
+        Engine.Run(0.5f);
+        Assert.Same(UI.infoTextWindow, UI.actualPopup);
+        UI.infoTextWindow.OnPositiveButtonTap();
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
+    public void LoadSceneClosesTheCurtainReloadsTheSceneAndOpensIt()
+    {
+        GameManager manager = Program.Start();
+        Engine.Run(8f);
+        GameDelegate before = GameDelegate.instance;
+        manager.LoadScene(BootScene.GameSceneName);
+        Engine.Run(0.7f);
+        Assert.True(UI.curtain.curtainRootGroup.gameObject.activeSelf);
+        Engine.Run(1.5f);
+        Assert.False(UI.curtain.curtainRootGroup.gameObject.activeSelf);
+        Assert.Equal(2, SceneManager.sceneCount);
+        Assert.NotSame(before, GameDelegate.instance);
+        Assert.False(before);
     }
 }
