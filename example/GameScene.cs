@@ -32,12 +32,17 @@ public static class GameScene
         Add<BoxCollider>("Floor", scene.transform, RoomDistance * 3.5f, -0.1f, 0f).size = new Vector3(80f, 1f, 30f);
         scene.Musics = new[] { Clip("Music 1", 30f), Clip("Music 2", 30f), Clip("Music 3", 30f) };
         scene.Glow = Add<MeshRenderer>("Glow", scene.transform);
-        CharacterSelectionDock dock = Add<CharacterSelectionDock>("CharacterSelectionDock", Obj("DockRoot", camera.transform, 0f, -2.9f, 5.5f).transform);
-        dock.slider = Add<CharacterSelectionDockSlider>("Slider", dock.transform);
+        CharacterSelectionDock dock = Add<CharacterSelectionDock>("CharacterSelectionDock", camera.transform);
+        dock.bottomAnchor = Obj("BottomAnchor", dock.transform, 0f, -3.2f, 5.5f).transform;
+        Transform tray = Obj("Tray", dock.bottomAnchor).transform;
+        dock.charactersGroup = Obj("Characters", tray, 0f, 0.9f).transform;
+        dock.slider = Add<CharacterSelectionDockSlider>("Slider", tray);
         dock.slider.selectionDock = dock;
-        dock.slider.dockTransform = dock.transform;
+        dock.slider.dockTransform = tray;
         dock.slider.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.5f);
         dock.dockButton = dock.slider.transform;
+        dock.characterDetector = Props.Receiver<CharacterSelectionDetector>("EmptyDockDetector", dock.charactersGroup, Vector3.zero, new Vector3(3f, 1.5f, 0.5f)).GetComponent<BoxCollider>();
+        dock.characterDetector.GetComponent<CharacterSelectionDetector>().dock = dock;
         Wire(dock.slider);
         Wire(dock);
         scene.characterSelectionDock = dock;
@@ -70,16 +75,27 @@ public static class GameScene
         Wire(ui, "Introduction");
 
         Transform camera = Camera.main.transform;
-        AmbientLight light = Wire(Add<AmbientLight>("AmbientLight"));
+        AmbientLight light = Wire(Add<AmbientLight>("AmbientLight"), "curtains");
         light.glow.AddComponent<MeshRenderer>();
+        light.hourToTurnOnLights = 0.5f;
         AmbientLightSelection selector = Wire(Add<AmbientLightSelection>("AmbientLightSelection", camera, 0f, 0f, 5.5f), "ambientLight");
         selector.ambientLight = light;
+        selector.topRightAnchor.SetParent(camera, false);
+        selector.transform.SetParent(selector.topRightAnchor, false);
+        selector.sliderKnobTransform.SetParent(selector.sliderGroup, false);
+        selector.sliderKnobTransform.localPosition = new Vector3(-0.75f, -0.4f, 0f);
+        selector.tapDetector.transform.localPosition = new Vector3(-0.4f, -0.4f, 0f);
+        selector.tapDetector.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        selector.knobDragDetector.transform.SetParent(selector.sliderKnobTransform, false);
+        selector.knobDragDetector.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
+        selector.knobDragDetector.AddComponent<AmbientLightKnobTouchDetector>().ambientLightSelection = selector;
 
         Transform room = scene.GetRoom(1).transform;
         GameObject director = Obj("GameDelegate");
         Introduction introduction = director.AddComponent<Introduction>();
         introduction.charactersGroup = Obj("Characters", room).transform;
         for (int i = 0; i < family.Length; i++) Member(family[i], familyTypes[i], introduction.charactersGroup, new Vector3(RoomDistance + i - 2.5f, 1f, 1f));
+        foreach (Transform member in introduction.charactersGroup) DockButton(scene.characterSelectionDock, member.GetComponent<Character>());
         introduction.sofa = Props.Seat("Sofa", room, new Vector3(RoomDistance - 2f, 1f, 1.5f));
         introduction.catBed = Props.Seat("CatBed", room, new Vector3(RoomDistance + 2.5f, 0.8f, 1.5f));
         introduction.catBed.CharacterType = CharacterType.Cat;
@@ -92,12 +108,57 @@ public static class GameScene
         introduction.DaugtherDress2 = Outfit("DaugtherDress2", CharacterType.Kid_Female, OutfitType.DRESS2, 3.5f);
         ui.Introduction = introduction;
 
+        Furniture(room, light);
+
         GameDelegate game = director.AddComponent<GameDelegate>();
         game.CharacterSelectionDock = scene.characterSelectionDock;
         game.ambientLightSelection = selector;
         game.GameTitle = title;
         game.mainCamera = camera.GetComponent<BlurOptimized>();
         game.touchRaycaster = camera.GetComponent<Physics2DRaycaster>();
+    }
+
+    /// <summary>A character's button in the dock: its View, its TouchDetector and its two drop detectors.</summary>
+    static void DockButton(CharacterSelectionDock dock, Character character)
+    {
+        CharacterSelectionButton button = Add<CharacterSelectionButton>("Button " + character.name, dock.charactersGroup);
+        button.originalCharacter = character;
+        Obj("View", button.transform, 0f, -1.3f, -0.4f);
+        BoxCollider2D touch = Add<BoxCollider2D>("TouchDetector", button.transform, 0f, 0f, -0.5f);
+        touch.size = new Vector2(0.6f, 0.8f);
+        touch.gameObject.AddComponent<CharacterSelectionButtonTouchDetector>().dock = dock;
+        for (int side = 0; side < 2; side++)
+        {
+            CharacterSelectionDetector detector = Props.Receiver<CharacterSelectionDetector>(side == 0 ? "Left" : "Right", button.transform, Vector3.zero, Vector3.one);
+            detector.transform.localPosition = Vector3.zero;
+            detector.dock = dock;
+            detector.button = button;
+            detector.positionDelta = side;
+            if (side == 0) button.leftCollider = detector.GetComponent<BoxCollider>(); else button.rightCollider = detector.GetComponent<BoxCollider>();
+        }
+    }
+
+    /// <summary>Room 1's curtains, lamp (lit by the day/night selector too) and the street outside.</summary>
+    static void Furniture(Transform room, AmbientLight light)
+    {
+        Curtains curtains = Wire(Add<Curtains>("Curtains", room, -1f, 2.5f, 1.5f), "ambientLight");
+        curtains.ambientLight = light;
+        curtains.Sunbeam.gameObject.SetActive(false);
+        light.curtains = new[] { curtains };
+        for (int side = 0; side < 2; side++)
+        {
+            CurtainsTouchDetector detector = Add<CurtainsTouchDetector>(side == 0 ? "LeftDetector" : "RightDetector", curtains.transform, side == 0 ? -0.6f : 0.6f);
+            detector.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 1f);
+            detector.curtains = curtains;
+            detector.isLeftSide = side == 0;
+            detector.isRightSide = side == 1;
+        }
+        ToggleLights lamp = Wire(Add<ToggleLights>("Lamp", room, 3.5f, 2.5f, 1.5f), "LightScreen", "TouchDetector");
+        lamp.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        lamp.LightObject.SetActive(false);
+        Add<AmbientLightReaction>("NightLight", room).target = Obj("NightLightGlow", room);
+        EnvironmentController street = Add<EnvironmentController>("Street");
+        for (int i = 0; i < street.cars.Length; i++) street.cars[i] = Obj("Car " + i, street.transform).transform;
     }
 
     /// <summary>A family member as the scene holds it: a character with its outfits, hair, beard and eyes.</summary>

@@ -54,9 +54,10 @@ namespace UnityEngine
             float dt = FrameTime;
             Time.Advance(dt);
             Physics.Step(dt);
-            foreach (MonoBehaviour b in Live<MonoBehaviour>())
+            MonoBehaviour[] behaviours = Live<MonoBehaviour>();
+            foreach (MonoBehaviour b in behaviours)
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; Send(b, "Start"); }
-            foreach (MonoBehaviour b in Live<MonoBehaviour>()) if (b.started && b.isActiveAndEnabled) Send(b, "Update");
+            foreach (MonoBehaviour b in behaviours) if (b.started && b.isActiveAndEnabled) Send(b, "Update");
             foreach (Invocation i in invokes.ToArray())
             {
                 if (i.due > Time.time + 1e-5f || !invokes.Contains(i)) continue;
@@ -66,8 +67,8 @@ namespace UnityEngine
             }
             foreach (Coroutine co in coroutines.ToArray()) if (co.Ready(false)) co.Step();
             if (frameUpdate != null) frameUpdate(dt);
-            foreach (Component c in Live<Component>()) if (c is ITickable t && c.gameObject.activeInHierarchy) t.Tick(dt);
-            foreach (MonoBehaviour b in Live<MonoBehaviour>()) if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate");
+            foreach (ITickable t in Live<ITickable>()) if (((Component)t).gameObject.activeInHierarchy) t.Tick(dt);
+            foreach (MonoBehaviour b in behaviours) if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate");
             foreach (Coroutine co in coroutines.ToArray()) if (co.Ready(true)) co.Step();
         }
 
@@ -77,12 +78,12 @@ namespace UnityEngine
             while (Time.time < end) Step();
         }
 
-        static List<T> Live<T>()
+        static T[] Live<T>()
         {
             var list = new List<T>();
             foreach (GameObject go in objects.ToArray())
-                if (go.activeInHierarchy) list.AddRange(go.components.OfType<T>());
-            return list;
+                if (go.activeInHierarchy) foreach (Component c in go.components) if (c is T t) list.Add(t);
+            return list.ToArray();
         }
 
         internal static void After(float t, Action action)

@@ -100,18 +100,20 @@ namespace UnityEngine
             Collider[] own = GetComponentsInChildren<Collider>().Where(c => c.Live && !c.isTrigger && c.attachedRigidbody == this).ToArray();
             var touching = new HashSet<Collider>();
             foreach (Collider mine in own)
+            {
+                Bounds me = mine.bounds;
                 foreach (Physics.Body other in solids)
                 {
-                    if (other.rigidbody == this) continue;
-                    Bounds me = mine.bounds;
-                    if (!Physics.Overlap(me, other.bounds)) continue;
+                    if (other.rigidbody == this || !Physics.Overlap(me, other.bounds)) continue;
                     if (step.y <= 0f && me.min.y - step.y >= other.bounds.max.y - 0.05f)
                     {
                         transform.position += new Vector3(0f, other.bounds.max.y - me.min.y, 0f);
                         velocity = new Vector3(velocity.x * 0.8f, 0f, velocity.z * 0.8f);
+                        me = mine.bounds;
                     }
                     touching.Add(other.collider);
                 }
+            }
             foreach (Collider c in touching)
                 if (!contacts.Contains(c))
                 {
@@ -179,12 +181,12 @@ namespace UnityEngine
             foreach (Rigidbody body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToArray())
                 body.Integrate(dt, solids);
             List<Body> live = Bodies();
+            List<Body> triggers = live.Where(b => b.collider.isTrigger).ToList();
             var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < live.Count; i++)
-                for (int j = i + 1; j < live.Count; j++)
+            foreach (Body a in triggers)
+                foreach (Body b in live)
                 {
-                    Body a = live[i], b = live[j];
-                    if (!a.collider.isTrigger && !b.collider.isTrigger) continue;
+                    if (b.collider == a.collider || (b.collider.isTrigger && b.collider.GetInstanceID() < a.collider.GetInstanceID())) continue;
                     Rigidbody ra = a.rigidbody, rb = b.rigidbody;
                     if ((ra == null && rb == null) || ra == rb || (ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions)) continue;
                     if (Overlap(a.bounds, b.bounds)) now.Add((a.collider, b.collider));

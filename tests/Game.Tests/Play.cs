@@ -16,6 +16,14 @@ public static class Play
         return Camera.main.ScreenToWorldPoint(s);
     }
 
+    /// <summary>The world point that many pixels above another one on screen, at the same depth.</summary>
+    public static Vector3 Above(Vector3 world, float pixels)
+    {
+        Vector3 s = Camera.main.WorldToScreenPoint(world);
+        s.y += pixels;
+        return Camera.main.ScreenToWorldPoint(s);
+    }
+
     public static void Drag(Vector3 from, Vector3 to, int steps = 20)
     {
         finger = Screen(from);
