@@ -78,6 +78,7 @@ public static class GameScene
         AmbientLight light = Wire(Add<AmbientLight>("AmbientLight"), "curtains");
         light.glow.AddComponent<MeshRenderer>();
         light.hourToTurnOnLights = 0.5f;
+        light.ambientColor.colorKeys = new[] { new GradientColorKey(Color.white, 0f), new GradientColorKey(new Color(0.2f, 0.2f, 0.4f), 1f) };
         AmbientLightSelection selector = Wire(Add<AmbientLightSelection>("AmbientLightSelection", camera, 0f, 0f, 5.5f), "ambientLight");
         selector.ambientLight = light;
         selector.topRightAnchor.SetParent(camera, false);

@@ -13,12 +13,22 @@ public class SceneTests : GameTest
     {
         manager = Program.Start();
         Engine.Run(5f);
+    }
+
+    static void ToPlaying()
+    {
         GameUIManager.instance.OnTapOnPlayButton();
         Engine.Run(10.5f);
     }
 
+    static T Find<T>(string name) where T : Component
+    {
+        return Object.FindObjectsOfType<T>().First(c => c.name == name);
+    }
+
     void ToRoom2WithDockOpen()
     {
+        ToPlaying();
         GameUIManager.instance.OnTapChangeRoomButton(1);
         Engine.Run(1.2f);
         Play.Tap(Dock.slider.transform.position);
@@ -85,5 +95,154 @@ public class SceneTests : GameTest
         Assert.DoesNotContain(son, SceneController.instance.GetRoom(2).RoomCharacters);
         Assert.True(button.gameObject.activeSelf);
         Assert.Same(button.view, son.transform.parent);
+    }
+
+    [Fact]
+    public void DayNightKnobDrivesTheLightTurnsLampsOnAndCollapsesAfterThreeSeconds()
+    {
+        ToPlaying();
+        AmbientLightSelection selector = GameDelegate.instance.ambientLightSelection;
+        GameObject nightLight = Find<AmbientLightReaction>("NightLight").target;
+        Color day = RenderSettings.ambientLight;
+        selector.OnTap();
+        Engine.Run(0.5f);
+        Assert.True(selector.knobDragDetector.activeSelf);
+        Assert.False(selector.tapDetector.activeSelf);
+
+        Vector3 knob = selector.sliderKnobTransform.position;
+        Play.DragAndDrop(knob, knob + Camera.main.transform.right * 1.2f);
+        Assert.Equal(-0.25f, selector.sliderKnobTransform.localPosition.x, 2);
+        Assert.NotEqual(day, RenderSettings.ambientLight);
+        Assert.True(AmbientLight.LightIsTurnedOn);
+        Assert.True(nightLight.activeSelf);
+        Assert.Equal(1f, selector.ambientLight.actualDayTime, 2);
+
+        Engine.Run(3.6f);
+        Assert.True(selector.tapDetector.activeSelf);
+        Assert.Equal(0.7f, selector.sliderGroup.localPosition.x, 2);
+    }
+
+    [Fact]
+    public void DraggingACurtainDetectorClosesItWithinItsLimitsAndDimsTheSunbeam()
+    {
+        ToPlaying();
+        Curtains curtains = Object.FindObjectOfType<Curtains>();
+        Transform left = curtains.transform.Find("LeftDetector");
+        curtains.ambientLight.UpdateLight(0f);
+        float open = curtains.Sunbeam.startColor.a;
+
+        Play.DragAndDrop(left.position, left.position + Vector3.right * 1f);
+        Assert.InRange(curtains.LeftCurtainView.localScale.x, 0.5f, 0.8f);
+        Assert.True(curtains.Sunbeam.startColor.a < open);
+
+        Play.DragAndDrop(left.position, left.position + Vector3.right * 6f);
+        Assert.Equal(1f, curtains.LeftCurtainView.localScale.x);
+        Assert.Equal(0.2f, curtains.RightCurtainView.localScale.x);
+    }
+
+    [Fact]
+    public void LampTapSwitchesItsLightWithASquashAndTapParticles()
+    {
+        ToPlaying();
+        ToggleLights lamp = Object.FindObjectOfType<ToggleLights>();
+        Play.Tap(lamp.transform.position);
+        Assert.True(lamp.LightObject.activeSelf);
+        Assert.True(lamp.LightView.localScale.x > 1.05f);
+        Assert.Contains(EffectsController.instance.TapParticles.GetComponentsInChildren<ParticleSystem>(), p => p.isPlaying);
+        Engine.Run(0.6f);
+        Assert.Equal(Vector3.one, lamp.LightView.localScale);
+
+        Play.Tap(lamp.transform.position);
+        Assert.False(lamp.LightObject.activeSelf);
+    }
+
+    [Fact]
+    public void ClothesDroppedOnAHeadSwapOutfitsWithTheCharacter()
+    {
+        ToPlaying();
+        Introduction introduction = GameDelegate.instance.GetComponent<Introduction>();
+        Clothes dress = introduction.MotherDress2;
+        Character mother = introduction.charactersGroup.Cast<Transform>().Select(t => t.GetComponent<Character>()).FirstOrDefault(c => c != null && c.CharacterType == CharacterType.Adult_Female)
+            ?? SceneController.instance.GetRoom(1).RoomCharacters.First(c => c.CharacterType == CharacterType.Adult_Female);
+        OutfitType worn = mother.characterOutfit, offered = dress.outfitType;
+
+        Play.DragAndDrop(dress.transform.position, Play.Below(mother.HeadPivot.position));
+        Assert.Equal(offered, mother.characterOutfit);
+        Assert.Equal(worn, dress.outfitType);
+        Assert.True(mother.GetComponent<CharacterOutfit>().Dress2Outfit[0].activeSelf == (offered == OutfitType.DRESS2));
+        Assert.Contains(SceneSound.instance.OnSuccess, AudioSource.played);
+        if (!mother.isSitting)
+        {
+            Engine.Run(0.6f);
+            Assert.Contains(SceneSound.instance.MotherChangeClothes, AudioSource.played);
+        }
+    }
+
+    [Fact]
+    public void HairColourBeardAndEyesShowExactlyOneChoiceEach()
+    {
+        Character father = SceneController.instance.GetRoom(1).GetComponentsInChildren<Character>(true).First(c => c.CharacterType == CharacterType.Adult_Male);
+        CharacterOutfit outfit = father.GetComponent<CharacterOutfit>();
+        outfit.ToggleHairCut(true);
+        outfit.ToggleHairColor(true);
+        Assert.Single(outfit.HairCuts, h => h.activeSelf);
+        Assert.True(outfit.HairCuts[5 * 4 + 3 - 1].activeSelf);
+
+        outfit.ToggleHairCut();
+        outfit.ToggleHairColor();
+        Assert.True(outfit.HairCuts[0 * 4 + 4 - 1].activeSelf);
+        outfit.ToggleBeard();
+        Assert.Single(outfit.Beards, b => b.activeSelf);
+        Assert.True(outfit.Beards[1 * 4 + 4 - 1].activeSelf);
+        outfit.SetRandomEyeColor();
+        Assert.Single(outfit.EyeColors, e => e.activeSelf);
+        outfit.ChangeOutfit(OutfitType.PIJAMA1);
+        Assert.True(outfit.Pijama1Outfit[0].activeSelf && !outfit.Shirt1Outfit[0].activeSelf);
+    }
+
+    [Fact]
+    public void EffectsTakeTheirParticlesInTurnAtTheTappedPoint()
+    {
+        EffectsController effects = EffectsController.instance;
+        Vector2 point = new Vector2(300f, 200f);
+        effects.ShowSuccessParticles(point);
+        effects.ShowSuccessParticles(point);
+        Transform first = effects.SuccessParticles.transform.GetChild(0), second = effects.SuccessParticles.transform.GetChild(1);
+        Assert.True(first.GetComponent<ParticleSystem>().isPlaying && second.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Equal(Camera.main.ScreenPointToRay(point).GetPoint(12f), first.position);
+        Assert.Equal(point.x, Play.Screen(second.position).x, 1);
+    }
+
+    [Fact]
+    public void StreetSendsOneCarAcrossThenTheNext()
+    {
+        EnvironmentController street = Object.FindObjectOfType<EnvironmentController>();
+        Transform car = street.cars.Single(c => c.gameObject.activeSelf);
+        Vector3 start = car.position;
+        Engine.Run(6.5f);
+        Assert.NotEqual(start.x, car.position.x);
+        Engine.Run(10f);
+        Assert.Single(street.cars, c => c.gameObject.activeSelf);
+        Assert.True(Mathf.Abs(car.position.x) > 19f || car != street.cars.Single(c => c.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void OrthographicCameraFramesTheScreenAndAnchorsPiecesToItsEdges()
+    {
+        LocateInEdge2D badge = null;
+        Engine.Build(() =>
+        {
+            Camera ui = SceneBuilder.Add<Camera>("UICamera");
+            ui.orthographic = true;
+            ui.gameObject.AddComponent<CameraController2D>();
+            badge = SceneBuilder.Add<LocateInEdge2D>("Badge", ui.transform);
+            badge.AdjustProperties = new[] { new LocateInEdge2D.EdgesToLocate { ToEdge = LocateInEdge2D.Edges.Right, Desviation = -1f } };
+            SceneBuilder.Add<KeepRotation>("Upright", badge.transform);
+        });
+        badge.transform.parent.rotation = Quaternion.Euler(0f, 0f, 30f);
+        Engine.Step();
+        Assert.Equal(6.4f, badge.transform.parent.GetComponent<Camera>().orthographicSize);
+        Assert.Equal(CameraController2D.Right.x - 1f, badge.transform.localPosition.x, 3);
+        Assert.Equal(Quaternion.identity, badge.GetComponentInChildren<KeepRotation>().transform.rotation);
     }
 }
