@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -21,4 +22,26 @@ public abstract class GameTest : IDisposable
     }
 
     public void Dispose() { Engine.Reset(); }
+}
+
+/// <summary>A test on the game's stage (camera, sounds, rooms) with the boot scene's kits, in the Playing state.</summary>
+public abstract class StageTest : GameTest
+{
+    protected StageTest()
+    {
+        BootScene.Build();
+        Object.Destroy(GameManager.instance.calviLioIntro);
+        Engine.Build(() => GameScene.Stage());
+        GameManager.instance.SetGameState(GameState.Playing);
+        Engine.Step();
+    }
+
+    /// <summary>Builds objects as a scene holds them and lets them start.</summary>
+    protected static T Scene<T>(System.Func<T> build)
+    {
+        T built = default(T);
+        Engine.Build(() => built = build());
+        Engine.Step();
+        return built;
+    }
 }

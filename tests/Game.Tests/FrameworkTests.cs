@@ -3,25 +3,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-public class FrameworkTests : GameTest
+public class FrameworkTests : StageTest
 {
-    public FrameworkTests()
-    {
-        BootScene.Build();
-        Object.Destroy(GameManager.instance.calviLioIntro);
-        Engine.Build(() => GameScene.Stage());
-        GameManager.instance.SetGameState(GameState.Playing);
-        Engine.Step();
-    }
-
-    static T Scene<T>(System.Func<T> build)
-    {
-        T built = default(T);
-        Engine.Build(() => built = build());
-        Engine.Step();
-        return built;
-    }
-
     static Interactable Item(float x, float y = 1f, string name = "Cup", params System.Type[] parts)
     {
         return Scene(() =>

@@ -40,7 +40,8 @@ public class SandwichReceiver : MonoBehaviour, IDragAndDropEvents
 		if(otherInteractable.InteractableType == InteractableType.COOKINGPOT) {
 			InteractableServing interactableServing = otherInteractable.GetComponent<InteractableServing>();
 			if(interactableServing.hasContent && !interactableServing.IsBusy && SandwichCluster.ActualClusterMembers==0) {
-				GameObject cookedDish = cookedDishPool.GetCookedDish().gameObject;
+				CookedDish pooledDish = cookedDishPool.GetCookedDish();
+				GameObject cookedDish = pooledDish != null ? pooledDish.gameObject : null;
 				if(cookedDish != null) {
 					cookedDish.GetComponent<CookedDish>().CopyDish(otherInteractable.GetComponent<Pot>().cookedDishInstance);
 					Interactable.interactableContainer.AddContent(cookedDish);

@@ -1,0 +1,214 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class KitchenTests : StageTest
+{
+    static Vector3 At(float x, float y = 1f) { return new Vector3(x, y, 0f); }
+
+    static void DropOn(Interactable item, Component receiver)
+    {
+        Play.DragAndDrop(item.transform.position, Play.Below(receiver.transform.position));
+        Engine.Run(0.3f);
+    }
+
+    static string State(Character c) { return c.GetComponent<Interactable>().View.GetComponent<Animator>().currentState; }
+
+    [Fact]
+    public void CatFoodFillsThePlateAndACatOnItEatsUntilItIsEmpty()
+    {
+        Interactable bag = Scene(() => Kitchen.Item("CatFood", At(8f), InteractableType.CAT_FOOD));
+        CatPlate_FoodReceiver plate = Scene(() => Kitchen.CatPlate(At(11f, 0.8f), bag));
+        Character cat = Scene(() => Props.Character("Cat", CharacterType.Cat, GameScene.Room(), At(13f)));
+
+        DropOn(bag, plate);
+        Engine.Run(1f);
+        Assert.True(plate.isFullOfFood);
+        Assert.Equal(Vector3.one, plate.CatPlateContent.localScale);
+        Assert.Contains(SceneSound.instance.CatFoodRefill, AudioSource.played);
+
+        DropOn(cat.GetComponent<Interactable>(), plate.captureCatPlate);
+        Assert.Equal("Cat Eating", State(cat));
+        Assert.Contains(SceneSound.instance.CharacterEating, AudioSource.played);
+        Engine.Run(4.5f);
+        Assert.False(plate.isFullOfFood);
+        Assert.Equal(0.5f, plate.CatPlateContent.localScale.x, 2);
+        Assert.Equal("Cat Idle Sit", State(cat));
+    }
+
+    [Fact]
+    public void IngredientsColourThePotUpToThreeServingsAndBreadIsRefused()
+    {
+        PotReceiver pot = Scene(() => Kitchen.Pot(At(11f)));
+        CookedDish dish = pot.CoockedDishInstance;
+        foreach (var food in new[] { RecipeIngredients.TOMATO, RecipeIngredients.LETTUCE, RecipeIngredients.EGG, RecipeIngredients.APPLE })
+        {
+            Interactable item = Scene(() => Kitchen.Food(food.ToString(), At(8f), InteractableType.COOKING_INGREDIENT, food));
+            DropOn(item, pot);
+        }
+        Assert.Equal(3, dish.numServings);
+        Assert.True(dish.creamContent.activeSelf && !dish.redContent.activeSelf && !dish.greenContent.activeSelf);
+        Assert.Equal(1f, dish.cookedDishContent.localScale.y, 3);
+        Assert.True(dish.interactableServing.hasContent);
+
+        Interactable bread = Scene(() => Kitchen.Food("Bread", At(8f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.BREAD));
+        DropOn(bread, pot);
+        Assert.True(bread.gameObject.activeSelf);
+        Assert.False(bread.GetBusy());
+    }
+
+    [Fact]
+    public void PotOnTheStoveSteamsWhileItHoldsFoodAndStopsWhenTakenOff()
+    {
+        PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
+        CookerSteam stove = Scene(() => Kitchen.Stove(At(11.5f, 0.6f), pot, null));
+        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
+        DropOn(tomato, pot);
+
+        DropOn(pot.potInteractable, stove);
+        Assert.True(pot.potInteractable.InteractableStorable.IsStored);
+        Assert.True(pot.steamParticles.isPlaying);
+        AudioSource sizzle = GameManager.instance.soundKit.GetComponents<AudioSource>().First(s => s.clip == SceneSound.instance.Cooking && s.isPlaying);
+        Assert.True(sizzle.loop);
+
+        Play.DragAndDrop(pot.potInteractable.transform.position, At(8f, 2f));
+        Assert.False(pot.steamParticles.isPlaying);
+        Assert.False(sizzle.isPlaying && sizzle.clip == SceneSound.instance.Cooking);
+    }
+
+    [Fact]
+    public void PanFriesAnEggGivesItBackAndAnEggThrownAwayIsRawAgain()
+    {
+        PanCluster pan = Scene(() => Kitchen.Pan(At(11f)));
+        Interactable egg = Scene(() => Kitchen.Egg(At(8f)));
+        PanReceiver receiver = pan.Interactable.GetComponentInChildren<PanReceiver>();
+
+        DropOn(egg, receiver);
+        EggIngredient fried = egg.GetComponent<EggIngredient>();
+        Assert.True(fried.friedEggView.activeSelf && !fried.rawEggView.activeSelf);
+        Assert.Same(egg.gameObject, pan.Interactable.interactableContainer.content);
+        Assert.True(pan.TouchDetectorCluster.activeSelf && !pan.TouchDetectorPan.activeSelf);
+        Assert.True(pan.steamParticles.isPlaying);
+
+        Play.DragAndDrop(pan.TouchDetectorCluster.transform.position, At(8f, 2f));
+        Engine.Run(1f);
+        Assert.Null(pan.Interactable.interactableContainer.content);
+        Assert.True(pan.TouchDetectorPan.activeSelf && !pan.TouchDetectorCluster.activeSelf);
+        Assert.False(pan.steamParticles.isPlaying);
+
+        egg.InteractableDisposable.Dispose();
+        Assert.True(fried.rawEggView.activeSelf && !fried.friedEggView.activeSelf);
+
+        Interactable pasta = Scene(() => Kitchen.Pasta(At(9f)));
+        DropOn(pasta, receiver);
+        Assert.True(pasta.GetComponent<SpaghettiIngredient>().boiledPastaView.activeSelf);
+        Assert.True(pasta.GetComponent<InteractableEdible>().allowToEat);
+    }
+
+    [Fact]
+    public void PotInTheOvenLightsItClosesTheDoorAndRingsAfterTwoSeconds()
+    {
+        PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
+        Cooker oven = Scene(() => Kitchen.Oven(At(11.5f, 0.6f)));
+        oven.OvenDoor.TapOnDoor();
+        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
+        DropOn(tomato, pot);
+
+        DropOn(pot.potInteractable, oven);
+        Assert.True(oven.OvenLight.activeSelf);
+        Assert.False(oven.OvenDoor.GetIfDoorOpen());
+        Engine.Run(2f);
+        Assert.Contains(SceneSound.instance.OnOvenFinished, AudioSource.played);
+        Assert.False(oven.OvenLight.activeSelf);
+    }
+
+    [Fact]
+    public void PotServedOnAPlatePutsAPooledDishOnItAndLosesAServing()
+    {
+        PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
+        SandwichReceiver plate = Scene(() => Kitchen.Plate(At(11f)));
+        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
+        DropOn(tomato, pot);
+        Interactable apple = Scene(() => Kitchen.Food("Apple", At(10f), InteractableType.FRUIT, RecipeIngredients.APPLE));
+        DropOn(apple, pot);
+
+        Play.DragAndDrop(pot.potInteractable.transform.position, Play.Below(plate.transform.position));
+        Engine.Run(1f);
+        CookedDish served = plate.Interactable.interactableContainer.content.GetComponent<CookedDish>();
+        Assert.True(served.creamContent.activeSelf && !served.redContent.activeSelf);
+        Assert.Equal(1, pot.CoockedDishInstance.numServings);
+        Assert.Contains(SceneSound.instance.Dish, AudioSource.played);
+    }
+
+    [Fact]
+    public void EmptyDishPoolLeavesThePlateEmptyWithoutErrors()
+    {
+        PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
+        SandwichReceiver plate = Scene(() => Kitchen.Plate(At(11f)));
+        foreach (CookedDish dish in plate.cookedDishPool.cookedDishes) dish.isOnDish = true;
+        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
+        DropOn(tomato, pot);
+
+        Play.DragAndDrop(pot.potInteractable.transform.position, Play.Below(plate.transform.position));
+        Assert.Empty(Engine.errors);
+        Assert.Null(plate.Interactable.interactableContainer.content);
+    }
+
+    [Fact]
+    public void PlatedDishDroppedOffAnyReceiverGoesBackToThePoolInSmoke()
+    {
+        PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
+        SandwichReceiver plate = Scene(() => Kitchen.Plate(At(11f)));
+        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
+        DropOn(tomato, pot);
+        Play.DragAndDrop(pot.potInteractable.transform.position, Play.Below(plate.transform.position));
+        Engine.Run(1f);
+        CookedDish served = plate.Interactable.interactableContainer.content.GetComponent<CookedDish>();
+
+        GameObject touch = plate.SandwichCluster.GetComponent<SandwichCluster>().TouchDetectorCluster;
+        Play.DragAndDrop(touch.transform.position, At(7f, 2f));
+        Assert.Contains(SceneSound.instance.OnSmoke, AudioSource.played);
+        Assert.False(served.gameObject.activeSelf);
+        Assert.Same(plate.cookedDishPool.transform, served.transform.parent);
+        Assert.False(served.isOnDish);
+        Assert.Null(plate.Interactable.interactableContainer.content);
+    }
+
+    [Fact]
+    public void IngredientsStackASandwichOfSevenLayersThatGoesBackToItsPoolWhenThrownAway()
+    {
+        SandwichReceiver plate = Scene(() => Kitchen.Plate(At(11f)));
+        for (int i = 0; i < 8; i++)
+        {
+            var food = i % 2 == 0 ? RecipeIngredients.BREAD : RecipeIngredients.TOMATO;
+            Interactable item = Scene(() => Kitchen.Food(food.ToString(), At(8f), InteractableType.COOKING_INGREDIENT, food));
+            DropOn(item, plate);
+        }
+        SandwichRecipe sandwich = plate.Interactable.interactableContainer.content.GetComponent<SandwichRecipe>();
+        Assert.Equal(7, sandwich.BreadSlices.Count(s => s.gameObject.activeSelf) + sandwich.TomatoSlices.Count(s => s.gameObject.activeSelf));
+
+        GameObject touch = plate.SandwichCluster.GetComponent<SandwichCluster>().TouchDetectorCluster;
+        Play.DragAndDrop(touch.transform.position, At(7f, 2f));
+        Assert.Same(SceneController.instance.GetActualRoom().transform, sandwich.transform.parent);
+
+        sandwich.GetComponent<InteractableDisposable>().Dispose();
+        Assert.False(sandwich.gameObject.activeSelf);
+        Assert.Same(plate.SandwichPool.transform, sandwich.transform.parent);
+        Assert.DoesNotContain(sandwich.BreadSlices, s => s.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void FruitGoesOnAnEmptyPlateOnly()
+    {
+        SandwichReceiver plate = Scene(() => Kitchen.Plate(At(11f)));
+        Interactable pear = Scene(() => Kitchen.Food("Pear", At(8f), InteractableType.FRUIT, RecipeIngredients.PEAR));
+        Interactable cake = Scene(() => Kitchen.Food("Cake", At(9f), InteractableType.FRUIT, RecipeIngredients.ORANGE));
+        DropOn(pear, plate);
+        Assert.Same(pear.gameObject, plate.Interactable.interactableContainer.content);
+        Assert.Same(plate.SandwichCluster.ClusterGroup, pear.transform.parent);
+
+        DropOn(cake, plate);
+        Assert.Same(pear.gameObject, plate.Interactable.interactableContainer.content);
+        Assert.NotSame(plate.SandwichCluster.ClusterGroup, cake.transform.parent);
+    }
+}
