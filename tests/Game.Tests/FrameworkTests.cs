@@ -153,6 +153,11 @@ public class FrameworkTests : StageTest
         Engine.Run(0.5f);
         Assert.Equal(2, box.ActualClusterMembers);
         Assert.Same(box.ClusterGroup, pulled.transform.parent);
+
+        foreach (Interactable apple in box.ClusterGroup.GetComponentsInChildren<Interactable>()) apple.DragAndDrop.BackToStartingPositionWhenReleased = true;
+        Play.DragAndDrop(box.transform.position, new Vector3(9f, 2.5f, 0f));
+        Engine.Run(0.5f);
+        Assert.Equal(2, box.ActualClusterMembers);
     }
 
     [Fact]
@@ -310,6 +315,10 @@ public class FrameworkTests : StageTest
         Assert.Equal("Adult Idle", animator.currentState);
         Assert.True(father.characterAnimation.EyesNormal.activeSelf);
         Assert.False(father.GetComponent<Interactable>().GetBusy());
+
+        float smallest = 1f;
+        for (int i = 0; i < 300; i++) { Engine.Step(); smallest = Mathf.Min(smallest, father.characterAnimation.EyesNormal.transform.localScale.y); }
+        Assert.True(smallest < 0.5f);
     }
 
     [Fact]

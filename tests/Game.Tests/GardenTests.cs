@@ -50,6 +50,10 @@ public class GardenTests : StageTest
         Play.Tap(fountain.transform.position);
         Assert.True(fountain.FountainParticles.activeSelf);
         Assert.Single(room.RoomAudioSources);
+        SceneController.instance.ChangeRoom(-1);
+        Engine.Run(1.7f);
+        Assert.Equal(0f, room.RoomAudioSources[0].volume);
+        Assert.False(room.RoomView.gameObject.activeSelf);
     }
 
     [Fact]

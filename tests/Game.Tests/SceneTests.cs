@@ -52,9 +52,11 @@ public class SceneTests : GameTest
 
         Play.Tap(Dock.slider.transform.position);
         Engine.Run(0.6f);
-        GameUIManager.instance.OnTapChangeRoomButton(1);
+        GameUIManager.instance.OnTapChangeRoomButton(-1);
         Engine.Run(1.2f);
         Assert.False(Dock.slider.dockOpened);
+        Assert.All(buttons, b => Assert.Same(SceneController.instance.GetRoom(1), b.originalCharacter.GetComponentInParent<RoomController>()));
+        Assert.All(buttons, b => Assert.False(b.originalCharacter.isCharacterInDock));
     }
 
     [Fact]
