@@ -202,4 +202,100 @@ public static class Kitchen
     {
         return Array.ConvertAll(Many(name, sandwich.View.transform, 7), g => g.transform);
     }
+
+    /// <summary>A tap target: a door handle or similar with its touch collider.</summary>
+    public static Door Door(string name, Transform parent, Vector3 localPosition)
+    {
+        Door door = Add<BoxCollider2D>(name + "Touch", parent, localPosition.x, localPosition.y, localPosition.z).gameObject.AddComponent<Door>();
+        door.DoorTransform = Obj(name, parent).transform;
+        door.ColliderScaleOpen = door.ColliderScaleClosed = Vector3.one;
+        door.ColliderPositionOpen = door.ColliderPositionClosed = localPosition;
+        door.DetectorsActivatedWhenOpened = new GameObject[0];
+        return door;
+    }
+
+    public static Toaster Toaster(Vector3 position)
+    {
+        Toaster toaster = Props.Receiver<Toaster>("Toaster", GameScene.Room(), position, new Vector3(1f, 2f, 1f));
+        Wire(toaster, "toasterCluster", "touchDetectorToaster");
+        toaster.steamParticles.playOnAwake = false;
+        toaster.toasterCluster = Add<ReceiverCluster>("ToasterCluster", toaster.transform);
+        toaster.toasterCluster.ClusterGroup = Obj("Group", toaster.toastGroup).transform;
+        toaster.toasterCluster.MaxClusterMembers = 1;
+        toaster.toasterCluster.gameObject.AddComponent<ToasterCluster>().toaster = toaster;
+        toaster.touchDetectorToaster = Obj("TouchDetector", toaster.transform, 0f, 0f, -0.6f);
+        Add<BoxCollider2D>("Touch", toaster.touchDetectorToaster.transform).gameObject.AddComponent<DragAndDropFromCluster>().Cluster = toaster.toasterCluster;
+        return toaster;
+    }
+
+    public static KitchenTap Tap(Vector3 position)
+    {
+        KitchenTap tap = Wire(Add<BoxCollider2D>("Tap", GameScene.Room(), position.x, position.y, position.z).gameObject.AddComponent<KitchenTap>(), "KitchenReceiver", "RoomController");
+        tap.RoomController = SceneController.instance.GetRoom(1);
+        KitchenTapReceiver receiver = Props.Receiver<KitchenTapReceiver>("Sink", GameScene.Room(), position + new Vector3(0f, -1f, 0f), new Vector3(1f, 2f, 1f));
+        receiver.KitchenTap = tap;
+        tap.KitchenReceiver = receiver.GetComponent<BoxCollider>();
+        tap.KitchenReceiver.enabled = false;
+        return tap;
+    }
+
+    /// <summary>A glass with its water, juice and tea, and the receiver a jug pours into.</summary>
+    public static InteractableDrinkable Glass(Vector3 position)
+    {
+        Interactable glass = Item("Glass", position, InteractableType.GLASS, typeof(InteractableDrinkable));
+        InteractableDrinkable drink = glass.GetComponent<InteractableDrinkable>();
+        drink.contentGroup = Obj("Content", glass.View.transform).transform;
+        drink.waterContent = Obj("Water", drink.contentGroup);
+        drink.juiceContent = Obj("Juice", drink.contentGroup);
+        drink.teaContent = Obj("Tea", drink.contentGroup);
+        ServingReceiver receiver = Props.Receiver<ServingReceiver>("GlassReceiver", glass.transform, position + Vector3.up * 0.4f, new Vector3(0.6f, 1f, 0.6f));
+        receiver.interactable = glass;
+        receiver.isDrink = true;
+        return drink;
+    }
+
+    public static Jug Jug(Vector3 position)
+    {
+        Interactable item = Item("Jug", position, InteractableType.GLASSFILLER, typeof(InteractableServing), typeof(Jug));
+        item.GetComponent<InteractableServing>().drinkType = DrinkTypes.JUICE;
+        item.GetComponent<Jug>().JugContent = Obj("JugContent", item.View.transform);
+        return item.GetComponent<Jug>();
+    }
+
+    public static KitchenTrash_DoorDelegate TrashCabinet(Vector3 position)
+    {
+        GameObject cabinet = Obj("TrashCabinet", GameScene.Room());
+        cabinet.transform.position = position;
+        Door door = Door("TrashDoor", cabinet.transform, new Vector3(0f, 0f, -0.8f));
+        KitchenTrash_DoorDelegate trash = door.gameObject.AddComponent<KitchenTrash_DoorDelegate>();
+        trash.KitchenTrash = Obj("Trash", cabinet.transform);
+        trash.TrashDetector = Props.Receiver<KitchenTrash>("TrashDetector", trash.KitchenTrash.transform, position, new Vector3(1f, 2f, 1f)).gameObject;
+        return trash;
+    }
+
+    public static Bin Bin(Vector3 position)
+    {
+        Bin bin = Props.Receiver<Bin>("Bin", GameScene.Room(), position, new Vector3(1f, 2f, 1f));
+        bin.BinTopView = Obj("Lid", bin.transform).transform;
+        bin.BinTopRotationOpen = new Vector3(-80f, 0f, 0f);
+        return bin;
+    }
+
+    public static Dishwasher_OpenClose Dishwasher(Vector3 position)
+    {
+        GameObject dishwasher = Obj("Dishwasher", GameScene.Room());
+        dishwasher.transform.position = position;
+        Dishwasher_OpenClose rack = Door("DishwasherDoor", dishwasher.transform, new Vector3(0f, 0f, -0.8f)).gameObject.AddComponent<Dishwasher_OpenClose>();
+        rack.DishwasherTray = Obj("Tray", dishwasher.transform, 0f, 0f, -0.22f).transform;
+        return rack;
+    }
+
+    public static SaltPepper_DropParticles Salt(Vector3 position)
+    {
+        Interactable salt = Item("Salt", position, InteractableType.GENERIC, typeof(SaltPepper_DropParticles));
+        SaltPepper_DropParticles shaker = salt.GetComponent<SaltPepper_DropParticles>();
+        shaker.VesselView = Obj("Vessel", salt.View.transform).transform;
+        shaker.Particles = Add<ParticleSystem>("Particles", shaker.VesselView).gameObject;
+        return shaker;
+    }
 }

@@ -211,4 +211,131 @@ public class KitchenTests : StageTest
         Assert.Same(pear.gameObject, plate.Interactable.interactableContainer.content);
         Assert.NotSame(plate.SandwichCluster.ClusterGroup, cake.transform.parent);
     }
+
+    [Fact]
+    public void BreadInTheToasterGoesDownSteamsPopsUpAndCanBeTakenOut()
+    {
+        Toaster toaster = Scene(() => Kitchen.Toaster(At(11f)));
+        Interactable bread = Scene(() => Kitchen.Food("Bread", At(8f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.BREAD));
+        DropOn(bread, toaster);
+        Assert.False(toaster.isEmpty);
+        Engine.Run(1.3f);
+        Assert.Equal(-0.2f, toaster.toasterButton.localPosition.y, 2);
+        Assert.True(toaster.steamParticles.isPlaying);
+        Assert.Contains(SceneSound.instance.ToasterDown, AudioSource.played);
+        Engine.Run(1.8f);
+        Assert.Contains(SceneSound.instance.ToasterUp, AudioSource.played);
+        Assert.False(toaster.steamParticles.isPlaying);
+        Assert.False(bread.GetBusy());
+
+        Play.DragAndDrop(toaster.touchDetectorToaster.transform.position, At(8f, 2f));
+        Assert.True(toaster.isEmpty);
+        Assert.Null(bread.InteractableCluster.ParentCluster);
+    }
+
+    [Fact]
+    public void TapRunsTheWaterAsARoomSoundAndUnderItAPotIsWashedAndAJugRefilled()
+    {
+        KitchenTap tap = Scene(() => Kitchen.Tap(At(11f, 2.5f)));
+        PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
+        Jug jug = Scene(() => Kitchen.Jug(At(9f)));
+        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
+        DropOn(tomato, pot);
+        for (int i = 0; i < 3; i++) jug.OnServedContent();
+        Assert.False(jug.JugContent.activeSelf);
+
+        Play.Tap(tap.transform.position);
+        Assert.True(tap.IsRunningWater && tap.Water.activeSelf);
+        Assert.Single(SceneController.instance.GetRoom(1).RoomAudioSources, s => s.clip == SceneSound.instance.RunningWater && s.loop);
+
+        DropOn(pot.potInteractable, tap.KitchenReceiver);
+        Assert.False(pot.potInteractable.GetComponent<InteractableServing>().hasContent);
+        Assert.Equal(0, pot.CoockedDishInstance.numServings);
+        DropOn(jug.GetComponent<Interactable>(), tap.KitchenReceiver);
+        Assert.True(jug.JugContent.activeSelf);
+        Assert.Contains(SceneSound.instance.JarRefill, AudioSource.played);
+
+        Play.Tap(tap.transform.position);
+        Assert.False(tap.IsRunningWater);
+        Assert.Empty(SceneController.instance.GetRoom(1).RoomAudioSources);
+    }
+
+    [Fact]
+    public void JugPoursIntoGlassesAndIsEmptyAfterThree()
+    {
+        Jug jug = Scene(() => Kitchen.Jug(At(8f)));
+        InteractableDrinkable[] glasses = { Scene(() => Kitchen.Glass(At(10.5f))), Scene(() => Kitchen.Glass(At(11.5f))), Scene(() => Kitchen.Glass(At(12.5f))) };
+        Engine.Run(0.5f);
+        foreach (InteractableDrinkable glass in glasses)
+        {
+            Play.Drag(jug.transform.position, Play.Below(glass.transform.position + Vector3.up * 0.4f));
+            Engine.Run(1f);
+            Play.MoveTo(At(7f, 2f));
+            Play.Release();
+            Assert.True(glass.juiceContent.activeSelf && glass.contentGroup.gameObject.activeSelf);
+        }
+        Assert.False(jug.JugContent.activeSelf);
+        Assert.False(jug.GetComponent<InteractableServing>().hasContent);
+    }
+
+    [Fact]
+    public void TrashCabinetDoorOpensTheBinAndAnItemDroppedInGoesInSmoke()
+    {
+        KitchenTrash_DoorDelegate cabinet = Scene(() => Kitchen.TrashCabinet(At(11f, 0.8f)));
+        Interactable peel = Scene(() => Kitchen.Item("Peel", At(8f), InteractableType.FRUIT, typeof(InteractableDisposable)));
+        Assert.False(cabinet.TrashDetector.activeSelf);
+        Play.Tap(cabinet.transform.position);
+        Engine.Run(0.5f);
+        Assert.True(cabinet.TrashDetector.activeSelf);
+        Assert.Equal(-0.5f, cabinet.KitchenTrash.transform.localPosition.z, 2);
+
+        DropOn(peel, cabinet.TrashDetector.transform);
+        Assert.Contains(SceneSound.instance.OnSmoke, AudioSource.played);
+        Assert.True(peel.GetBusy());
+        Play.Tap(cabinet.transform.position);
+        Engine.Run(0.5f);
+        Assert.False(cabinet.TrashDetector.activeSelf);
+    }
+
+    [Fact]
+    public void BinLidOpensWhileADisposableHoversAndTheItemIsDisposedOnDrop()
+    {
+        Bin bin = Scene(() => Kitchen.Bin(At(11f, 0.8f)));
+        Interactable peel = Scene(() => Kitchen.Item("Peel", At(8f), InteractableType.FRUIT, typeof(InteractableDisposable)));
+        Play.Drag(peel.transform.position, Play.Below(bin.transform.position));
+        Engine.Run(0.5f);
+        Assert.Equal(280f, bin.BinTopView.localEulerAngles.x, 1);
+        Play.Release();
+        Assert.Contains(SceneSound.instance.OnSmoke, AudioSource.played);
+        Assert.True(peel.GetBusy());
+        Engine.Run(0.5f);
+        Assert.Equal(0f, bin.BinTopView.localEulerAngles.x, 1);
+    }
+
+    [Fact]
+    public void DishwasherRackSlidesOutWithItsDoor()
+    {
+        Dishwasher_OpenClose dishwasher = Scene(() => Kitchen.Dishwasher(At(11f, 0.8f)));
+        Play.Tap(dishwasher.transform.position);
+        Engine.Run(0.4f);
+        Assert.Equal(-1f, dishwasher.DishwasherTray.localPosition.z, 2);
+        Play.Tap(dishwasher.transform.position);
+        Engine.Run(0.4f);
+        Assert.Equal(-0.22f, dishwasher.DishwasherTray.localPosition.z, 2);
+    }
+
+    [Fact]
+    public void SaltShakesWithParticlesWhileDraggedAndRestsOnDrop()
+    {
+        SaltPepper_DropParticles salt = Scene(() => Kitchen.Salt(At(10f)));
+        Play.Drag(salt.transform.position, At(11f, 2.5f));
+        Engine.Run(0.5f);
+        Assert.True(salt.Particles.activeSelf);
+        Assert.True(salt.Particles.GetComponent<ParticleSystem>().isPlaying);
+        Assert.InRange(salt.VesselView.localEulerAngles.z, 165f, 195f);
+        Play.Release();
+        Engine.Run(0.3f);
+        Assert.False(salt.Particles.activeSelf);
+        Assert.Equal(Vector3.zero, salt.VesselView.localPosition);
+    }
 }
