@@ -104,7 +104,7 @@ namespace UnityEngine
                 Bounds me = mine.bounds;
                 foreach (Physics.Body other in solids)
                 {
-                    if (other.rigidbody == this || !Physics.Overlap(me, other.bounds)) continue;
+                    if (other.rigidbody == this || other.collider.transform.IsChildOf(transform) || !Physics.Overlap(me, other.bounds)) continue;
                     if (step.y <= 0f && me.min.y - step.y >= other.bounds.max.y - 0.05f)
                     {
                         transform.position += new Vector3(0f, other.bounds.max.y - me.min.y, 0f);
