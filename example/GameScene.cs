@@ -94,7 +94,7 @@ public static class GameScene
         Transform room = scene.GetRoom(1).transform;
         GameObject director = Obj("GameDelegate");
         Introduction introduction = director.AddComponent<Introduction>();
-        introduction.charactersGroup = Obj("Characters", room).transform;
+        introduction.charactersGroup = Obj("Characters", room, -RoomDistance, 1f).transform;
         for (int i = 0; i < family.Length; i++) Member(family[i], familyTypes[i], introduction.charactersGroup, new Vector3(RoomDistance + i - 2.5f, 1f, 1f));
         foreach (Transform member in introduction.charactersGroup) DockButton(scene.characterSelectionDock, member.GetComponent<Character>());
         introduction.sofa = Props.Seat("Sofa", room, new Vector3(RoomDistance - 2f, 1f, 1.5f));

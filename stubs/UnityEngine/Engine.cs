@@ -31,6 +31,7 @@ namespace UnityEngine
             Time.Reset();
             Physics.Reset();
             Input.Reset();
+            Random.InitState(0);
             if (reset != null) reset();
         }
 

@@ -105,7 +105,7 @@ namespace UnityEngine
                 foreach (Physics.Body other in solids)
                 {
                     if (other.rigidbody == this || other.collider.transform.IsChildOf(transform) || !Physics.Overlap(me, other.bounds)) continue;
-                    if (step.y <= 0f && me.min.y - step.y >= other.bounds.max.y - 0.05f)
+                    if (step.y <= 0f && me.center.y >= other.bounds.max.y)
                     {
                         transform.position += new Vector3(0f, other.bounds.max.y - me.min.y, 0f);
                         velocity = new Vector3(velocity.x * 0.8f, 0f, velocity.z * 0.8f);

@@ -111,7 +111,6 @@ public class GardenTests : StageTest
         foreach (Interactable tool in new[] { shovel, seeds, can })
         {
             Play.DragAndDrop(tool.transform.position, Play.Below(orchard.transform.position));
-            System.Console.WriteLine("DBG " + tool.name + " pos " + tool.transform.position + " busy " + tool.GetBusy() + " state " + typeof(Orchard).GetField("state", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(orchard) + " errors " + string.Join(";", Engine.errors));
             Engine.Run(4f);
         }
         return orchard;

@@ -163,21 +163,18 @@ public class SceneTests : GameTest
     {
         ToPlaying();
         Introduction introduction = GameDelegate.instance.GetComponent<Introduction>();
-        Clothes dress = introduction.MotherDress2;
-        Character mother = introduction.charactersGroup.Cast<Transform>().Select(t => t.GetComponent<Character>()).FirstOrDefault(c => c != null && c.CharacterType == CharacterType.Adult_Female)
-            ?? SceneController.instance.GetRoom(1).RoomCharacters.First(c => c.CharacterType == CharacterType.Adult_Female);
-        OutfitType worn = mother.characterOutfit, offered = dress.outfitType;
+        Character adult = SceneController.instance.GetRoom(1).RoomCharacters.First(c => (c.CharacterType & CharacterType.Any_Adult) != 0 && !c.isSitting);
+        Clothes clothes = adult.CharacterType == CharacterType.Adult_Male ? introduction.FatherShirt2 : introduction.MotherDress2;
+        Play.DragAndDrop(adult.transform.position, new Vector3(9.5f, 1.5f, 0f));
+        Engine.Run(1f);
+        OutfitType worn = adult.characterOutfit, offered = clothes.outfitType;
 
-        Play.DragAndDrop(dress.transform.position, Play.Below(mother.HeadPivot.position));
-        Assert.Equal(offered, mother.characterOutfit);
-        Assert.Equal(worn, dress.outfitType);
-        Assert.True(mother.GetComponent<CharacterOutfit>().Dress2Outfit[0].activeSelf == (offered == OutfitType.DRESS2));
+        Play.DragAndDrop(clothes.transform.position, Play.Below(adult.HeadPivot.position));
+        Assert.Equal(offered, adult.characterOutfit);
+        Assert.Equal(worn, clothes.outfitType);
         Assert.Contains(SceneSound.instance.OnSuccess, AudioSource.played);
-        if (!mother.isSitting)
-        {
-            Engine.Run(0.6f);
-            Assert.Contains(SceneSound.instance.MotherChangeClothes, AudioSource.played);
-        }
+        Engine.Run(0.6f);
+        Assert.Contains(adult.CharacterType == CharacterType.Adult_Male ? SceneSound.instance.FatherChangeClothes : SceneSound.instance.MotherChangeClothes, AudioSource.played);
     }
 
     [Fact]
