@@ -80,6 +80,9 @@ public static class SceneBuilder
         if (!typeof(Component).IsAssignableFrom(type) || type.Assembly != typeof(Component).Assembly) return null;
         bool ui = type == typeof(RectTransform) || typeof(Graphic).IsAssignableFrom(type) || type == typeof(CanvasGroup);
         GameObject go = ui ? UI(name, parent) : Obj(name, parent);
-        return type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : (object)go.AddComponent(type);
+        if (type == typeof(Transform) || type == typeof(RectTransform)) return go.transform;
+        Component part = go.AddComponent(type);
+        if (part is ParticleSystem particles) particles.playOnAwake = false;
+        return part;
     }
 }

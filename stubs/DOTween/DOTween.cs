@@ -129,7 +129,7 @@ namespace DG.Tweening
 
     public sealed class Sequence : Tween
     {
-        class Item { public float at; public Tween tween; public TweenCallback callback; }
+        class Item { public float at; public Tween tween; public TweenCallback callback; public bool fired; }
         readonly List<Item> items = new List<Item>();
         float lastTime = -1f;
 
@@ -160,13 +160,13 @@ namespace DG.Tweening
         internal override void ApplyAt(float t, float localTime, bool fire)
         {
             float time = t * duration;
-            if (localTime < lastTime) { foreach (Item i in items) if (i.tween != null) i.tween.completed = false; lastTime = -1f; }
+            if (localTime < lastTime) { foreach (Item i in items) { i.fired = false; if (i.tween != null) i.tween.completed = false; } lastTime = -1f; }
             foreach (Item i in items.ToArray())
             {
                 if (killed) return;
                 if (i.callback != null)
                 {
-                    if (fire && i.at > lastTime && i.at <= time + 1e-6f) Fire(i.callback);
+                    if (fire && !i.fired && i.at <= time + 1e-6f) { i.fired = true; Fire(i.callback); }
                 }
                 else if (time >= i.at && !i.tween.killed && (!i.tween.completed || lastTime < i.at))
                 {

@@ -1,7 +1,8 @@
 using UnityEngine;
 using DG.Tweening;
+using UnityEngine.EventSystems;
 
-public class Bathroom_Tap : MonoBehaviour
+public class Bathroom_Tap : MonoBehaviour, IPointerClickHandler
 {
     public GameObject Water;
     public GameObject Tap;
@@ -9,6 +10,11 @@ public class Bathroom_Tap : MonoBehaviour
 
     public bool IsRunningWater { get; private set; }
     private AudioSource runningWaterSource;
+
+    void IPointerClickHandler.OnPointerClick(PointerEventData eventData)
+    {
+        OnTap(this, System.EventArgs.Empty);
+    }
 
     public void OnTap(object obj, System.EventArgs ev)
     {
