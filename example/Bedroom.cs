@@ -45,10 +45,16 @@ public static class Bedroom
         cradle.rejectionDirection = Vector3.back;
         cradle.rejectionMultiplier = Vector3.one;
         cradle.rejectionForce = 50f;
+        Blanket<CradleTouchDetector>(seat).cradle = cradle;
+        return cradle;
+    }
+
+    /// <summary>The blanket's touch area at the foot of a bed, with the detector that pulls it.</summary>
+    static T Blanket<T>(CaptureCharacter seat) where T : Component
+    {
         BoxCollider2D blanket = Add<BoxCollider2D>("BlanketTouch", seat.transform, 0f, -0.4f, -0.8f);
         blanket.size = new Vector2(1f, 0.4f);
-        blanket.gameObject.AddComponent<CradleTouchDetector>().cradle = cradle;
-        return cradle;
+        return blanket.gameObject.AddComponent<T>();
     }
 
     public static KidsBed KidsBed(Vector3 position, bool allowPlush)
@@ -58,9 +64,7 @@ public static class Bedroom
         bed.allowPlush = allowPlush;
         bed.rejectionDirection = Vector3.one;
         bed.rejectionForce = 50f;
-        BoxCollider2D blanket = Add<BoxCollider2D>("BlanketTouch", seat.transform, 0f, -0.4f, -0.8f);
-        blanket.size = new Vector2(1f, 0.4f);
-        blanket.gameObject.AddComponent<KidsBedTouchDetector>().bed = bed;
+        Blanket<KidsBedTouchDetector>(seat).bed = bed;
         return bed;
     }
 
