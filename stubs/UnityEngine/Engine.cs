@@ -54,10 +54,10 @@ namespace UnityEngine
         {
             float dt = FrameTime;
             Time.Advance(dt);
-            Physics.Step(dt);
             MonoBehaviour[] behaviours = Live<MonoBehaviour>();
             foreach (MonoBehaviour b in behaviours)
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; Send(b, "Start"); }
+            Physics.Step(dt);
             foreach (MonoBehaviour b in behaviours) if (b.started && b.isActiveAndEnabled) Send(b, "Update");
             foreach (Invocation i in invokes.ToArray())
             {

@@ -174,12 +174,20 @@ public class BedroomTests : StageTest
     public void ClosetAndWardrobeDoorsLetTheirClothesBeTouchedOnlyWhileOpenAndAWallDoorOpensOnATap()
     {
         Clothes shirt = Scene(() => GameScene.Outfit("Shirt", CharacterType.Adult_Male, OutfitType.SHIRT2, 0f));
-        Door closet = Scene(() => Bedroom.Door("Closet", At(8f, 1.5f), typeof(ClosetDoor)));
-        closet.GetComponent<ClosetDoor>().closetClothes = new[] { shirt };
-        Door wardrobe = Scene(() => Bedroom.Door("Wardrobe", At(11f, 1.5f), typeof(WardrobeDoors)));
-        wardrobe.GetComponent<WardrobeDoors>().wardrobeClothes = new[] { shirt };
+        Door closet = Scene(() =>
+        {
+            Door door = Bedroom.Door("Closet", At(8f, 1.5f), typeof(ClosetDoor));
+            door.GetComponent<ClosetDoor>().closetClothes = new[] { shirt };
+            return door;
+        });
+        Door wardrobe = Scene(() =>
+        {
+            Door door = Bedroom.Door("Wardrobe", At(11f, 1.5f), typeof(WardrobeDoors));
+            door.GetComponent<WardrobeDoors>().wardrobeClothes = new[] { shirt };
+            return door;
+        });
         DoorTapDetector wallDoor = Scene(() => Bedroom.WallDoor(At(12.5f, 1.5f)));
-        closet.GetComponent<ClosetDoor>().OnDoorChanged(false);
+        Assert.False(shirt.interactable.TouchCollider.enabled);
 
         Play.Tap(closet.transform.position);
         Assert.True(shirt.interactable.TouchCollider.enabled);

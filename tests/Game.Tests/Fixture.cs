@@ -21,7 +21,12 @@ public abstract class GameTest : IDisposable
         foreach (FieldInfo f in typeof(ZenraNia.StoreKit).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
     }
 
-    public void Dispose() { Engine.Reset(); }
+    public void Dispose()
+    {
+        var errors = Engine.errors.ToArray();
+        Engine.Reset();
+        Assert.Empty(errors);
+    }
 }
 
 /// <summary>A test on the game's stage (camera, sounds, rooms) with the boot scene's kits, in the Playing state.</summary>

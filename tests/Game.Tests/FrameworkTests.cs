@@ -361,5 +361,14 @@ public class FrameworkTests : StageTest
         Engine.Run(0.3f);
         Assert.Equal(1f, plate.View.transform.localScale.x, 2);
         Assert.True(plateReceiver.activeSelf);
+
+        Interactable balloon = Item(11f, 2.5f, "Balloon", typeof(UseGravityOnCollision));
+        Engine.Run(1f);
+        Assert.Equal(2.5f, balloon.transform.position.y, 2);
+        Assert.False(balloon.SurfaceCollider.enabled);
+        Play.DragAndDrop(balloon.transform.position, new Vector3(12f, 2.5f, 0f));
+        Assert.True(balloon.SurfaceCollider.enabled);
+        Engine.Run(1.5f);
+        Assert.True(balloon.transform.position.y < 1f);
     }
 }
