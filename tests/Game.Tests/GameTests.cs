@@ -94,6 +94,8 @@ public class GameTests : GameTest
         GameUIManager.instance.OnTapOnParentalControlButton();
         Engine.Run(0.5f);
         Assert.Same(UIController.instance.parentalGate, UIController.instance.actualPopup);
+        ShellTests.PassGate();
+        Assert.Same(UIController.instance.parentalControl, UIController.instance.actualPopup);
     }
 
     [Fact]
@@ -113,7 +115,19 @@ public class GameTests : GameTest
         Assert.Equal(0f, introduction.houseDoor.localEulerAngles.y, 1);
         Assert.Contains(SceneSound.instance.KnockDoor, AudioSource.played);
         Assert.False(GameUIManager.instance.GameIntroGroup.activeSelf);
-        Assert.True(GameDelegate.instance.ambientLightSelection.tapDetector.activeSelf);
+        Assert.Equal(0f, GameDelegate.instance.ambientLightSelection.transform.localPosition.x, 2);
+        Assert.Equal(0f, introduction.dockSlider.dockTransform.localPosition.y, 2);
+        foreach (CharacterOutfit outfit in introduction.charactersGroup.GetComponentsInChildren<CharacterOutfit>(true))
+        {
+            Assert.Single(outfit.HairCuts, h => h.activeSelf);
+            Assert.Single(outfit.EyeColors, e => e.activeSelf);
+        }
+        var family = SceneController.instance.GetRoom(1).RoomCharacters;
+        OutfitType father = family.First(c => c.CharacterType == CharacterType.Adult_Male).characterOutfit;
+        OutfitType mother = family.First(c => c.CharacterType == CharacterType.Adult_Female).characterOutfit;
+        Assert.Contains(father, new[] { OutfitType.SHIRT1, OutfitType.SHIRT2 });
+        Assert.Contains(mother, new[] { OutfitType.DRESS1, OutfitType.DRESS2 });
+        Assert.True(father == OutfitType.SHIRT2 || mother == OutfitType.DRESS2);
     }
 
     [Fact]
