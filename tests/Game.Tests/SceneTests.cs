@@ -50,8 +50,11 @@ public class SceneTests : GameTest
         Assert.False(Dock.slider.dockOpened);
         Assert.All(buttons, b => Assert.Equal(-1.3f, b.view.localPosition.y, 2));
 
-        Play.Tap(Dock.slider.transform.position);
+        Vector3 slider = Dock.slider.transform.position;
+        Play.DragAndDrop(slider, Play.Above(slider, 150f));
         Engine.Run(0.6f);
+        Assert.True(Dock.slider.dockOpened);
+        Assert.Equal(0.83f, Dock.slider.dockTransform.localPosition.y, 2);
         GameUIManager.instance.OnTapChangeRoomButton(-1);
         Engine.Run(1.2f);
         Assert.False(Dock.slider.dockOpened);
@@ -73,6 +76,10 @@ public class SceneTests : GameTest
         Assert.True(son.GetComponent<Interactable>().DragAndDrop.IsDragging);
         Assert.Contains(EffectsController.instance.DustParticles.GetComponentsInChildren<ParticleSystem>(), p => p.isPlaying);
         Assert.False(button.gameObject.activeSelf);
+        Engine.Run(0.3f);
+        float[] places = Dock.characterSelectionButtons.Where(b => b.gameObject.activeSelf).Select(b => b.transform.localPosition.x).OrderBy(x => x).ToArray();
+        Assert.Equal(5, places.Length);
+        Assert.All(places.Skip(1).Zip(places, (a, b) => a - b), gap => Assert.Equal(0.7f, gap, 2));
 
         Vector3 before = son.transform.position;
         Play.MoveTo(new Vector3(21f, 2.5f, 0f));
