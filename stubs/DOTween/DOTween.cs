@@ -36,10 +36,6 @@ namespace DG.Tweening
         internal float elapsed;
         int completedLoops;
 
-        public bool IsActive() { return !killed; }
-        public bool IsPlaying() { return !killed && playing && !completed; }
-        public float Duration() { return duration; }
-
         public void Kill() { Kill(false); }
         public void Kill(bool complete)
         {
@@ -146,16 +142,9 @@ namespace DG.Tweening
             return this;
         }
         public Sequence Append(Tween t) { return Add(duration, t); }
-        public Sequence Join(Tween t) { return Add(items.Count == 0 ? 0f : items[items.Count - 1].at, t); }
         public Sequence Insert(float atPosition, Tween t) { return Add(atPosition, t); }
         public Sequence AppendInterval(float interval) { duration += interval; return this; }
         public Sequence AppendCallback(TweenCallback callback) { items.Add(new Item { at = duration, callback = callback }); return this; }
-        public Sequence InsertCallback(float atPosition, TweenCallback callback)
-        {
-            items.Add(new Item { at = atPosition, callback = callback });
-            duration = Math.Max(duration, atPosition);
-            return this;
-        }
 
         internal override void ApplyAt(float t, float localTime, bool fire)
         {

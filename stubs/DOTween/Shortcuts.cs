@@ -75,14 +75,6 @@ namespace DG.Tweening
                 }
             });
         }
-        public static Tweener DORotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast)
-        {
-            return To(t, duration, () =>
-            {
-                Quaternion from = t.rotation, to = Quaternion.Euler(end);
-                return e => t.rotation = Quaternion.SlerpUnclamped(from, to, e);
-            });
-        }
 
         static Sequence Jump(Transform t, Func<Vector3> get, Action<Vector3> set, Vector3 end, float power, int jumps, float duration)
         {
@@ -167,10 +159,6 @@ namespace DG.Tweening
         {
             return Vector(t, () => t.anchoredPosition, v => t.anchoredPosition = v, a => new Vector3(end, a.y), duration);
         }
-        public static Tweener DOAnchorPosY(this RectTransform t, float end, float duration, bool snapping = false)
-        {
-            return Vector(t, () => t.anchoredPosition, v => t.anchoredPosition = v, a => new Vector3(a.x, end), duration);
-        }
 
         public static Tweener DOFade(this AudioSource s, float end, float duration) { return Float(s, () => s.volume, v => s.volume = v, end, duration); }
         public static Tweener DOFade(this CanvasGroup g, float end, float duration) { return Float(g, () => g.alpha, v => g.alpha = v, end, duration); }
@@ -195,6 +183,5 @@ namespace DG.Tweening
             return Tint(m, () => m.GetColor(property), c => m.SetColor(property, c), a => end, duration);
         }
         public static Tweener DOColor(this Light l, Color end, float duration) { return Tint(l, () => l.color, c => l.color = c, a => end, duration); }
-        public static Tweener DOIntensity(this Light l, float end, float duration) { return Float(l, () => l.intensity, v => l.intensity = v, end, duration); }
     }
 }

@@ -6,7 +6,5 @@ namespace UnityStandardAssets.ImageEffects
 {
     public class BlurOptimized : Behaviour
     {
-        public float blurSize = 3f;
-        public int blurIterations = 2, downsample = 1;
     }
 }

@@ -112,7 +112,6 @@ namespace UnityEngine
         {
             return Values.TryGetValue(key, out string v) ? v : defaultValue;
         }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
@@ -132,8 +131,6 @@ namespace UnityEngine
     public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
     [AttributeUsage(AttributeTargets.Class)]
     public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)]
-    public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Field)]
     public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
     [AttributeUsage(AttributeTargets.Class)]

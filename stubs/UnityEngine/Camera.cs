@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f;
         public bool orthographic;
-        public Color backgroundColor = Color.black;
 
         public static Camera main
         {

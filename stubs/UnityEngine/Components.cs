@@ -32,7 +32,6 @@ namespace UnityEngine
             isPlaying = clip != null;
             if (clip != null) played.Add(clip);
         }
-        public void PlayOneShot(AudioClip oneShot) { if (oneShot != null) played.Add(oneShot); }
         public void Stop() { isPlaying = false; time = 0f; }
         public void Pause() { isPlaying = false; }
         void OnEnable() { if (playOnAwake && clip != null) Play(); }
@@ -52,7 +51,6 @@ namespace UnityEngine
         internal string name;
         public float length { get; internal set; }
         public float normalizedTime { get; internal set; }
-        public bool IsName(string n) { return name == n; }
     }
 
     public class Animator : Behaviour, ITickable
@@ -121,13 +119,10 @@ namespace UnityEngine
         public float duration = 1f;
         public Color startColor = Color.white;
         public bool isPlaying { get; private set; }
-        public int emitted { get; private set; }
         float time;
 
         public void Play() { isPlaying = true; time = 0f; }
         public void Stop() { isPlaying = false; }
-        public void Clear() { emitted = 0; }
-        public void Emit(int count) { emitted += count; }
         void OnEnable() { if (playOnAwake) Play(); }
         void OnDisable() { isPlaying = false; }
         void ITickable.Tick(float dt)
@@ -139,14 +134,11 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
 
     public class Sprite : Object
     {
         public static Sprite Create(string name) { return new Sprite { name = name }; }
     }
-
-    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -164,7 +156,6 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : Color.white; }
         public void SetColor(string property, Color c) { colors[property] = c; }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public Vector2 GetTextureOffset(string property) { return offsets.TryGetValue(property, out Vector2 v) ? v : Vector2.zero; }
         public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
     }
@@ -177,7 +168,6 @@ namespace UnityEngine
         public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
         public int sortingOrder;
         public Material sharedMaterial { get { return shared[0]; } set { shared = new[] { value }; instanced = false; } }
-        public Material[] sharedMaterials { get { return shared; } set { shared = value; instanced = false; } }
         public Material material
         {
             get
@@ -191,13 +181,11 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
     public enum LightType { Directional, Point, Spot }

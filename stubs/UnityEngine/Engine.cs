@@ -179,10 +179,8 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float fixedDeltaTime { get { return Engine.FrameTime; } set { } }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         public static int frameCount { get; private set; }
-        public static float timeScale = 1f;
         static float levelLoadTime;
         internal static void LevelLoaded() { levelLoadTime = time; }
         internal static void Reset() { time = 0f; deltaTime = 0f; frameCount = 0; levelLoadTime = 0f; }

@@ -38,7 +38,6 @@ namespace UnityEngine
             else if (obj is Component c && !(c is Transform)) c.gameObject.RemoveComponent(c);
             else obj.destroyed = true;
         }
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null, false); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
@@ -167,10 +166,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         }
 
         internal static GameObject Clone(GameObject source, Transform parent, bool worldPositionStays)
@@ -313,11 +308,7 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (var co in coroutines.ToArray()) co.Stop(); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

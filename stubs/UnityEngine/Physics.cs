@@ -220,10 +220,4 @@ namespace UnityEngine
             return Math.Abs(local.x - offset.x) <= size.x * 0.5f && Math.Abs(local.y - offset.y) <= size.y * 0.5f;
         }
     }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override bool Contains(Vector2 local) { return (local - offset).magnitude <= radius; }
-    }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex { get; internal set; }
         public string name { get; internal set; }
-        public bool isLoaded { get { int index = buildIndex; return SceneManager.loaded.Any(s => s.buildIndex == index); } }
     }
 
     public static class SceneManager
@@ -170,7 +169,6 @@ namespace UnityEngine
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
-        public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
     }
 }
 

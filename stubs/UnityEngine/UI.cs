@@ -1,11 +1,8 @@
 // Stand-in for UnityEngine.UI and the canvas types: Graphic, Image, Text, CanvasGroup, Canvas.
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
         public int sortingOrder;
     }
 
@@ -21,8 +18,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class Image : Graphic
@@ -36,6 +31,5 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 }
