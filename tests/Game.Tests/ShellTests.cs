@@ -166,6 +166,11 @@ public class ShellTests : GameTest
         Assert.Contains("https://twitter.com/kidsgamesexample", Application.openedURLs);
         Assert.Equal(5, Application.openedURLs.Count);
 
+        panel.OnTapRestoreButton();
+        Engine.Run(0.5f);
+        Assert.Equal("Not purchases found", UI.infoTextWindow.infoLabel.text);
+        UI.infoTextWindow.OnNeutralButtonTap();
+        Engine.Run(0.5f);
         panel.OnTapCloseButton();
         Engine.Run(0.5f);
         Assert.False(panel.gameObject.activeSelf);
