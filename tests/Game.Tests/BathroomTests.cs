@@ -2,27 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BathroomTests : StageTest
+public class BathroomTests : RoomTest
 {
-    const float X = GameScene.RoomDistance * Bathroom.Room;
+    public BathroomTests() : base(Bathroom.Room) { }
 
-    public BathroomTests()
-    {
-        SceneController.instance.ChangeRoom(Bathroom.Room - 1);
-        Engine.Run(1.2f);
-    }
-
-    static Vector3 At(float dx, float y = 1f) { return new Vector3(X + dx, y, 0f); }
-
-    static Character Kid(float dx)
+    Character Kid(float dx)
     {
         return Scene(() => GameScene.Member("Son", CharacterType.Kid_Male, GameScene.Room(Bathroom.Room), At(dx)));
-    }
-
-    static void DropOn(Component item, Component target)
-    {
-        Play.DragAndDrop(item.transform.position, Play.Below(target.transform.position));
-        Engine.Run(0.4f);
     }
 
     static void TakeOff(CaptureCharacter seat, Vector3 to)

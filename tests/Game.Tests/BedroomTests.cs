@@ -11,12 +11,6 @@ public class BedroomTests : StageTest
         return Scene(() => GameScene.Member(name, type, GameScene.Room(), At(x)));
     }
 
-    static void DropOn(Component item, Component target)
-    {
-        Play.DragAndDrop(item.transform.position, Play.Below(target.transform.position));
-        Engine.Run(0.4f);
-    }
-
     static void HandTo(Character character, BedPlush plush)
     {
         DropOn(plush, character.LeftArmReceiver);

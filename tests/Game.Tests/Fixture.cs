@@ -41,6 +41,13 @@ public abstract class StageTest : GameTest
         Engine.Step();
     }
 
+    /// <summary>A player drops an item on a target: the finger goes where the dragged item shows over the target.</summary>
+    protected static void DropOn(Component item, Component target)
+    {
+        Play.DragAndDrop(item.transform.position, Play.Below(target.transform.position));
+        Engine.Run(0.4f);
+    }
+
     /// <summary>Builds objects as a scene holds them and lets them start.</summary>
     protected static T Scene<T>(System.Func<T> build)
     {
@@ -49,4 +56,19 @@ public abstract class StageTest : GameTest
         Engine.Step();
         return built;
     }
+}
+
+/// <summary>A stage test played in another room: the camera has moved there, and At places things from its centre.</summary>
+public abstract class RoomTest : StageTest
+{
+    readonly float centre;
+
+    protected RoomTest(int room)
+    {
+        SceneController.instance.ChangeRoom(room - SceneController.instance.GetActualRoomNumber());
+        Engine.Run(1.2f);
+        centre = GameScene.RoomDistance * room;
+    }
+
+    protected Vector3 At(float dx, float y = 1f, float z = 0f) { return new Vector3(centre + dx, y, z); }
 }

@@ -2,17 +2,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class GardenTests : StageTest
+public class GardenTests : RoomTest
 {
-    const float X = GameScene.RoomDistance * Garden.Room;
-
-    public GardenTests()
-    {
-        SceneController.instance.ChangeRoom(Garden.Room - 1);
-        Engine.Run(1.2f);
-    }
-
-    static Vector3 At(float dx, float y = 1f, float z = 0f) { return new Vector3(X + dx, y, z); }
+    public GardenTests() : base(Garden.Room) { }
 
     [Fact]
     public void BirdHouseTapPlaysAnAnimationAndTakesNoTapUntilDone()
@@ -100,7 +92,7 @@ public class GardenTests : StageTest
     }
 
     /// <summary>Dig, sow carrots and water: the orchard grows carrots into its dispensers.</summary>
-    static Orchard GrowCarrots()
+    Orchard GrowCarrots()
     {
         Orchard orchard = Scene(() => Garden.Orchard(At(0f, 0.5f, -2f)));
         Interactable shovel = Scene(() => Garden.Tool("Shovel", At(-3f), InteractableType.SHOVEL));

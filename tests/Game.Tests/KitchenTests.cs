@@ -6,12 +6,6 @@ public class KitchenTests : StageTest
 {
     static Vector3 At(float x, float y = 1f) { return new Vector3(x, y, 0f); }
 
-    static void DropOn(Interactable item, Component receiver)
-    {
-        Play.DragAndDrop(item.transform.position, Play.Below(receiver.transform.position));
-        Engine.Run(0.3f);
-    }
-
     static string State(Character c) { return c.GetComponent<Interactable>().View.GetComponent<Animator>().currentState; }
 
     [Fact]
