@@ -78,18 +78,25 @@ public static class Kitchen
         return dish;
     }
 
+    /// <summary>The receiver inside a pot, pan or plate, hidden while its host is dragged.</summary>
+    static T Inside<T>(Interactable host, Vector3 position) where T : Component
+    {
+        T receiver = Props.Receiver<T>(typeof(T).Name, host.transform, position + Vector3.up * 0.4f, new Vector3(0.8f, 0.4f, 0.8f));
+        host.gameObject.AddComponent<InteractableReceiver>().Receiver = receiver.gameObject;
+        return receiver;
+    }
+
     /// <summary>The pot: a storable serving pot with its content and the receiver food is dropped in.</summary>
     public static PotReceiver Pot(Vector3 position)
     {
         Interactable pot = Item("Pot", position, InteractableType.COOKINGPOT, typeof(InteractableServing), typeof(InteractableStorable));
         Pot serving = pot.gameObject.AddComponent<Pot>();
         serving.cookedDishInstance = Dish(Obj("CookedDish", pot.View.transform), pot.View.transform, pot.GetComponent<InteractableServing>());
-        PotReceiver receiver = Props.Receiver<PotReceiver>("PotReceiver", pot.transform, position + Vector3.up * 0.4f, new Vector3(0.8f, 0.4f, 0.8f));
+        PotReceiver receiver = Inside<PotReceiver>(pot, position);
         receiver.potInteractable = pot;
         receiver.CoockedDishInstance = serving.cookedDishInstance;
         receiver.steamParticles = Add<ParticleSystem>("Steam", pot.transform);
         receiver.steamParticles.playOnAwake = false;
-        pot.gameObject.AddComponent<InteractableReceiver>().Receiver = receiver.gameObject;
         return receiver;
     }
 
@@ -147,10 +154,9 @@ public static class Kitchen
         events.steamParticles.playOnAwake = false;
         events.TouchDetectorPan = pan.TouchCollider.gameObject;
         events.TouchDetectorCluster = touch;
-        PanReceiver receiver = Props.Receiver<PanReceiver>("PanReceiver", pan.transform, position + Vector3.up * 0.4f, new Vector3(0.8f, 0.4f, 0.8f));
+        PanReceiver receiver = Inside<PanReceiver>(pan, position);
         receiver.interactable = pan;
         receiver.panCluster = cluster;
-        pan.gameObject.AddComponent<InteractableReceiver>().Receiver = receiver.gameObject;
         return events;
     }
 
@@ -163,10 +169,9 @@ public static class Kitchen
         events.Interactable = plate;
         events.TouchDetectorDish = plate.TouchCollider.gameObject;
         events.TouchDetectorCluster = touch;
-        SandwichReceiver receiver = Props.Receiver<SandwichReceiver>("PlateReceiver", plate.transform, position + Vector3.up * 0.4f, new Vector3(0.8f, 0.4f, 0.8f));
+        SandwichReceiver receiver = Inside<SandwichReceiver>(plate, position);
         receiver.Interactable = plate;
         receiver.SandwichCluster = cluster;
-        plate.gameObject.AddComponent<InteractableReceiver>().Receiver = receiver.gameObject;
 
         receiver.cookedDishPool = Add<CookedDishPool>("CookedDishPool", GameScene.Room());
         receiver.cookedDishPool.cookedDishes = new CookedDish[2];

@@ -182,7 +182,7 @@ namespace DG.Tweening
         }
 
         internal static void Add(Tween t) { tweens.Add(t); }
-        internal static void Send(TweenCallback c) { Engine.Run(c, () => c()); }
+        internal static void Send(TweenCallback c) { Engine.Guard(() => c()); }
 
         public static Sequence Sequence() { return new Sequence(); }
 

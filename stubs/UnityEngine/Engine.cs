@@ -64,7 +64,7 @@ namespace UnityEngine
                 if (i.due > Time.time + 1e-5f || !invokes.Contains(i)) continue;
                 if (i.repeat > 0f) i.due += i.repeat; else invokes.Remove(i);
                 if (i.owner is Object o && !o) { invokes.Remove(i); continue; }
-                Run(i.owner, i.action);
+                Guard(i.action);
             }
             foreach (Coroutine co in coroutines.ToArray()) if (co.Ready(false)) co.Step();
             if (frameUpdate != null) frameUpdate(dt);
@@ -141,14 +141,15 @@ namespace UnityEngine
             MethodInfo m = Find(c.GetType(), name);
             if (m == null) return;
             object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
-            Run(c, () =>
+            Guard(() =>
             {
                 object result = m.Invoke(c, args);
                 if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
             });
         }
 
-        internal static void Run(object owner, Action action)
+        /// <summary>Runs game code as Unity does: an exception is logged and kept, and the frame goes on.</summary>
+        internal static void Guard(Action action)
         {
             try { action(); }
             catch (Exception e)
@@ -241,7 +242,7 @@ namespace UnityEngine
             {
                 IEnumerator top = stack.Peek();
                 bool more = false;
-                Engine.Run(owner, () => more = top.MoveNext());
+                Engine.Guard(() => more = top.MoveNext());
                 if (!more || done)
                 {
                     if (done) return;

@@ -46,7 +46,7 @@ namespace UnityEngine.EventSystems
         {
             if (target == null || !target.activeInHierarchy) return false;
             var handlers = target.GetComponents<T>().Where(h => Receives(h as Component)).ToArray();
-            foreach (T h in handlers) Engine.Run(target, () => functor(h, eventData));
+            foreach (T h in handlers) Engine.Guard(() => functor(h, eventData));
             return handlers.Length > 0;
         }
 
