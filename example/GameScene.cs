@@ -48,7 +48,7 @@ public static class GameScene
         scene.characterSelectionDock = dock;
         Wire(Add<EffectsController>("EffectsController"));
         foreach (GameObject pool in new[] { EffectsController.instance.TapParticles, EffectsController.instance.DustParticles, EffectsController.instance.SuccessParticles })
-            for (int i = 0; i < 3; i++) Add<ParticleSystem>("Particle " + i, pool.transform);
+            for (int i = 0; i < 3; i++) Burst(Obj("Particle " + i, pool.transform));
         return scene;
     }
 

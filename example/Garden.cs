@@ -20,7 +20,7 @@ public static class Garden
     public static Tree_ReleaseLeaves Tree(Vector3 position)
     {
         Tree_ReleaseLeaves tree = Wire(Tappable<Tree_ReleaseLeaves>("Tree", position));
-        tree.LeavesParticlesBurst.AddComponent<ParticleSystem>();
+        Burst(tree.LeavesParticlesBurst);
         return tree;
     }
 

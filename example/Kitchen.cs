@@ -14,12 +14,16 @@ public static class Kitchen
         return item;
     }
 
-    /// <summary>Food: an ingredient that goes in pans, pots and clusters and is disposed when used.</summary>
+    /// <summary>Food: an ingredient that goes in pans, pots and clusters and is disposed when used. It starts in the
+    /// dispenser the kitchen holds it in, a cluster taken from through its touch area, and goes back there when used.</summary>
     public static Interactable Food(string name, Vector3 position, InteractableType type, RecipeIngredients ingredient, params Type[] parts)
     {
         Interactable item = Item(name, position, type, typeof(InteractableIngredient), typeof(InteractableCluster), typeof(InteractableDisposable));
         item.GetComponent<InteractableIngredient>().IngredientType = ingredient;
         foreach (Type part in parts) item.gameObject.AddComponent(part);
+        Transform dispenser = Obj(name + "Dispenser", GameScene.Room()).transform;
+        dispenser.position = position;
+        item.transform.SetParent(Holder(dispenser, dispenser, out _).ClusterGroup, true);
         return item;
     }
 
@@ -90,6 +94,7 @@ public static class Kitchen
     public static PotReceiver Pot(Vector3 position)
     {
         Interactable pot = Item("Pot", position, InteractableType.COOKINGPOT, typeof(InteractableServing), typeof(InteractableStorable));
+        pot.GetComponent<InteractableServing>().ServingRotation = new Vector3(0f, 0f, 30f);
         Pot serving = pot.gameObject.AddComponent<Pot>();
         serving.cookedDishInstance = Dish(Obj("CookedDish", pot.View.transform), pot.View.transform, pot.GetComponent<InteractableServing>());
         PotReceiver receiver = Inside<PotReceiver>(pot, position);
@@ -100,22 +105,28 @@ public static class Kitchen
         return receiver;
     }
 
-    /// <summary>A storage spot with one medium slot (a stove ring or the oven).</summary>
-    public static ReceiverStorable Storage(string name, Vector3 position)
+    /// <summary>A storage spot with a medium slot for each ring side by side (the stove's two rings, the oven's one).</summary>
+    public static ReceiverStorable Storage(string name, Vector3 position, int rings = 1)
     {
-        ReceiverStorable storage = Props.Receiver<ReceiverStorable>(name, GameScene.Room(), position, new Vector3(1.2f, 0.6f, 1.2f));
+        ReceiverStorable storage = Props.Receiver<ReceiverStorable>(name, GameScene.Room(), position, new Vector3(1.2f * rings, 0.6f, 1.2f));
         storage.DestinationsSmall = new Transform[0];
-        storage.DestinationsMedium = new[] { Obj("Slot", storage.transform, 0f, 0.3f).transform };
+        storage.DestinationsMedium = new Transform[rings];
+        for (int i = 0; i < rings; i++) storage.DestinationsMedium[i] = Obj("Slot " + i, storage.transform, 1.2f * (i - (rings - 1) / 2f), 0.3f).transform;
         storage.DestinationsBig = new Transform[0];
         storage.InteractablesStoredOnStart = new InteractableStorable[0];
         return storage;
     }
 
+    /// <summary>The stove: two rings, the pan (if any) standing on the first from the start.</summary>
     public static CookerSteam Stove(Vector3 position, PotReceiver pot, PanCluster pan)
     {
-        CookerSteam stove = Storage("Stove", position).gameObject.AddComponent<CookerSteam>();
+        ReceiverStorable rings = Storage("Stove", position, 2);
+        CookerSteam stove = rings.gameObject.AddComponent<CookerSteam>();
         stove.potReceiver = pot;
         stove.panCluster = pan;
+        if (pan == null) return stove;
+        pan.Interactable.transform.position = rings.DestinationsMedium[0].position;
+        rings.InteractablesStoredOnStart = new[] { pan.Interactable.GetComponent<InteractableStorable>() };
         return stove;
     }
 
@@ -126,19 +137,22 @@ public static class Kitchen
         oven.OvenLight = Obj("OvenLight", oven.transform);
         oven.OvenDoor = Add<BoxCollider2D>("OvenDoorTouch", oven.transform, 0f, 0f, -0.8f).gameObject.AddComponent<Door>();
         oven.OvenDoor.DoorTransform = Obj("OvenDoor", oven.transform).transform;
-        oven.OvenDoor.ColliderScaleOpen = oven.OvenDoor.ColliderScaleClosed = Vector3.one;
-        oven.OvenDoor.ColliderPositionOpen = oven.OvenDoor.ColliderPositionClosed = oven.OvenDoor.transform.localPosition;
+        oven.OvenDoor.ColliderScaleClosed = Vector3.one;
+        oven.OvenDoor.ColliderPositionClosed = oven.OvenDoor.transform.localPosition;
+        // Open, the door lies below the oven, and so does its touch area.
+        oven.OvenDoor.ColliderScaleOpen = new Vector3(1f, 0.4f, 1f);
+        oven.OvenDoor.ColliderPositionOpen = new Vector3(0f, -0.7f, -0.8f);
         oven.OvenDoor.DetectorsActivatedWhenOpened = new GameObject[0];
         return oven;
     }
 
-    /// <summary>A cluster on a pan or plate, taken out through its own touch area.</summary>
-    static ReceiverCluster Holder(Interactable host, out GameObject touch)
+    /// <summary>A cluster on a pan, plate or dispenser, taken out through its own touch area.</summary>
+    static ReceiverCluster Holder(Transform host, Transform view, out GameObject touch)
     {
-        ReceiverCluster cluster = Add<ReceiverCluster>("Cluster", host.transform);
-        cluster.ClusterGroup = Obj("Group", host.View.transform, 0f, 0.2f).transform;
+        ReceiverCluster cluster = Add<ReceiverCluster>("Cluster", host);
+        cluster.ClusterGroup = Obj("Group", view, 0f, 0.2f).transform;
         cluster.MaxClusterMembers = 1;
-        touch = Obj("ClusterTouch", host.transform, 0f, 0f, -0.3f);
+        touch = Obj("ClusterTouch", host, 0f, 0f, -0.3f);
         Add<BoxCollider2D>("Touch", touch.transform).gameObject.AddComponent<DragAndDropFromCluster>().Cluster = cluster;
         return cluster;
     }
@@ -147,7 +161,7 @@ public static class Kitchen
     public static PanCluster Pan(Vector3 position)
     {
         Interactable pan = Item("Pan", position, InteractableType.COOKINGPAN, typeof(InteractableContainer), typeof(InteractableStorable));
-        ReceiverCluster cluster = Holder(pan, out GameObject touch);
+        ReceiverCluster cluster = Holder(pan.transform, pan.View.transform, out GameObject touch);
         PanCluster events = cluster.gameObject.AddComponent<PanCluster>();
         events.Interactable = pan;
         events.steamParticles = Add<ParticleSystem>("Steam", pan.transform);
@@ -164,7 +178,7 @@ public static class Kitchen
     public static SandwichReceiver Plate(Vector3 position)
     {
         Interactable plate = Item("Plate", position, InteractableType.GENERIC, typeof(InteractableContainer));
-        ReceiverCluster cluster = Holder(plate, out GameObject touch);
+        ReceiverCluster cluster = Holder(plate.transform, plate.View.transform, out GameObject touch);
         SandwichCluster events = cluster.gameObject.AddComponent<SandwichCluster>();
         events.Interactable = plate;
         events.TouchDetectorDish = plate.TouchCollider.gameObject;
@@ -187,7 +201,7 @@ public static class Kitchen
         receiver.SandwichPool.Sandwiches = new SandwichRecipe[2];
         for (int i = 0; i < 2; i++)
         {
-            Interactable item = Item("Sandwich " + i, position, InteractableType.SANDWICH, typeof(InteractableCluster), typeof(InteractableDisposable));
+            Interactable item = Item("Sandwich " + i, position, InteractableType.SANDWICH, typeof(InteractableCluster), typeof(InteractableDisposable), typeof(InteractableEdible));
             item.transform.SetParent(receiver.SandwichPool.transform, true);
             SandwichRecipe recipe = item.gameObject.AddComponent<SandwichRecipe>();
             recipe.SandwichPool = receiver.SandwichPool;
@@ -263,6 +277,7 @@ public static class Kitchen
     {
         Interactable item = Item("Jug", position, InteractableType.GLASSFILLER, typeof(InteractableServing), typeof(Jug));
         item.GetComponent<InteractableServing>().drinkType = DrinkTypes.JUICE;
+        item.GetComponent<InteractableServing>().ServingRotation = new Vector3(0f, 0f, 45f);
         item.GetComponent<Jug>().JugContent = Obj("JugContent", item.View.transform);
         return item.GetComponent<Jug>();
     }

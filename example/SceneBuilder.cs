@@ -35,6 +35,15 @@ public static class SceneBuilder
         return objects;
     }
 
+    /// <summary>A one-shot effect (a tap, a puff, a burst): one short run, where Unity's default loops.</summary>
+    public static ParticleSystem Burst(GameObject go)
+    {
+        ParticleSystem particles = go.AddComponent<ParticleSystem>();
+        particles.loop = false;
+        particles.duration = 1f;
+        return particles;
+    }
+
     public static AudioClip Clip(string name, float seconds = 0.5f)
     {
         return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);

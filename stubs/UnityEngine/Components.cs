@@ -115,8 +115,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component, ITickable
     {
-        public bool loop, playOnAwake = true;
-        public float duration = 1f;
+        public bool loop = true, playOnAwake = true;
+        public float duration = 5f;
         public Color startColor = Color.white;
         public bool isPlaying { get; private set; }
         float time;

@@ -8,6 +8,14 @@ public class KitchenTests : StageTest
 
     static string State(Character c) { return c.GetComponent<Interactable>().View.GetComponent<Animator>().currentState; }
 
+    /// <summary>A food in its dispenser, settled there before a finger takes it.</summary>
+    static Interactable Food(RecipeIngredients food, float x, InteractableType type = InteractableType.COOKING_INGREDIENT)
+    {
+        Interactable item = Scene(() => Kitchen.Food(food.ToString(), At(x), type, food));
+        Engine.Run(0.3f);
+        return item;
+    }
+
     [Fact]
     public void CatFoodFillsThePlateAndACatOnItEatsUntilItIsEmpty()
     {
@@ -35,17 +43,19 @@ public class KitchenTests : StageTest
     {
         PotReceiver pot = Scene(() => Kitchen.Pot(At(11f)));
         CookedDish dish = pot.CoockedDishInstance;
-        foreach (var food in new[] { RecipeIngredients.TOMATO, RecipeIngredients.LETTUCE, RecipeIngredients.EGG, RecipeIngredients.APPLE })
+        var foods = new[] { RecipeIngredients.TOMATO, RecipeIngredients.LETTUCE, RecipeIngredients.EGG, RecipeIngredients.APPLE };
+        for (int i = 0; i < foods.Length; i++)
         {
-            Interactable item = Scene(() => Kitchen.Food(food.ToString(), At(8f), InteractableType.COOKING_INGREDIENT, food));
+            Interactable item = Food(foods[i], 6f + i);
             DropOn(item, pot);
+            Assert.Same(item.InteractableCluster.ParentCluster.ClusterGroup, item.transform.parent);
         }
         Assert.Equal(3, dish.numServings);
         Assert.True(dish.creamContent.activeSelf && !dish.redContent.activeSelf && !dish.greenContent.activeSelf);
         Assert.Equal(1f, dish.cookedDishContent.localScale.y, 3);
         Assert.True(dish.interactableServing.hasContent);
 
-        Interactable bread = Scene(() => Kitchen.Food("Bread", At(8f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.BREAD));
+        Interactable bread = Food(RecipeIngredients.BREAD, 10f);
         DropOn(bread, pot);
         Assert.True(bread.gameObject.activeSelf);
         Assert.False(bread.GetBusy());
@@ -56,11 +66,11 @@ public class KitchenTests : StageTest
     {
         PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
         CookerSteam stove = Scene(() => Kitchen.Stove(At(11.5f, 0.6f), pot, null));
-        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
-        DropOn(tomato, pot);
+        DropOn(Food(RecipeIngredients.TOMATO, 10f), pot);
 
         DropOn(pot.potInteractable, stove);
         Assert.True(pot.potInteractable.InteractableStorable.IsStored);
+        Engine.Run(3f);
         Assert.True(pot.steamParticles.isPlaying);
         AudioSource sizzle = GameManager.instance.soundKit.GetComponents<AudioSource>().First(s => s.clip == SceneSound.instance.Cooking && s.isPlaying);
         Assert.True(sizzle.loop);
@@ -74,7 +84,10 @@ public class KitchenTests : StageTest
     public void PanFriesAnEggGivesItBackAndAnEggThrownAwayIsRawAgain()
     {
         PanCluster pan = Scene(() => Kitchen.Pan(At(11f)));
+        Scene(() => Kitchen.Stove(At(11.5f, 0.6f), null, pan));
+        Assert.True(pan.Interactable.InteractableStorable.IsStored);
         Interactable egg = Scene(() => Kitchen.Egg(At(8f)));
+        Engine.Run(0.3f);
         PanReceiver receiver = pan.Interactable.GetComponentInChildren<PanReceiver>();
 
         DropOn(egg, receiver);
@@ -94,6 +107,7 @@ public class KitchenTests : StageTest
         Assert.True(fried.rawEggView.activeSelf && !fried.friedEggView.activeSelf);
 
         Interactable pasta = Scene(() => Kitchen.Pasta(At(9f)));
+        Engine.Run(0.3f);
         DropOn(pasta, receiver);
         Assert.True(pasta.GetComponent<SpaghettiIngredient>().boiledPastaView.activeSelf);
         Assert.True(pasta.GetComponent<InteractableEdible>().allowToEat);
@@ -104,9 +118,8 @@ public class KitchenTests : StageTest
     {
         PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
         Cooker oven = Scene(() => Kitchen.Oven(At(11.5f, 0.6f)));
-        oven.OvenDoor.TapOnDoor();
-        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
-        DropOn(tomato, pot);
+        Play.Tap(oven.OvenDoor.transform.position);
+        DropOn(Food(RecipeIngredients.TOMATO, 10f), pot);
 
         DropOn(pot.potInteractable, oven);
         Assert.True(oven.OvenLight.activeSelf);
@@ -114,6 +127,11 @@ public class KitchenTests : StageTest
         Engine.Run(2f);
         Assert.Contains(SceneSound.instance.OnOvenFinished, AudioSource.played);
         Assert.False(oven.OvenLight.activeSelf);
+
+        Play.Tap(oven.OvenDoor.transform.position);
+        Assert.True(oven.OvenDoor.GetIfDoorOpen());
+        Play.DragAndDrop(pot.potInteractable.transform.position, At(8f, 2f));
+        Assert.False(pot.potInteractable.InteractableStorable.IsStored);
     }
 
     [Fact]
@@ -121,9 +139,9 @@ public class KitchenTests : StageTest
     {
         PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
         SandwichReceiver plate = Scene(() => Kitchen.Plate(At(11f)));
-        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
+        Interactable tomato = Food(RecipeIngredients.TOMATO, 10f);
         DropOn(tomato, pot);
-        Interactable apple = Scene(() => Kitchen.Food("Apple", At(10f), InteractableType.FRUIT, RecipeIngredients.APPLE));
+        Interactable apple = Food(RecipeIngredients.APPLE, 9f, InteractableType.FRUIT);
         DropOn(apple, pot);
 
         Play.DragAndDrop(pot.potInteractable.transform.position, Play.Below(plate.transform.position));
@@ -140,7 +158,7 @@ public class KitchenTests : StageTest
         PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
         SandwichReceiver plate = Scene(() => Kitchen.Plate(At(11f)));
         foreach (CookedDish dish in plate.cookedDishPool.cookedDishes) dish.isOnDish = true;
-        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
+        Interactable tomato = Food(RecipeIngredients.TOMATO, 10f);
         DropOn(tomato, pot);
 
         Play.DragAndDrop(pot.potInteractable.transform.position, Play.Below(plate.transform.position));
@@ -153,7 +171,7 @@ public class KitchenTests : StageTest
     {
         PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
         SandwichReceiver plate = Scene(() => Kitchen.Plate(At(11f)));
-        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
+        Interactable tomato = Food(RecipeIngredients.TOMATO, 10f);
         DropOn(tomato, pot);
         Play.DragAndDrop(pot.potInteractable.transform.position, Play.Below(plate.transform.position));
         Engine.Run(1f);
@@ -169,48 +187,48 @@ public class KitchenTests : StageTest
     }
 
     [Fact]
-    public void IngredientsStackASandwichOfSevenLayersThatGoesBackToItsPoolWhenThrownAway()
+    public void IngredientsStackASandwichOfSevenLayersThatIsEatenAndGoesBackToItsPool()
     {
         SandwichReceiver plate = Scene(() => Kitchen.Plate(At(11f)));
-        for (int i = 0; i < 8; i++)
-        {
-            var food = i % 2 == 0 ? RecipeIngredients.BREAD : RecipeIngredients.TOMATO;
-            Interactable item = Scene(() => Kitchen.Food(food.ToString(), At(8f), InteractableType.COOKING_INGREDIENT, food));
-            DropOn(item, plate);
-        }
+        Character son = Scene(() => GameScene.Member("Son", CharacterType.Kid_Male, GameScene.Room(), At(7f) + Vector3.forward * 1.5f));
+        Interactable bread = Food(RecipeIngredients.BREAD, 9f), tomato = Food(RecipeIngredients.TOMATO, 13f);
+        for (int i = 0; i < 8; i++) DropOn(i % 2 == 0 ? bread : tomato, plate);
         SandwichRecipe sandwich = plate.Interactable.interactableContainer.content.GetComponent<SandwichRecipe>();
         Assert.Equal(7, sandwich.BreadSlices.Count(s => s.gameObject.activeSelf) + sandwich.TomatoSlices.Count(s => s.gameObject.activeSelf));
 
         GameObject touch = plate.SandwichCluster.GetComponent<SandwichCluster>().TouchDetectorCluster;
-        Play.DragAndDrop(touch.transform.position, At(7f, 2f));
+        Play.Drag(touch.transform.position, Play.Below(son.HeadPivot.position));
+        // The sandwich, taken from the plate at the back of the room, shows off the head: the finger makes up for it.
+        Play.MoveTo(Play.Below(son.HeadPivot.position) + son.HeadPivot.position - sandwich.transform.position);
         Assert.Same(SceneController.instance.GetActualRoom().transform, sandwich.transform.parent);
-
-        sandwich.GetComponent<InteractableDisposable>().Dispose();
+        Play.Release();
+        Assert.Contains(SceneSound.instance.CharacterEating, AudioSource.played);
+        Engine.Run(1f);
         Assert.False(sandwich.gameObject.activeSelf);
         Assert.Same(plate.SandwichPool.transform, sandwich.transform.parent);
         Assert.DoesNotContain(sandwich.BreadSlices, s => s.gameObject.activeSelf);
     }
 
     [Fact]
-    public void FruitGoesOnAnEmptyPlateOnly()
+    public void CakeGoesOnAnEmptyPlateAndFruitNotOnAFullOne()
     {
         SandwichReceiver plate = Scene(() => Kitchen.Plate(At(11f)));
-        Interactable pear = Scene(() => Kitchen.Food("Pear", At(8f), InteractableType.FRUIT, RecipeIngredients.PEAR));
-        Interactable cake = Scene(() => Kitchen.Food("Cake", At(9f), InteractableType.FRUIT, RecipeIngredients.ORANGE));
-        DropOn(pear, plate);
-        Assert.Same(pear.gameObject, plate.Interactable.interactableContainer.content);
-        Assert.Same(plate.SandwichCluster.ClusterGroup, pear.transform.parent);
-
+        Interactable cake = Scene(() => Kitchen.Item("Cake", At(9f), InteractableType.CAKE, typeof(InteractableCluster)));
+        Interactable pear = Food(RecipeIngredients.PEAR, 8f, InteractableType.FRUIT);
         DropOn(cake, plate);
-        Assert.Same(pear.gameObject, plate.Interactable.interactableContainer.content);
-        Assert.NotSame(plate.SandwichCluster.ClusterGroup, cake.transform.parent);
+        Assert.Same(cake.gameObject, plate.Interactable.interactableContainer.content);
+        Assert.Same(plate.SandwichCluster.ClusterGroup, cake.transform.parent);
+
+        DropOn(pear, plate);
+        Assert.Same(cake.gameObject, plate.Interactable.interactableContainer.content);
+        Assert.NotSame(plate.SandwichCluster.ClusterGroup, pear.transform.parent);
     }
 
     [Fact]
     public void BreadInTheToasterGoesDownSteamsPopsUpAndCanBeTakenOut()
     {
         Toaster toaster = Scene(() => Kitchen.Toaster(At(11f)));
-        Interactable bread = Scene(() => Kitchen.Food("Bread", At(8f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.BREAD));
+        Interactable bread = Food(RecipeIngredients.BREAD, 8f);
         DropOn(bread, toaster);
         Assert.False(toaster.isEmpty);
         Engine.Run(1.3f);
@@ -233,7 +251,7 @@ public class KitchenTests : StageTest
         KitchenTap tap = Scene(() => Kitchen.Tap(At(11f, 2.5f)));
         PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
         Jug jug = Scene(() => Kitchen.Jug(At(9f)));
-        Interactable tomato = Scene(() => Kitchen.Food("Tomato", At(10f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO));
+        Interactable tomato = Food(RecipeIngredients.TOMATO, 10f);
         DropOn(tomato, pot);
         for (int i = 0; i < 3; i++) jug.OnServedContent();
         Assert.False(jug.JugContent.activeSelf);
@@ -263,6 +281,7 @@ public class KitchenTests : StageTest
         foreach (InteractableDrinkable glass in glasses)
         {
             Play.Drag(jug.transform.position, Play.Below(glass.transform.position + Vector3.up * 0.4f));
+            Assert.InRange(jug.GetComponent<Interactable>().View.transform.localEulerAngles.z, 20f, 45f);
             Engine.Run(1f);
             Play.MoveTo(At(7f, 2f));
             Play.Release();
