@@ -55,7 +55,24 @@ public static class Bathroom
         machine.Clothes = shower.Clothes;
         shower.WashingMachine = machine;
         Props.Receiver<Shower_SpongeDetector>("SpongeDetector", seat.transform, position + Vector3.up * 0.8f, new Vector3(1f, 1f, 1f)).shower = shower;
+        shower.ShowerCurtainView.localScale = new Vector3(0.2f, 1f, 1f);
         return shower;
+    }
+
+    /// <summary>The soap: tapped, it squeezes out bubbles; its own collider is the touch detector it locks for 2 s.</summary>
+    public static Soap Soap(Vector3 position)
+    {
+        Soap soap = Tappable<Soap>("Soap", position);
+        soap.touchDetector = soap.GetComponent<BoxCollider2D>();
+        return Wire(soap);
+    }
+
+    /// <summary>The bath brush, whose emitter's particles play while it scrubs a character.</summary>
+    public static BathroomBrush BathBrush(Vector3 position)
+    {
+        BathroomBrush brush = Tool<BathroomBrush>("Brush", position);
+        brush.BrushEmitter.AddComponent<ParticleSystem>().playOnAwake = false;
+        return brush;
     }
 
     /// <summary>The toilet: a seat whose lid opens while a character hovers and that flushes when left.</summary>

@@ -152,12 +152,7 @@ public class BathroomTests : RoomTest
     [Fact]
     public void SoapTapSqueezesItWithBubblesAndTakesTapsAgainAfterTwoSeconds()
     {
-        Soap soap = Scene(() =>
-        {
-            Soap s = Bathroom.Tappable<Soap>("Soap", At(0f, 1.5f));
-            s.touchDetector = s.GetComponent<BoxCollider2D>();
-            return SceneBuilder.Wire(s);
-        });
+        Soap soap = Scene(() => Bathroom.Soap(At(0f, 1.5f)));
         Play.Tap(soap.transform.position);
         Assert.True(soap.Bubbles.activeSelf);
         Assert.True(soap.SoapView.localScale.x > 1.05f);
@@ -211,8 +206,7 @@ public class BathroomTests : RoomTest
     {
         Character son = Kid(0f);
         Bathroom_ToothBrush toothbrush = Scene(() => Bathroom.Tool<Bathroom_ToothBrush>("Toothbrush", At(2.5f)));
-        BathroomBrush brush = Scene(() => Bathroom.Tool<BathroomBrush>("Brush", At(-2.5f)));
-        brush.BrushEmitter.AddComponent<ParticleSystem>();
+        BathroomBrush brush = Scene(() => Bathroom.BathBrush(At(-2.5f)));
         Play.Drag(toothbrush.transform.position, Play.Below(son.HeadPivot.position));
         Assert.True(toothbrush.ToothbrushParticles.isPlaying && son.characterAnimation.Mouth.activeSelf);
         Assert.True(Playing(SceneSound.instance.BrushingTeeth, true));
@@ -256,6 +250,7 @@ public class BathroomTests : RoomTest
         Vector3 start = dryer.DragAndDrop.GetInitialPosition();
         Play.Drag(dryer.transform.position, Play.Below(cat.HeadPivot.position));
         Engine.Run(1.2f);
+        Assert.False(Playing(SceneSound.instance.HairDryer, true));
         Play.Release();
         Engine.Run(1f);
         Assert.True(Vector3.Distance(start, dryer.transform.position) < 0.1f);

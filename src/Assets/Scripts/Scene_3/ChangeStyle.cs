@@ -54,6 +54,8 @@ public class ChangeStyle : InteractableWithCharacter
     {
         if (characterToChangeStyle.CharacterType == CharacterType.Cat)
         {
+            if (hairDryer != null) hairDryer.OnDrop(false);
+            if (shaver != null) shaver.OnDrop(false);
             interactable.DragAndDrop.IsDragging = false;
             interactable.DragAndDrop.ReturnToStartingPosition();
             return;
