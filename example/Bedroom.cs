@@ -153,18 +153,27 @@ public static class Bedroom
         return seat.gameObject.AddComponent<Skate>();
     }
 
-    /// <summary>A tricycle: a seat for kids that rides along its path while someone is on it.</summary>
+    /// <summary>A tricycle: a seat for kids that rides along its path (world points in its room) while someone is on it.</summary>
     public static Tricycle_RideCharacter Tricycle(Vector3 position, params Vector3[] path)
     {
         Jacovone.PathMagicAnimator animator = Add<Jacovone.PathMagicAnimator>("Tricycle", Room);
         animator.transform.position = position;
-        animator.waypoints = path;
+        animator.waypoints = Array.ConvertAll(path, Room.InverseTransformPoint);
         animator.speed = 1f;
         CaptureCharacter seat = Props.Seat("Seat", animator.transform, position);
         seat.CharacterType = CharacterType.Any_Kid;
         Tricycle_RideCharacter ride = Wire(seat.gameObject.AddComponent<Tricycle_RideCharacter>(), "TricyclePathAnimator");
         ride.TricyclePathAnimator = animator;
         return ride;
+    }
+
+    /// <summary>The guitar: worn on the body, not in a hand.</summary>
+    public static Guitar Guitar(Vector3 position)
+    {
+        Interactable guitar = Item("Guitar", position, InteractableType.GENERIC, typeof(InteractableWearable), typeof(Guitar));
+        guitar.GetComponent<InteractableWearable>().IsWearableOnBody = true;
+        guitar.GetComponent<InteractableWearable>().IsWearableOnHand = false;
+        return guitar.GetComponent<Guitar>();
     }
 
     public static Arrow Arrow(Vector3 position)

@@ -312,10 +312,17 @@ public class BedroomTests : StageTest
         Tricycle_RideCharacter tricycle = Scene(() => Bedroom.Tricycle(At(10f, 0.8f), new Vector3(10f, 0.8f, 0f), new Vector3(12f, 0.8f, 0f)));
         Character son = Member("Son", CharacterType.Kid_Male, 8f);
         DropOn(son, tricycle);
-        Vector3 start = tricycle.TricyclePathAnimator.transform.position;
         Quaternion pedals = tricycle.TricyclePedals.transform.localRotation;
-        Engine.Run(1f);
-        Assert.True(tricycle.TricyclePathAnimator.transform.position.x > start.x + 0.5f);
+        float[] nearest = { float.MaxValue, float.MaxValue };
+        for (int i = 0; i < 300; i++)
+        {
+            Engine.Step();
+            Vector3 at = tricycle.TricyclePathAnimator.transform.position;
+            Assert.InRange(at.x, GameScene.RoomDistance * 0.5f, GameScene.RoomDistance * 1.5f);
+            nearest[0] = Mathf.Min(nearest[0], Vector3.Distance(at, At(10f, 0.8f)));
+            nearest[1] = Mathf.Min(nearest[1], Vector3.Distance(at, At(12f, 0.8f)));
+        }
+        Assert.All(nearest, d => Assert.True(d < 0.1f));
         Assert.NotEqual(pedals, tricycle.TricyclePedals.transform.localRotation);
 
         Play.Drag(tricycle.GetComponent<CaptureCharacter>().TouchDetector.transform.position, At(8f, 2.5f));
@@ -331,9 +338,7 @@ public class BedroomTests : StageTest
         Character father = Member("Father", CharacterType.Adult_Male, 8.5f);
         BedPlush plush = Scene(() => Bedroom.Plush(At(7f)));
         HandTo(father, plush);
-        Interactable guitar = Scene(() => Bedroom.Item("Guitar", At(11f), InteractableType.GENERIC, typeof(InteractableWearable), typeof(Guitar)));
-        guitar.GetComponent<InteractableWearable>().IsWearableOnBody = true;
-        guitar.GetComponent<InteractableWearable>().IsWearableOnHand = false;
+        Guitar guitar = Scene(() => Bedroom.Guitar(At(11f)));
         DropOn(guitar, father.BodyReceiver);
         Assert.True(father.isWearingGuitar);
         Assert.Null(father.LeftHandInteractable);
