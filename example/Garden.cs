@@ -70,12 +70,19 @@ public static class Garden
         return tool;
     }
 
+    /// <summary>The watering can: it waters the orchard and splashes a character it is dropped on.</summary>
+    public static WateringCan WateringCan(Vector3 position)
+    {
+        return Wire(Tool("WateringCan", position, InteractableType.WATERING_CAN, typeof(InteractableWearable), typeof(WateringCan)).GetComponent<WateringCan>());
+    }
+
     public static BackyardHandcart Handcart(Vector3 position)
     {
         return Props.Receiver<BackyardHandcart>("Handcart", GameScene.Room(Room), position, new Vector3(1.2f, 2f, 1.2f));
     }
 
-    /// <summary>The orchard bed with its notices, soil, bulbs, plants and six veggie dispensers.</summary>
+    /// <summary>The orchard bed with its notices, soil, bulbs, plants, six veggie dispensers and its tools in front of
+    /// it (the shovel, the four seed bags and the watering can), whose views it hops to hint the next step.</summary>
     public static Orchard Orchard(Vector3 position)
     {
         Transform room = GameScene.Room(Room);
@@ -85,17 +92,31 @@ public static class Garden
         Many("Soil", orchard.SoilGroup, 6);
         orchard.BulbGroup = Obj("Bulbs", orchard.transform).transform;
         Many("Bulb", orchard.BulbGroup, 6);
+        orchard.ShovelView = Tool("Shovel", position + new Vector3(-3.5f, 0.5f, 2f), InteractableType.SHOVEL).View.transform;
+        orchard.WateringCanView = WateringCan(position + new Vector3(-2.5f, 0.5f, 2f)).GetComponent<Interactable>().View.transform;
+        var bags = new Transform[4];
+        for (int i = 0; i < 4; i++)
+        {
+            Interactable bag = Tool("Seeds " + (SeedType)i, position + new Vector3(1.5f + 0.8f * i, 0.5f, 2f), InteractableType.BACKYARD_SEEDS, typeof(BackyardSeeds));
+            bag.GetComponent<BackyardSeeds>().ActualSeedType = (SeedType)i;
+            bags[i] = bag.View.transform;
+        }
+        orchard.Bag1View = bags[0];
+        orchard.Bag2View = bags[1];
+        orchard.Bag3View = bags[2];
+        orchard.Bag4View = bags[3];
         Wire(orchard, "Notices", "SoilGroup", "BulbGroup", "VeggieDispensers");
+        foreach (GameObject particles in new[] { orchard.DustParticles, orchard.SeedsParticles, orchard.WaterParticles }) particles.SetActive(false);
         orchard.VeggieDispensers = new VeggieDispenser[6];
         for (int i = 0; i < 6; i++)
         {
             VeggieDispenser dispenser = Add<VeggieDispenser>("Dispenser " + i, room);
             dispenser.transform.position = position + new Vector3(i - 2.5f, 1.2f, 2.5f);
             Transform content = Obj("Content", dispenser.transform).transform;
-            dispenser.BeetView = Obj("Beet", Obj("BeetHolder", content).transform);
-            dispenser.CarrotView = Obj("Carrot", Obj("CarrotHolder", content).transform);
-            dispenser.LettuceView = Obj("Lettuce", Obj("LettuceHolder", content).transform);
-            dispenser.TurnipView = Obj("Turnip", Obj("TurnipHolder", content).transform);
+            dispenser.BeetView = Obj("Beet", content);
+            dispenser.CarrotView = Obj("Carrot", content);
+            dispenser.LettuceView = Obj("Lettuce", content);
+            dispenser.TurnipView = Obj("Turnip", content);
             ReceiverCluster[] clusters = new ReceiverCluster[4];
             for (int kind = 0; kind < 4; kind++)
             {

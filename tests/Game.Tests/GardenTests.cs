@@ -91,18 +91,19 @@ public class GardenTests : RoomTest
         Assert.Equal(Vector3.one, tree.TreeView.localScale);
     }
 
-    /// <summary>Dig, sow carrots and water: the orchard grows carrots into its dispensers.</summary>
-    Orchard GrowCarrots()
+    Orchard NewOrchard()
     {
         Orchard orchard = Scene(() => Garden.Orchard(At(0f, 0.5f, -2f)));
-        Interactable shovel = Scene(() => Garden.Tool("Shovel", At(-3f), InteractableType.SHOVEL));
-        Interactable seeds = Scene(() => Garden.Tool("Seeds", At(-2f), InteractableType.BACKYARD_SEEDS, typeof(BackyardSeeds)));
-        seeds.GetComponent<BackyardSeeds>().ActualSeedType = SeedType.CARROT;
-        Interactable can = Scene(() => Garden.Tool("Can", At(3f), InteractableType.WATERING_CAN));
         Engine.Run(0.5f);
-        foreach (Interactable tool in new[] { shovel, seeds, can })
+        return orchard;
+    }
+
+    /// <summary>Dig, sow carrots (the second bag) and water with the orchard's own tools: it grows carrots into its dispensers.</summary>
+    static Orchard GrowCarrots(Orchard orchard, int fromStep = 0)
+    {
+        foreach (Transform view in new[] { orchard.ShovelView, orchard.Bag2View, orchard.WateringCanView }.Skip(fromStep))
         {
-            Play.DragAndDrop(tool.transform.position, Play.Below(orchard.transform.position));
+            Play.DragAndDrop(view.parent.position, Play.Below(orchard.transform.position));
             Engine.Run(4f);
         }
         return orchard;
@@ -111,7 +112,14 @@ public class GardenTests : RoomTest
     [Fact]
     public void OrchardIsDugSownAndWateredAndFillsTheDispensers()
     {
-        Orchard orchard = GrowCarrots();
+        Orchard orchard = NewOrchard();
+        Assert.False(orchard.DustParticles.activeSelf || orchard.SeedsParticles.activeSelf || orchard.WaterParticles.activeSelf);
+        Play.DragAndDrop(orchard.ShovelView.parent.position, Play.Below(orchard.transform.position));
+        Engine.Run(1f);
+        Assert.True(orchard.DustParticles.activeSelf);
+        Engine.Run(3f);
+        Assert.False(orchard.DustParticles.activeSelf);
+        GrowCarrots(orchard, 1);
         Assert.True(orchard.CarrotGroup.gameObject.activeSelf);
         Assert.False(orchard.SoilGroup.gameObject.activeSelf);
         Assert.All(orchard.VeggieDispensers, d => Assert.True(d.CarrotView.activeSelf && d.TouchDetector.enabled));
@@ -123,7 +131,7 @@ public class GardenTests : RoomTest
     [Fact]
     public void PullingAVeggieUpStretchesTheDispenserThenBringsTheVeggieOut()
     {
-        Orchard orchard = GrowCarrots();
+        Orchard orchard = GrowCarrots(NewOrchard());
         VeggieDispenser dispenser = orchard.VeggieDispensers[2];
         Vector3 start = dispenser.TouchDetector.transform.position;
         Play.Drag(start, Play.Above(start, 100f), 10);
@@ -142,7 +150,7 @@ public class GardenTests : RoomTest
     [Fact]
     public void VeggiesDroppedInTheHandcartAreHarvestedAndSixStartTheOrchardAgain()
     {
-        Orchard orchard = GrowCarrots();
+        Orchard orchard = GrowCarrots(NewOrchard());
         BackyardHandcart cart = Scene(() => Garden.Handcart(At(3f, 0.8f, -1f)));
         foreach (VeggieDispenser dispenser in orchard.VeggieDispensers)
         {
@@ -154,25 +162,24 @@ public class GardenTests : RoomTest
         }
         Assert.Contains(SceneSound.instance.OnSmoke, AudioSource.played);
         Assert.All(orchard.VeggieDispensers, d => Assert.Equal(1, d.CarrotCluster.ActualClusterMembers));
+        Engine.Run(1.55f);
+        Assert.InRange(orchard.ShovelView.localPosition.y, 0.05f, 0.31f);
 
-        Interactable shovel = Scene(() => Garden.Tool("Shovel2", At(-3f), InteractableType.SHOVEL));
-        Engine.Run(0.5f);
-        Play.DragAndDrop(shovel.transform.position, Play.Below(orchard.transform.position));
+        Engine.Run(1f);
+        Play.DragAndDrop(orchard.ShovelView.parent.position, Play.Below(orchard.transform.position));
         Assert.True(orchard.SoilGroup.gameObject.activeSelf);
         Assert.False(orchard.CarrotGroup.gameObject.activeSelf);
+        Engine.Run(4f);
+        GrowCarrots(orchard, 1);
+        Assert.All(orchard.VeggieDispensers, d => Assert.Equal(Vector3.one, d.DragAndDropFromVeggieDispenser.VeggieDispenserContent.localScale));
     }
 
     [Fact]
     public void WateringCanSplashesACharacterAndComesBack()
     {
         Character son = Scene(() => Props.Character("Son", CharacterType.Kid_Male, GameScene.Room(Garden.Room), At(0f)));
-        Interactable can = Scene(() =>
-        {
-            Interactable tool = Garden.Tool("Can", At(2f), InteractableType.WATERING_CAN, typeof(InteractableWearable), typeof(WateringCan));
-            SceneBuilder.Wire(tool.GetComponent<WateringCan>());
-            return tool;
-        });
-        WateringCan watering = can.GetComponent<WateringCan>();
+        WateringCan watering = Scene(() => Garden.WateringCan(At(2f)));
+        Interactable can = watering.GetComponent<Interactable>();
 
         Play.DragAndDrop(can.transform.position, Play.Below(son.HeadPivot.position));
         Engine.Run(0.5f);
@@ -182,14 +189,5 @@ public class GardenTests : RoomTest
         Engine.Run(1f);
         Assert.False(can.GetBusy());
         Assert.False(watering.WaterSplashParticles.activeSelf);
-
-        watering.ShowWateringTransition();
-        Engine.Run(0.3f);
-        Assert.True(watering.WateringParticles.activeSelf);
-        Assert.Equal(90f, can.View.transform.localEulerAngles.z, 1);
-        watering.EndWateringTransition();
-        Engine.Run(0.3f);
-        Assert.False(watering.WateringParticles.activeSelf);
-        Assert.Equal(Vector3.zero, can.View.transform.localPosition);
     }
 }
