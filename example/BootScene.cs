@@ -10,6 +10,7 @@ public static class BootScene
 {
     public const string GameSceneName = "Game";
     public const string InAppId = "com.calvilio.homeadventure.fullversion";
+    public const string FullVersionKey = "HA-FV-3f9c61d2e8b74a05";
 
     public static GameManager Build()
     {
@@ -30,6 +31,8 @@ public static class BootScene
             manager.appDefinition.appID = "0000000000";
             manager.appDefinition.inAppId = InAppId;
             manager.appDefinition.inAppPriceUSD = 2.99f;
+            manager.appDefinition.fullVersionProtectionKey = FullVersionKey;
+            UnityEngine.Purchasing.FakeStore.SetPrice(InAppId, (decimal)manager.appDefinition.inAppPriceUSD);
             manager.firstSceneName = GameSceneName;
             manager.userInterface = UserInterface().gameObject;
             manager.userInterface.SetActive(false);

@@ -1,8 +1,10 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a billing stand-in, not a store. It initialises with every
-// product available and unpaid, and every purchase fails as declined, unless a test's own call to
-// FakeStore.ApproveNextPurchase makes it approve one, with a receipt signed by this process's own store key.
+// product available at the price the host gives it, and every purchase fails as declined, unless a test's own call to
+// FakeStore.ApproveNextPurchase makes it approve one, with a receipt signed by this process's own store key. It keeps
+// what it sold for the rest of the process, across relaunches (Engine.Reset), and hands it back on a later launch.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -113,6 +115,8 @@ namespace UnityEngine.Purchasing
     {
         internal static readonly ECDsa key = ECDsa.Create(ECCurve.NamedCurves.nistP256);
         static string approvedReceiptFor, handedReceipt;
+        static readonly Dictionary<string, string> sold = new Dictionary<string, string>();
+        static readonly Dictionary<string, decimal> catalogue = new Dictionary<string, decimal>();
         internal static bool unavailable;
         internal readonly IStoreListener listener;
         public ProductCollection products { get; private set; }
@@ -124,8 +128,18 @@ namespace UnityEngine.Purchasing
             this.listener = listener;
             products = new ProductCollection();
             foreach (ProductDefinition d in definitions)
-                products.all.Add(new Product { definition = d, availableToPurchase = true, metadata = new ProductMetadata { localizedPriceString = "$2.99" } });
+                products.all.Add(new Product
+                {
+                    definition = d, availableToPurchase = true, receipt = sold.TryGetValue(d.id, out string receipt) ? receipt : null,
+                    metadata = new ProductMetadata { localizedPriceString = catalogue.TryGetValue(d.id, out decimal usd) ? usd.ToString("$0.00", CultureInfo.InvariantCulture) : null }
+                });
         }
+
+        /// <summary>The host: the product's price in US dollars in the store's catalogue.</summary>
+        public static void SetPrice(string productId, decimal usd) { catalogue[productId] = usd; }
+
+        /// <summary>Test only: the store forgets what it sold, as a new customer's store would.</summary>
+        public static void ForgetSales() { sold.Clear(); }
 
         /// <summary>Test only: the next purchase of this product is approved by the store, with its signed receipt or,
         /// to try the game's validation, with the receipt the test hands in.</summary>
@@ -144,7 +158,7 @@ namespace UnityEngine.Purchasing
                 listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 return;
             }
-            product.receipt = handedReceipt ?? Receipt(product.definition.id);
+            product.receipt = sold[product.definition.id] = handedReceipt ?? Receipt(product.definition.id);
             approvedReceiptFor = handedReceipt = null;
             listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
         }
@@ -161,7 +175,11 @@ namespace UnityEngine.Purchasing
         }
 
         public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
-        public void RestoreTransactions(Action<bool> callback) { callback(true); }
+        public void RestoreTransactions(Action<bool> callback)
+        {
+            foreach (Product product in products.all.Where(p => p.hasReceipt)) listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
+            callback(true);
+        }
     }
 }
 

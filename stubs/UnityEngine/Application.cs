@@ -74,6 +74,7 @@ namespace UnityEngine
         static Dictionary<string, string> values;
         static string loadedFrom;
         static string FilePath { get { return Path.Combine(folder, "playerprefs.txt"); } }
+        static PlayerPrefs() { Engine.reset += () => values = null; }  // a relaunch reads them from their file again
 
         static Dictionary<string, string> Values
         {

@@ -17,6 +17,7 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.DeleteAll();
         Application.platform = RuntimePlatform.Android;
         Application.quitRequested = false;
+        UnityEngine.Purchasing.FakeStore.ForgetSales();
         // Each test is a fresh launch of the app: the store connection StoreKit keeps in static fields goes with the process.
         foreach (FieldInfo f in typeof(ZenraNia.StoreKit).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
     }

@@ -232,7 +232,7 @@ public class ShellTests : GameTest
         Engine.Run(0.5f);
         Assert.Equal(store.thankYouText.localizedText, UI.infoTextWindow.infoLabel.text);
         Assert.True(manager.appDefinition.isFullVersion);
-        Assert.Equal("", PlayerPrefs.GetString("Bundle", "unset"));
+        Assert.Equal(BootScene.FullVersionKey, PlayerPrefs.GetString("Bundle", "unset"));
     }
 
     [Fact]
@@ -255,23 +255,39 @@ public class ShellTests : GameTest
         Engine.Run(0.5f);
         Assert.Equal(manager.storeKit.storeNotAvailableText.localizedText, UI.infoTextWindow.infoLabel.text);
         Assert.Equal("Buy", manager.storeKit.GetProductPrice(BootScene.InAppId));
+        Relaunch(RuntimePlatform.Android);
+        Assert.Equal("$2.99", GameManager.instance.storeKit.GetProductPrice(BootScene.InAppId));
     }
 
-    [Fact]
-    public void RestoreFindsAValidReceiptOnAndroidAndThePriceComesFromTheStore()
+    /// <summary>The app launched again, as a new process would: a fresh engine, PlayerPrefs read from their file.</summary>
+    static GameManager Relaunch(RuntimePlatform platform)
     {
-        GameManager manager = Launch();
+        Engine.Reset();
+        foreach (var f in typeof(StoreKit).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)) f.SetValue(null, null);
+        Application.platform = platform;
+        GameManager manager = Program.Start();
         Engine.Step();
-        Assert.Equal("$2.99", manager.storeKit.GetProductPrice(BootScene.InAppId));
+        return manager;
+    }
+
+    [Theory]
+    [InlineData(RuntimePlatform.Android)]
+    [InlineData(RuntimePlatform.IPhonePlayer)]
+    public void AFullVersionBoughtIsRestoredOnALaterLaunch(RuntimePlatform platform)
+    {
+        GameManager manager = Relaunch(platform);
         manager.storeKit.RestorePurchases();
         Engine.Run(0.5f);
-        Assert.Equal("Not purchases found", UI.infoTextWindow.infoLabel.text);
         Assert.False(manager.appDefinition.isFullVersion);
-
         FakeStore.ApproveNextPurchase(BootScene.InAppId);
         manager.storeKit.BuyProductID(BootScene.InAppId);
-        manager.appDefinition.isFullVersion = false;
+        Assert.True(manager.appDefinition.isFullVersion);
+
+        manager = Relaunch(platform);
+        Assert.False(manager.appDefinition.isFullVersion);
+        Assert.Equal(BootScene.FullVersionKey, PlayerPrefs.GetString("Bundle"));
         manager.storeKit.RestorePurchases();
+        Engine.Run(0.5f);
         Assert.True(manager.appDefinition.isFullVersion);
     }
 
