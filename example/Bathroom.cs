@@ -56,6 +56,8 @@ public static class Bathroom
         shower.WashingMachine = machine;
         Props.Receiver<Shower_SpongeDetector>("SpongeDetector", seat.transform, position + Vector3.up * 0.8f, new Vector3(1f, 1f, 1f)).shower = shower;
         shower.ShowerCurtainView.localScale = new Vector3(0.2f, 1f, 1f);
+        OnTap(shower.showerCurtainTapDetector, new Vector2(0.25f, 0.6f), shower.OnShowerCurtainTap).transform.localPosition = new Vector3(0.39f, 0.88f, -0.15f);
+        OnTap(shower.showerTapDetector, new Vector2(0.3f, 0.3f), shower.OnShowerTap).transform.localPosition = new Vector3(0f, 1.5f, -0.15f);
         return shower;
     }
 
@@ -74,6 +76,16 @@ public static class Bathroom
         brush.BrushEmitter.AddComponent<ParticleSystem>().playOnAwake = false;
         return brush;
     }
+
+    /// <summary>A styling tool (the hair dryer or the shaver): over a head it changes the style it is made for.</summary>
+    public static ChangeStyle Styler<T>(string name, Vector3 position, StyleType style) where T : Component
+    {
+        ChangeStyle styler = Item(name, position, InteractableType.GENERIC, typeof(T), typeof(ChangeStyle)).GetComponent<ChangeStyle>();
+        styler.styleType = style;
+        return styler;
+    }
+
+    public static Plant Plant(Vector3 position) { return Wire(Tappable<Plant>("Plant", position)); }
 
     /// <summary>The toilet: a seat whose lid opens while a character hovers and that flushes when left.</summary>
     public static Toilet Toilet(Vector3 position)
@@ -112,7 +124,7 @@ public static class Bathroom
     /// <summary>The laundry basket and the clothes line, each a cluster, with clothes of each type in the basket.</summary>
     public static ClothesLine Laundry(Vector3 position)
     {
-        LaundryFlasket basket = Props.Receiver<LaundryFlasket>("Basket", Group, position, new Vector3(1.2f, 2f, 1.2f));
+        LaundryFlasket basket = Props.Receiver<LaundryFlasket>("Basket", GameScene.Room(position), position, new Vector3(1.2f, 2f, 1.2f));
         basket.ReceiverCluster = basket.gameObject.AddComponent<ReceiverCluster>();
         basket.ReceiverCluster.ClusterGroup = Obj("Group", basket.transform).transform;
         basket.ReceiverCluster.MaxClusterMembers = 3;
@@ -122,7 +134,7 @@ public static class Bathroom
         foreach (LaundryClothesType type in Enum.GetValues(typeof(LaundryClothesType)))
             Garden.Member(type.ToString(), basket.ReceiverCluster, InteractableType.LAUNDRY_CLOTHES, typeof(LaundryClothes)).GetComponent<LaundryClothes>().Type = type;
 
-        ClothesLine line = Props.Receiver<ClothesLine>("ClothesLine", Group, position + new Vector3(3f, 1.5f, 0f), new Vector3(2.5f, 2f, 1.2f));
+        ClothesLine line = Props.Receiver<ClothesLine>("ClothesLine", GameScene.Room(position), position + new Vector3(3f, 1.5f, 0f), new Vector3(2.5f, 2f, 1.2f));
         line.ReceiverCluster = line.gameObject.AddComponent<ReceiverCluster>();
         line.ReceiverCluster.ClusterGroup = Obj("Group", line.transform).transform;
         line.ReceiverCluster.MaxClusterMembers = 3;

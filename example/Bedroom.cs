@@ -6,11 +6,10 @@ using static SceneBuilder;
 /// <summary>The bedroom, nursery and living room's objects as their scenes hold them.</summary>
 public static class Bedroom
 {
-    static Transform Room { get { return GameScene.Room(); } }
 
     static T Tappable<T>(string name, Vector3 position) where T : Component
     {
-        T part = Add<T>(name, Room);
+        T part = Add<T>(name, GameScene.Room(position));
         part.transform.position = position;
         part.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
         return Wire(part);
@@ -18,7 +17,7 @@ public static class Bedroom
 
     public static Interactable Item(string name, Vector3 position, InteractableType type, params Type[] parts)
     {
-        Interactable item = Props.Interactable(name, Room, position);
+        Interactable item = Props.Interactable(name, GameScene.Room(position), position);
         item.InteractableType = type;
         foreach (Type part in parts) item.gameObject.AddComponent(part);
         return item;
@@ -35,10 +34,10 @@ public static class Bedroom
     /// <summary>The cradle: a seat with its view, decorations, sleeping ZZZ and a blanket the finger pulls.</summary>
     public static Cradle Cradle(Vector3 position)
     {
-        CaptureCharacter seat = Props.Seat("Cradle", Room, position);
+        CaptureCharacter seat = Props.Seat("Cradle", GameScene.Room(position), position);
         Cradle cradle = seat.gameObject.AddComponent<Cradle>();
         cradle.cradleView = Obj("CradleView", seat.transform).transform;
-        cradle.cradleDecorationsGroup = Obj("Decorations", cradle.cradleView).transform;
+        cradle.cradleDecorationsGroup = OnTap(Obj("Decorations", cradle.cradleView, 0f, 0.9f, -0.4f), new Vector2(0.6f, 0.4f), cradle.OnBedDecorationTap).transform;
         Many("Decoration", cradle.cradleDecorationsGroup, 3);
         cradle.sleepingZZZ = Obj("ZZZ", seat.transform);
         cradle.bedSpread = Obj("BedSpread", cradle.cradleView).transform;
@@ -59,7 +58,7 @@ public static class Bedroom
 
     public static KidsBed KidsBed(Vector3 position, bool allowPlush)
     {
-        CaptureCharacter seat = Props.Seat("KidsBed", Room, position);
+        CaptureCharacter seat = Props.Seat("KidsBed", GameScene.Room(position), position);
         KidsBed bed = Wire(seat.gameObject.AddComponent<KidsBed>());
         bed.allowPlush = allowPlush;
         bed.rejectionDirection = Vector3.one;
@@ -70,7 +69,7 @@ public static class Bedroom
 
     public static RockinChair RockingChair(Vector3 position)
     {
-        CaptureCharacter seat = Props.Seat("RockingChair", Room, position);
+        CaptureCharacter seat = Props.Seat("RockingChair", GameScene.Room(position), position);
         return Wire(seat.gameObject.AddComponent<RockinChair>());
     }
 
@@ -102,11 +101,29 @@ public static class Bedroom
     /// <summary>A door with the script that reacts to it, and a wall door opened through a tap detector.</summary>
     public static Door Door(string name, Vector3 position, params Type[] reactions)
     {
-        Door door = Kitchen.Door(name, Room, Vector3.zero);
+        Door door = Kitchen.Door(name, GameScene.Room(position), Vector3.zero);
         door.transform.position = position;
         door.ColliderPositionOpen = door.ColliderPositionClosed = door.transform.localPosition;
         foreach (Type reaction in reactions) Wire((Component)door.gameObject.AddComponent(reaction), "closetClothes", "wardrobeClothes");
         return door;
+    }
+
+    /// <summary>A closet (ClosetDoor) or wardrobe (WardrobeDoors) whose clothes are touchable only while it is open.</summary>
+    public static Door Closet<T>(string name, Vector3 position, params Clothes[] clothes) where T : Component
+    {
+        Door door = Door(name, position, typeof(T));
+        if (door.GetComponent<ClosetDoor>() != null) door.GetComponent<ClosetDoor>().closetClothes = clothes;
+        else door.GetComponent<WardrobeDoors>().wardrobeClothes = clothes;
+        return door;
+    }
+
+    /// <summary>A room's wall, that rolling things bounce off.</summary>
+    public static BoxCollider Wall(Vector3 position)
+    {
+        BoxCollider wall = Add<BoxCollider>("Wall", GameScene.Room(position));
+        wall.transform.position = position;
+        wall.size = new Vector3(0.1f, 3f, 3f);
+        return wall;
     }
 
     public static DoorTapDetector WallDoor(Vector3 position)
@@ -120,7 +137,7 @@ public static class Bedroom
     /// <summary>The baby's diaper bag: a cluster holding one diaper that changes the baby's diaper.</summary>
     public static BabyDiapers Diapers(Vector3 position, Character baby)
     {
-        ReceiverCluster bag = Garden.Cluster("DiaperBag", Room, position, 1);
+        ReceiverCluster bag = Garden.Cluster("DiaperBag", GameScene.Room(position), position, 1);
         DiaperCluster events = bag.gameObject.AddComponent<DiaperCluster>();
         events.baby = baby;
         Add<BoxCollider2D>("Touch", bag.transform, 0f, 0f, -0.7f).gameObject.AddComponent<DragAndDropFromCluster>().Cluster = bag;
@@ -133,7 +150,7 @@ public static class Bedroom
 
     public static Stars_MoveOffset Stars(Vector3 position)
     {
-        Stars_MoveOffset stars = Add<Stars_MoveOffset>("Stars", Room);
+        Stars_MoveOffset stars = Add<Stars_MoveOffset>("Stars", GameScene.Room(position));
         stars.gameObject.AddComponent<MeshRenderer>();
         stars.offsetDelta = new Vector2(0.001f, 0f);
         return stars;
@@ -147,7 +164,7 @@ public static class Bedroom
     /// <summary>A skateboard: a rolling seat that bounces off the walls.</summary>
     public static Skate Skate(Vector3 position)
     {
-        CaptureCharacter seat = Props.Seat("Skate", Room, position);
+        CaptureCharacter seat = Props.Seat("Skate", GameScene.Room(position), position);
         seat.gameObject.AddComponent<Rigidbody>();
         Add<BoxCollider>("Board", seat.transform, 0f, -0.55f).size = new Vector3(1f, 0.1f, 0.6f);
         return seat.gameObject.AddComponent<Skate>();
@@ -156,9 +173,9 @@ public static class Bedroom
     /// <summary>A tricycle: a seat for kids that rides along its path (world points in its room) while someone is on it.</summary>
     public static Tricycle_RideCharacter Tricycle(Vector3 position, params Vector3[] path)
     {
-        Jacovone.PathMagicAnimator animator = Add<Jacovone.PathMagicAnimator>("Tricycle", Room);
+        Jacovone.PathMagicAnimator animator = Add<Jacovone.PathMagicAnimator>("Tricycle", GameScene.Room(position));
         animator.transform.position = position;
-        animator.waypoints = Array.ConvertAll(path, Room.InverseTransformPoint);
+        animator.waypoints = Array.ConvertAll(path, GameScene.Room(position).InverseTransformPoint);
         animator.speed = 1f;
         CaptureCharacter seat = Props.Seat("Seat", animator.transform, position);
         seat.CharacterType = CharacterType.Any_Kid;
@@ -178,7 +195,7 @@ public static class Bedroom
 
     public static Arrow Arrow(Vector3 position)
     {
-        Arrow arrow = Add<Arrow>("Arrow", Room);
+        Arrow arrow = Add<Arrow>("Arrow", GameScene.Room(position));
         arrow.transform.position = position;
         arrow.Amplitude = 0.2f;
         return arrow;

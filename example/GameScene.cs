@@ -58,6 +58,11 @@ public static class GameScene
         return SceneController.instance.GetRoom(number).InteractablesGroup;
     }
 
+    /// <summary>The room a world position stands in, whose group holds what is built there.</summary>
+    public static Transform Room(Vector3 position) { return Room(RoomOf(position)); }
+
+    public static int RoomOf(Vector3 position) { return (int)System.Math.Round(position.x / RoomDistance); }
+
     /// <summary>The whole game scene: the stage, the game's user interface, the day/night selector, the family,
     /// the sofa, the cat bed, the house door and the in-game introduction.</summary>
     public static void Build()
@@ -86,7 +91,7 @@ public static class GameScene
         selector.sliderKnobTransform.SetParent(selector.sliderGroup, false);
         selector.sliderKnobTransform.localPosition = new Vector3(-0.75f, -0.4f, 0f);
         selector.tapDetector.transform.localPosition = new Vector3(-0.4f, -0.4f, 0f);
-        selector.tapDetector.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        OnTap(selector.tapDetector, new Vector2(0.5f, 0.5f), selector.OnTap);
         selector.knobDragDetector.transform.SetParent(selector.sliderKnobTransform, false);
         selector.knobDragDetector.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
         selector.knobDragDetector.AddComponent<AmbientLightKnobTouchDetector>().ambientLightSelection = selector;
@@ -175,7 +180,7 @@ public static class GameScene
         outfit.Pijama2Outfit = Many("Pijama2", view, 1);
         outfit.Shirt1Outfit = Many("Shirt1", view, 1);
         outfit.Shirt2Outfit = Many("Shirt2", view, 1);
-        outfit.Beards = Many("Beard", view, 12);
+        outfit.Beards = Many("Beard", view, type == CharacterType.Adult_Male ? 12 : 0);
         outfit.HairCuts = Many("HairCut", view, 24);
         outfit.EyeColors = Many("EyeColor", view, 3);
         Wire(outfit);

@@ -8,7 +8,7 @@ public static class Kitchen
     /// <summary>A piece of kitchenware with the parts its type needs.</summary>
     public static Interactable Item(string name, Vector3 position, InteractableType type, params Type[] parts)
     {
-        Interactable item = Props.Interactable(name, GameScene.Room(), position);
+        Interactable item = Props.Interactable(name, GameScene.Room(position), position);
         item.InteractableType = type;
         foreach (Type part in parts) item.gameObject.AddComponent(part);
         return item;
@@ -21,7 +21,7 @@ public static class Kitchen
         Interactable item = Item(name, position, type, typeof(InteractableIngredient), typeof(InteractableCluster), typeof(InteractableDisposable));
         item.GetComponent<InteractableIngredient>().IngredientType = ingredient;
         foreach (Type part in parts) item.gameObject.AddComponent(part);
-        Transform dispenser = Obj(name + "Dispenser", GameScene.Room()).transform;
+        Transform dispenser = Obj(name + "Dispenser", GameScene.Room(position)).transform;
         dispenser.position = position;
         item.transform.SetParent(Holder(dispenser, dispenser, out _).ClusterGroup, true);
         return item;
@@ -57,7 +57,7 @@ public static class Kitchen
     /// <summary>The cat's plate: a cat-only seat that eats, and the food receiver the bag is poured on.</summary>
     public static CatPlate_FoodReceiver CatPlate(Vector3 position, Interactable bag)
     {
-        CaptureCharacter seat = Props.Seat("CatPlate", GameScene.Room(), position);
+        CaptureCharacter seat = Props.Seat("CatPlate", GameScene.Room(position), position);
         seat.CharacterType = CharacterType.Cat;
         CaptureCat_CatPlate cat = seat.gameObject.AddComponent<CaptureCat_CatPlate>();
         CatPlate_FoodReceiver food = Props.Receiver<CatPlate_FoodReceiver>("FoodReceiver", seat.transform, position + Vector3.up * 0.3f, Vector3.one * 0.8f);
@@ -108,7 +108,7 @@ public static class Kitchen
     /// <summary>A storage spot with a medium slot for each ring side by side (the stove's two rings, the oven's one).</summary>
     public static ReceiverStorable Storage(string name, Vector3 position, int rings = 1)
     {
-        ReceiverStorable storage = Props.Receiver<ReceiverStorable>(name, GameScene.Room(), position, new Vector3(1.2f * rings, 0.6f, 1.2f));
+        ReceiverStorable storage = Props.Receiver<ReceiverStorable>(name, GameScene.Room(position), position, new Vector3(1.2f * rings, 0.6f, 1.2f));
         storage.DestinationsSmall = new Transform[0];
         storage.DestinationsMedium = new Transform[rings];
         for (int i = 0; i < rings; i++) storage.DestinationsMedium[i] = Obj("Slot " + i, storage.transform, 1.2f * (i - (rings - 1) / 2f), 0.3f).transform;
@@ -187,7 +187,7 @@ public static class Kitchen
         receiver.Interactable = plate;
         receiver.SandwichCluster = cluster;
 
-        receiver.cookedDishPool = Add<CookedDishPool>("CookedDishPool", GameScene.Room());
+        receiver.cookedDishPool = Add<CookedDishPool>("CookedDishPool", GameScene.Room(position));
         receiver.cookedDishPool.cookedDishes = new CookedDish[2];
         for (int i = 0; i < 2; i++)
         {
@@ -197,7 +197,7 @@ public static class Kitchen
             dish.cookedDishPool = receiver.cookedDishPool;
             receiver.cookedDishPool.cookedDishes[i] = dish;
         }
-        receiver.SandwichPool = Add<SandwichPool>("SandwichPool", GameScene.Room());
+        receiver.SandwichPool = Add<SandwichPool>("SandwichPool", GameScene.Room(position));
         receiver.SandwichPool.Sandwiches = new SandwichRecipe[2];
         for (int i = 0; i < 2; i++)
         {
@@ -235,7 +235,7 @@ public static class Kitchen
 
     public static Toaster Toaster(Vector3 position)
     {
-        Toaster toaster = Props.Receiver<Toaster>("Toaster", GameScene.Room(), position, new Vector3(1f, 2f, 1f));
+        Toaster toaster = Props.Receiver<Toaster>("Toaster", GameScene.Room(position), position, new Vector3(1f, 2f, 1f));
         Wire(toaster, "toasterCluster", "touchDetectorToaster");
         toaster.steamParticles.playOnAwake = false;
         toaster.toasterCluster = Add<ReceiverCluster>("ToasterCluster", toaster.transform);
@@ -249,9 +249,9 @@ public static class Kitchen
 
     public static KitchenTap Tap(Vector3 position)
     {
-        KitchenTap tap = Wire(Add<BoxCollider2D>("Tap", GameScene.Room(), position.x, position.y, position.z).gameObject.AddComponent<KitchenTap>(), "KitchenReceiver", "RoomController");
-        tap.RoomController = SceneController.instance.GetRoom(1);
-        KitchenTapReceiver receiver = Props.Receiver<KitchenTapReceiver>("Sink", GameScene.Room(), position + new Vector3(0f, -1f, 0f), new Vector3(1f, 2f, 1f));
+        KitchenTap tap = Wire(Add<BoxCollider2D>("Tap", GameScene.Room(position), position.x, position.y, position.z).gameObject.AddComponent<KitchenTap>(), "KitchenReceiver", "RoomController");
+        tap.RoomController = SceneController.instance.GetRoom(GameScene.RoomOf(position));
+        KitchenTapReceiver receiver = Props.Receiver<KitchenTapReceiver>("Sink", GameScene.Room(position), position + new Vector3(0f, -1f, 0f), new Vector3(1f, 2f, 1f));
         receiver.KitchenTap = tap;
         tap.KitchenReceiver = receiver.GetComponent<BoxCollider>();
         tap.KitchenReceiver.enabled = false;
@@ -284,7 +284,7 @@ public static class Kitchen
 
     public static KitchenTrash_DoorDelegate TrashCabinet(Vector3 position)
     {
-        GameObject cabinet = Obj("TrashCabinet", GameScene.Room());
+        GameObject cabinet = Obj("TrashCabinet", GameScene.Room(position));
         cabinet.transform.position = position;
         Door door = Door("TrashDoor", cabinet.transform, new Vector3(0f, 0f, -0.8f));
         KitchenTrash_DoorDelegate trash = door.gameObject.AddComponent<KitchenTrash_DoorDelegate>();
@@ -295,7 +295,7 @@ public static class Kitchen
 
     public static Bin Bin(Vector3 position)
     {
-        Bin bin = Props.Receiver<Bin>("Bin", GameScene.Room(), position, new Vector3(1f, 2f, 1f));
+        Bin bin = Props.Receiver<Bin>("Bin", GameScene.Room(position), position, new Vector3(1f, 2f, 1f));
         bin.BinTopView = Obj("Lid", bin.transform).transform;
         bin.BinTopRotationOpen = new Vector3(-80f, 0f, 0f);
         return bin;
@@ -303,7 +303,7 @@ public static class Kitchen
 
     public static Dishwasher_OpenClose Dishwasher(Vector3 position)
     {
-        GameObject dishwasher = Obj("Dishwasher", GameScene.Room());
+        GameObject dishwasher = Obj("Dishwasher", GameScene.Room(position));
         dishwasher.transform.position = position;
         Dishwasher_OpenClose rack = Door("DishwasherDoor", dishwasher.transform, new Vector3(0f, 0f, -0.8f)).gameObject.AddComponent<Dishwasher_OpenClose>();
         rack.DishwasherTray = Obj("Tray", dishwasher.transform, 0f, 0f, -0.22f).transform;

@@ -100,6 +100,7 @@ public static class Props
         character.BodyReceiver = receivers[3];
         character.WetParticles = Obj("WetParticles", go.transform);
         character.WetParticles.AddComponent<ParticleSystem>();
+        character.WetParticles.SetActive(false);
         return character;
     }
 

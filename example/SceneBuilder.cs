@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using ZenraNia;
 
@@ -42,6 +43,16 @@ public static class SceneBuilder
         particles.loop = false;
         particles.duration = 1f;
         return particles;
+    }
+
+    /// <summary>What the scene joins with an EventTrigger: a tap on the detector (given a collider) calls the method.</summary>
+    public static GameObject OnTap(GameObject detector, Vector2 size, Action call)
+    {
+        detector.AddComponent<BoxCollider2D>().size = size;
+        var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+        entry.callback.AddListener(data => call());
+        detector.AddComponent<EventTrigger>().triggers.Add(entry);
+        return detector;
     }
 
     public static AudioClip Clip(string name, float seconds = 0.5f)

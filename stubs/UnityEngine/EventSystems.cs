@@ -155,4 +155,30 @@ namespace UnityEngine.EventSystems
             pointer = null;
         }
     }
+
+    public enum EventTriggerType { PointerClick = 4 }
+
+    /// <summary>Unity's EventTrigger, plainly: pointer-click entries whose listeners the scene joins.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerClickHandler
+    {
+        public class TriggerEvent
+        {
+            event Action<BaseEventData> listeners;
+            public void AddListener(Action<BaseEventData> call) { listeners += call; }
+            public void Invoke(BaseEventData eventData) { if (listeners != null) listeners(eventData); }
+        }
+
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public System.Collections.Generic.List<Entry> triggers = new System.Collections.Generic.List<Entry>();
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            foreach (Entry entry in triggers.ToArray()) if (entry.eventID == EventTriggerType.PointerClick) entry.callback.Invoke(eventData);
+        }
+    }
 }

@@ -45,18 +45,19 @@ public class BathroomTests : RoomTest
     {
         Shower shower = Scene(() => Bathroom.Shower(At(0.5f)));
         Character son = Kid(-2f);
-        shower.OnShowerCurtainTap();
+        Assert.Equal(0.2f, shower.ShowerCurtainView.localScale.x, 2);
+        Play.Tap(shower.showerCurtainTapDetector.transform.position);
         Engine.Run(0.6f);
         Assert.Equal(1f, shower.ShowerCurtainView.localScale.x, 2);
         DropOn(son, shower);
         Assert.False(shower.isCharacterInside);
 
-        shower.OnShowerCurtainTap();
+        Play.Tap(shower.showerCurtainTapDetector.transform.position);
         Engine.Run(0.6f);
         Assert.Equal(0.2f, shower.ShowerCurtainView.localScale.x, 2);
-        shower.OnShowerTap();
+        Play.Tap(shower.showerTapDetector.transform.position);
         Assert.True(shower.RunningWaterParticles.activeSelf);
-        shower.OnShowerTap();
+        Play.Tap(shower.showerTapDetector.transform.position);
         Assert.False(shower.RunningWaterParticles.activeSelf);
     }
 
@@ -66,6 +67,7 @@ public class BathroomTests : RoomTest
         Shower shower = Scene(() => Bathroom.Shower(At(1.5f)));
         Character son = Kid(-1.5f);
         Interactable towel = Scene(() => Bathroom.Item("Towel", At(-3f), InteractableType.GENERIC, typeof(BathroomTowel)));
+        Assert.False(son.WetParticles.activeSelf);
         DropOn(son, shower);
         TakeOff(shower.GetComponent<CaptureCharacter>(), At(0f, 2.5f));
         Assert.True(son.WetParticles.activeSelf);
@@ -226,10 +228,8 @@ public class BathroomTests : RoomTest
     {
         Character father = Scene(() => GameScene.Member("Father", CharacterType.Adult_Male, GameScene.Room(Bathroom.Room), At(0f)));
         Character cat = Scene(() => Props.Character("Cat", CharacterType.Cat, GameScene.Room(Bathroom.Room), At(-1.6f)));
-        Interactable dryer = Scene(() => Bathroom.Item("Dryer", At(2.5f), InteractableType.GENERIC, typeof(HairDryer), typeof(ChangeStyle)));
-        dryer.GetComponent<ChangeStyle>().styleType = StyleType.HairColor;
-        Interactable shaver = Scene(() => Bathroom.Item("Shaver", At(3.5f), InteractableType.GENERIC, typeof(Shaver), typeof(ChangeStyle)));
-        shaver.GetComponent<ChangeStyle>().styleType = StyleType.Beard;
+        Interactable dryer = Scene(() => Bathroom.Styler<HairDryer>("Dryer", At(2.5f), StyleType.HairColor)).GetComponent<Interactable>();
+        Interactable shaver = Scene(() => Bathroom.Styler<Shaver>("Shaver", At(3.5f), StyleType.Beard)).GetComponent<Interactable>();
         CharacterOutfit outfit = father.GetComponent<CharacterOutfit>();
         outfit.ToggleHairCut(true);
         outfit.ToggleHairColor(true);
@@ -261,7 +261,7 @@ public class BathroomTests : RoomTest
     public void PerfumeSpraysWhileDraggedAndThePlantWobblesOnATap()
     {
         Parfum perfume = Scene(() => Bathroom.Tool<Parfum>("Perfume", At(-1f)));
-        Plant plant = Scene(() => SceneBuilder.Wire(Bathroom.Tappable<Plant>("Plant", At(2f, 1.5f))));
+        Plant plant = Scene(() => Bathroom.Plant(At(2f, 1.5f)));
         Play.Drag(perfume.transform.position, At(0f, 2.5f));
         Assert.True(perfume.Particles.activeSelf);
         Play.Release();

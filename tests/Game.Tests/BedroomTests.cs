@@ -110,7 +110,7 @@ public class BedroomTests : StageTest
         Engine.Run(0.5f);
         Assert.InRange(cradle.cradleView.localEulerAngles.z, 5f, 10.5f);
 
-        cradle.OnBedDecorationTap();
+        Play.Tap(cradle.cradleDecorationsGroup.position);
         Assert.True(cradle.cradleDecorationsGroup.GetChild(1).gameObject.activeSelf);
         Assert.False(cradle.cradleDecorationsGroup.GetChild(0).gameObject.activeSelf);
     }
@@ -168,18 +168,8 @@ public class BedroomTests : StageTest
     public void ClosetAndWardrobeDoorsLetTheirClothesBeTouchedOnlyWhileOpenAndAWallDoorOpensOnATap()
     {
         Clothes shirt = Scene(() => GameScene.Outfit("Shirt", CharacterType.Adult_Male, OutfitType.SHIRT2, 0f));
-        Door closet = Scene(() =>
-        {
-            Door door = Bedroom.Door("Closet", At(8f, 1.5f), typeof(ClosetDoor));
-            door.GetComponent<ClosetDoor>().closetClothes = new[] { shirt };
-            return door;
-        });
-        Door wardrobe = Scene(() =>
-        {
-            Door door = Bedroom.Door("Wardrobe", At(11f, 1.5f), typeof(WardrobeDoors));
-            door.GetComponent<WardrobeDoors>().wardrobeClothes = new[] { shirt };
-            return door;
-        });
+        Door closet = Scene(() => Bedroom.Closet<ClosetDoor>("Closet", At(8f, 1.5f), shirt));
+        Door wardrobe = Scene(() => Bedroom.Closet<WardrobeDoors>("Wardrobe", At(11f, 1.5f), shirt));
         DoorTapDetector wallDoor = Scene(() => Bedroom.WallDoor(At(12.5f, 1.5f)));
         Assert.False(shirt.interactable.TouchCollider.enabled);
 
@@ -287,13 +277,7 @@ public class BedroomTests : StageTest
     public void SkateRollsItsRiderAndBouncesOffAWall()
     {
         Skate skate = Scene(() => Bedroom.Skate(At(10f, 1.2f)));
-        Scene(() =>
-        {
-            BoxCollider wall = SceneBuilder.Add<BoxCollider>("Wall", GameScene.Room());
-            wall.transform.position = At(9.35f);
-            wall.size = new Vector3(0.1f, 3f, 3f);
-            return wall;
-        });
+        Scene(() => Bedroom.Wall(At(9.35f)));
         Character son = Member("Son", CharacterType.Kid_Male, 11.5f);
         Engine.Run(0.5f);
         float start = skate.transform.position.x, leftmost = start;

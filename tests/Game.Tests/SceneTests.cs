@@ -113,7 +113,7 @@ public class SceneTests : GameTest
         AmbientLightSelection selector = GameDelegate.instance.ambientLightSelection;
         GameObject nightLight = Find<AmbientLightReaction>("NightLight").target;
         Color day = RenderSettings.ambientLight;
-        selector.OnTap();
+        Play.Tap(selector.tapDetector.transform.position);
         Engine.Run(0.5f);
         Assert.True(selector.knobDragDetector.activeSelf);
         Assert.False(selector.tapDetector.activeSelf);
