@@ -44,15 +44,14 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 min = Vector3.one * float.MaxValue, max = Vector3.one * float.MinValue;
-                for (int i = 0; i < 8; i++)
-                {
-                    var corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-                    Vector3 p = transform.TransformPoint(center + Vector3.Scale(corner, size));
-                    min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
-                    max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
-                }
-                return new Bounds((min + max) * 0.5f, max - min);
+                // The box's image is affine: its centre and three half axes give every corner.
+                Vector3 c = transform.TransformPoint(center);
+                Vector3 ax = transform.TransformPoint(center + new Vector3(size.x * 0.5f, 0f, 0f)) - c;
+                Vector3 ay = transform.TransformPoint(center + new Vector3(0f, size.y * 0.5f, 0f)) - c;
+                Vector3 az = transform.TransformPoint(center + new Vector3(0f, 0f, size.z * 0.5f)) - c;
+                var extents = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
+                                          Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+                return new Bounds(c, extents * 2f);
             }
         }
 
@@ -90,19 +89,19 @@ namespace UnityEngine
         public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
 
         /// <summary>Moves by velocity and gravity, then comes to rest on the solid boxes it lands on.</summary>
-        internal void Integrate(float dt, List<Physics.Body> solids)
+        internal void Integrate(float dt, Physics.Grid solids)
         {
             if (isKinematic) { contacts.Clear(); return; }
             if (useGravity) velocity += Physics.gravity * dt;
             Vector3 step = velocity * dt;
             transform.position += step;
             if (!detectCollisions) return;
-            Collider[] own = GetComponentsInChildren<Collider>().Where(c => c.Live && !c.isTrigger && c.attachedRigidbody == this).ToArray();
+            Collider[] own = solids.Own(this);
             var touching = new HashSet<Collider>();
             foreach (Collider mine in own)
             {
                 Bounds me = mine.bounds;
-                foreach (Physics.Body other in solids)
+                foreach (Physics.Body other in solids.Near(me))
                 {
                     if (other.rigidbody == this || other.collider.transform.IsChildOf(transform) || !Physics.Overlap(me, other.bounds)) continue;
                     if (step.y <= 0f && me.center.y >= other.bounds.max.y)
@@ -171,20 +170,74 @@ namespace UnityEngine
 
         static List<Body> Bodies()
         {
-            return all.Where(c => c.Live).Select(c => new Body { collider = c, rigidbody = c.attachedRigidbody, bounds = c.bounds }).ToList();
+            var bodies = new List<Body>();
+            foreach (GameObject g in Engine.objects)
+                if (g.activeInHierarchy)
+                    foreach (Component c in g.components)
+                        if (c is Collider collider && !collider.destroyed && collider.enabled)
+                            bodies.Add(new Body { collider = collider, rigidbody = collider.attachedRigidbody, bounds = collider.bounds });
+            return bodies;
+        }
+
+        /// <summary>Bodies filed by slices of x, so that a box meets only those near it, in their first order.</summary>
+        internal class Grid
+        {
+            const float Cell = 2f;
+            readonly List<Body> bodies;
+            readonly Dictionary<int, List<int>> cells = new Dictionary<int, List<int>>();
+
+            public Grid(List<Body> bodies)
+            {
+                this.bodies = bodies;
+                for (int i = 0; i < bodies.Count; i++)
+                    for (int x = Slice(bodies[i].bounds.min.x); x <= Slice(bodies[i].bounds.max.x); x++)
+                    {
+                        if (!cells.TryGetValue(x, out List<int> list)) cells[x] = list = new List<int>();
+                        list.Add(i);
+                    }
+            }
+
+            static int Slice(float x) { return (int)Math.Floor(x / Cell); }
+
+            public List<Body> Near(Bounds b)
+            {
+                int first = Slice(b.min.x), last = Slice(b.max.x);
+                var found = new List<int>();
+                for (int x = first; x <= last; x++)
+                    if (cells.TryGetValue(x, out List<int> list)) found.AddRange(list);
+                if (first != last) found.Sort();
+                var near = new List<Body>(found.Count);
+                for (int n = 0; n < found.Count; n++) if (n == 0 || found[n - 1] != found[n]) near.Add(bodies[found[n]]);
+                return near;
+            }
+
+            /// <summary>The live colliders a rigidbody carries, solid ones, in their order.</summary>
+            public Collider[] Own(Rigidbody body)
+            {
+                return owned.TryGetValue(body, out List<Collider> list) ? list.ToArray() : new Collider[0];
+            }
+            internal readonly Dictionary<Rigidbody, List<Collider>> owned = new Dictionary<Rigidbody, List<Collider>>();
         }
 
         /// <summary>One physics step: bodies move and land, then trigger enter/exit messages for the overlapping pairs.</summary>
         internal static void Step(float dt)
         {
-            List<Body> solids = Bodies().Where(b => b.collider is BoxCollider && !b.collider.isTrigger).ToList();
+            List<Body> before = Bodies();
+            var solids = new Grid(before.Where(b => b.collider is BoxCollider && !b.collider.isTrigger).ToList());
+            foreach (Body b in before)
+                if (b.rigidbody != null && !b.collider.isTrigger)
+                {
+                    if (!solids.owned.TryGetValue(b.rigidbody, out List<Collider> list)) solids.owned[b.rigidbody] = list = new List<Collider>();
+                    list.Add(b.collider);
+                }
             foreach (Rigidbody body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToArray())
                 body.Integrate(dt, solids);
             List<Body> live = Bodies();
+            var near = new Grid(live);
             List<Body> triggers = live.Where(b => b.collider.isTrigger).ToList();
             var now = new HashSet<(Collider, Collider)>();
             foreach (Body a in triggers)
-                foreach (Body b in live)
+                foreach (Body b in near.Near(a.bounds))
                 {
                     if (b.collider == a.collider || (b.collider.isTrigger && b.collider.GetInstanceID() < a.collider.GetInstanceID())) continue;
                     Rigidbody ra = a.rigidbody, rb = b.rigidbody;

@@ -8,9 +8,50 @@ namespace UnityEngine
     {
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
-        public Vector3 localPosition = Vector3.zero;
-        public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
+        Vector3 localPositionValue = Vector3.zero, localScaleValue = Vector3.one;
+        Quaternion localRotationValue = Quaternion.identity;
+        public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; Moved(); } }
+        public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; Moved(); } }
+        public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; Moved(); } }
+
+        // The world pose, kept until this transform or a parent moves: an affine map (origin and the images of the
+        // three unit axes), the rotation and the lossy scale. A stale transform has only stale children.
+        bool stale = true;
+        Vector3 origin, axisX, axisY, axisZ, worldScale;
+        Quaternion worldRotation;
+
+        void Moved()
+        {
+            if (stale) return;
+            stale = true;
+            foreach (Transform child in children) child.Moved();
+        }
+
+        void Refresh()
+        {
+            if (!stale) return;
+            Vector3 Local(Vector3 p) { return localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, p); }
+            Vector3 o = Local(Vector3.zero);
+            Vector3 x = Local(Vector3.right) - o, y = Local(Vector3.up) - o, z = Local(Vector3.forward) - o;
+            if (parentValue == null)
+            {
+                origin = o; axisX = x; axisY = y; axisZ = z;
+                worldRotation = localRotationValue;
+                worldScale = localScaleValue;
+            }
+            else
+            {
+                parentValue.Refresh();
+                origin = parentValue.Apply(o);
+                axisX = parentValue.ApplyVector(x); axisY = parentValue.ApplyVector(y); axisZ = parentValue.ApplyVector(z);
+                worldRotation = parentValue.worldRotation * localRotationValue;
+                worldScale = Vector3.Scale(parentValue.worldScale, localScaleValue);
+            }
+            stale = false;
+        }
+
+        Vector3 ApplyVector(Vector3 v) { return axisX * v.x + axisY * v.y + axisZ * v.z; }
+        Vector3 Apply(Vector3 p) { return origin + ApplyVector(p); }
 
         public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
         public Transform root { get { return parentValue == null ? this : parentValue.root; } }
@@ -27,6 +68,7 @@ namespace UnityEngine
             if (parentValue != null) parentValue.children.Remove(this);
             parentValue = newParent;
             if (newParent != null) newParent.children.Add(this);
+            Moved();
             if (worldPositionStays)
             {
                 rotation = rot;
@@ -58,17 +100,17 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentValue == null ? localPosition : parentValue.TransformPoint(localPosition); }
+            get { Refresh(); return origin; }
             set { localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
         }
         public Quaternion rotation
         {
-            get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
+            get { Refresh(); return worldRotation; }
             set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
         }
         public Vector3 lossyScale
         {
-            get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
+            get { Refresh(); return worldScale; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
@@ -76,11 +118,7 @@ namespace UnityEngine
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
-        public Vector3 TransformPoint(Vector3 p)
-        {
-            Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
-            return parentValue == null ? local : parentValue.TransformPoint(local);
-        }
+        public Vector3 TransformPoint(Vector3 p) { Refresh(); return Apply(p); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parentValue != null) p = parentValue.InverseTransformPoint(p);
