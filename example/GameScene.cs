@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -109,12 +110,13 @@ public static class GameScene
         introduction.camera = camera;
         introduction.dockSlider = scene.characterSelectionDock.slider;
         introduction.FatherShirt2 = Outfit("FatherShirt2", CharacterType.Adult_Male, OutfitType.SHIRT2, -3.5f);
-        introduction.MotherDress2 = Outfit("MotherDress2", CharacterType.Adult_Female, OutfitType.DRESS2, -3f);
+        introduction.MotherDress2 = Outfit("MotherDress2", CharacterType.Adult_Female, OutfitType.DRESS2, -4f);
         introduction.SonShirt2 = Outfit("SonShirt2", CharacterType.Kid_Male, OutfitType.SHIRT2, 3f);
         introduction.DaugtherDress2 = Outfit("DaugtherDress2", CharacterType.Kid_Female, OutfitType.DRESS2, 3.5f);
         ui.Introduction = introduction;
 
         Furniture(room, light);
+        Furnish(introduction.charactersGroup.GetComponentsInChildren<Character>().First(c => c.CharacterType == CharacterType.Baby));
 
         GameDelegate game = director.AddComponent<GameDelegate>();
         game.CharacterSelectionDock = scene.characterSelectionDock;
@@ -167,6 +169,90 @@ public static class GameScene
         for (int i = 0; i < street.cars.Length; i++) street.cars[i] = Obj("Car " + i, street.transform).transform;
     }
 
+    /// <summary>A point in a room: dx from its centre, on the floor at the front unless said otherwise.</summary>
+    static Vector3 At(int room, float dx, float y = 0.7f, float z = -2.5f) { return new Vector3(RoomDistance * room + dx, y, z); }
+
+    /// <summary>Every room's objects, one of each that a job of its area uses: the laundry (room 0), the living room (1),
+    /// the kitchen (2), the bedroom (3), the nursery (4), the bathroom (5) and the garden (6).</summary>
+    static void Furnish(Character baby)
+    {
+        Bathroom.Laundry(At(0, -2f, 1f, 0f));
+
+        Bedroom.RockingChair(At(1, 4.2f, 0.8f, 1.5f));
+        Bedroom.Arrow(At(1, 0f, 3.2f, 1.5f));
+        Bedroom.Laptop(At(1, -1.5f, 0.7f, -3.5f));
+        Bedroom.Radio(At(1, -0.5f, 0.7f, -3.5f));
+        Bedroom.Plant(At(1, 0.5f, 0.7f, -3.5f));
+        Bedroom.Handheld<Phone_Ring>("Phone", At(1, -1.2f));
+        Bedroom.Handheld<Duster_MoveOnDrag>("Duster", At(1, -0.3f));
+        Bedroom.Guitar(At(1, 0.6f));
+        Bedroom.Skate(At(1, 2f, 1.2f));
+        Bedroom.Wall(At(1, 3.5f));
+
+        Interactable bag = Kitchen.Item("CatFood", At(2, 3f), InteractableType.CAT_FOOD);
+        Kitchen.CatPlate(At(2, 4f, 0.8f), bag);
+        Kitchen.Stove(At(2, -3.2f, 0.6f, 1.5f), Kitchen.Pot(At(2, -3f, 1f, 0f)), Kitchen.Pan(At(2, -3.2f, 1f, 1.5f)));
+        Kitchen.Oven(At(2, -0.8f, 0.6f, 1.5f));
+        Kitchen.Toaster(At(2, 1f, 1f, 1.5f));
+        Kitchen.Tap(At(2, 2.6f, 2.5f, 1.5f));
+        Kitchen.Dishwasher(At(2, 4f, 0.8f, 1.5f));
+        Kitchen.Plate(At(2, -1.5f, 1f, 0f));
+        Kitchen.Jug(At(2, 0f, 1f, 0f));
+        Kitchen.Glass(At(2, 1f, 1f, 0f));
+        Kitchen.Salt(At(2, 2f, 1f, 0f));
+        Kitchen.TrashCabinet(At(2, 3.2f, 0.8f, 0f));
+        Kitchen.Bin(At(2, 4.3f, 0.8f, 0f));
+        Kitchen.Food("Tomato", At(2, -4f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.TOMATO);
+        Kitchen.Food("Bread", At(2, -3f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.BREAD);
+        Kitchen.Egg(At(2, -2f));
+        Kitchen.Pasta(At(2, -1f));
+        Kitchen.Food("Lettuce", At(2, 0f), InteractableType.COOKING_INGREDIENT, RecipeIngredients.LETTUCE);
+        Kitchen.Food("Apple", At(2, 1f), InteractableType.FRUIT, RecipeIngredients.APPLE);
+        Kitchen.Item("Cake", At(2, 2f), InteractableType.CAKE, typeof(InteractableCluster));
+
+        Bedroom.Closet<ClosetDoor>("Closet", At(3, -3.5f, 1.5f, 1.5f), Outfit("FatherPijama", CharacterType.Adult_Male, OutfitType.PIJAMA1, -3.5f, 3));
+        Bedroom.Closet<WardrobeDoors>("Wardrobe", At(3, -1.5f, 1.5f, 1.5f), Outfit("MotherPijama", CharacterType.Adult_Female, OutfitType.PIJAMA1, -1.5f, 3));
+        Bedroom.Alarm(At(3, 0.5f, 2.5f, 1.5f));
+        Bedroom.AlarmClock(At(3, 1.8f, 1.5f, 1.5f));
+        Bedroom.WallDoor(At(3, 3.8f, 1.5f, 1.5f));
+        Bedroom.Stars(At(3, 0f, 3.2f, 1.5f));
+        Bedroom.KidsBed(At(3, -2.5f, 0.8f, 0f), true);
+        Bedroom.Tricycle(At(3, 1f, 0.8f, 0f), At(3, 1f, 0.8f, 0f), At(3, 3f, 0.8f, 0f));
+        Bedroom.Plush(At(3, -3.5f));
+        Bedroom.Toy<Rocket>("Rocket", At(3, -2f));
+        Bedroom.Toy<Truck>("Truck", At(3, -1f));
+
+        Bedroom.Cradle(At(4, -1f, 0.8f, 0f));
+        Bedroom.Diapers(At(4, 2f, 1f, 0f), baby);
+        Bedroom.Plush(At(4, -3f));
+
+        Bathroom.Shower(At(5, 0f, 1f, 0.5f));
+        Bathroom.Toilet(At(5, 3.3f, 0.8f, 1.5f));
+        Bathroom.ToiletPaper(At(5, 4.2f, 1.8f, 1.5f));
+        Bathroom.Sink(At(5, 1.5f, 2.5f, 1.5f));
+        Bathroom.Soap(At(5, 2.3f, 2.5f, 1.5f));
+        Bathroom.Plant(At(5, -4f, 2.5f, 1.5f));
+        Bathroom.Item("Towel", At(5, -4f), InteractableType.GENERIC, typeof(BathroomTowel));
+        Bathroom.Item("Detergent", At(5, -3.2f), InteractableType.WASHINGMACHINE_DETERGENT);
+        Bathroom.Item("Roll", At(5, -2.4f), InteractableType.PAPER_ROLL, typeof(InteractableDisposable));
+        Bathroom.Tool<Bathroom_ToothBrush>("Toothbrush", At(5, -1.6f));
+        Bathroom.BathBrush(At(5, -0.8f));
+        Bathroom.Tool<BathSponge>("Sponge", At(5, 0f));
+        Bathroom.Tool<BathroomMop>("Mop", At(5, 0.8f), InteractableType.BATHROOM_MOP);
+        Bathroom.Tool<Broom_MoveOnDrag>("Broom", At(5, 1.6f));
+        Bathroom.Tool<Parfum>("Perfume", At(5, 2.4f));
+        Bathroom.Styler<HairDryer>("Dryer", At(5, 3.2f), StyleType.HairColor);
+        Bathroom.Styler<Shaver>("Shaver", At(5, 4f), StyleType.Beard);
+
+        Garden.Orchard(At(6, 0f, 0.5f, -2f));
+        Garden.BirdHouse(At(6, -3.5f, 2.8f, 1.5f));
+        Garden.Tree(At(6, -1.5f, 2.8f, 1.5f));
+        Garden.Gates(At(6, 0.8f, 2.5f, 1.5f));
+        Garden.Fountain(At(6, 2.6f, 2.5f, 1.5f));
+        Garden.Mailbox(At(6, 4f, 1.5f, 1.5f));
+        Garden.Handcart(At(6, 4.2f, 0.8f, -3f));
+    }
+
     /// <summary>A family member as the scene holds it: a character with its outfits, hair, beard and eyes.</summary>
     public static Character Member(string name, CharacterType type, Transform parent, Vector3 position)
     {
@@ -188,9 +274,9 @@ public static class GameScene
     }
 
     /// <summary>A piece of clothing that dresses a character when dropped on its head.</summary>
-    public static Clothes Outfit(string name, CharacterType type, OutfitType outfitType, float x)
+    public static Clothes Outfit(string name, CharacterType type, OutfitType outfitType, float x, int room = 1)
     {
-        Interactable item = Props.Interactable(name, Room(), new Vector3(RoomDistance + x, 1f, 1f));
+        Interactable item = Props.Interactable(name, Room(room), new Vector3(RoomDistance * room + x, 1f, 1f));
         Clothes clothes = item.gameObject.AddComponent<Clothes>();
         clothes.characterType = type;
         clothes.outfitType = outfitType;
