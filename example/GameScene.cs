@@ -16,8 +16,12 @@ public static class GameScene
     /// <summary>Camera, scene sounds, the scene controller with its eight rooms and music, and the character dock.</summary>
     public static SceneController Stage()
     {
-        Camera camera = Add<Camera>("Main Camera", null, RoomDistance, 2.5f, -9.7f);
+        Camera camera = Add<Camera>("Main Camera");
         camera.tag = "MainCamera";
+        CameraController2D framing = camera.gameObject.AddComponent<CameraController2D>();  // places the camera as it wakes
+        framing.CameraPosition_Phone = new Vector3(RoomDistance, 2.5f, -9.7f);
+        framing.CameraPosition_Tablet = new Vector3(RoomDistance, 3f, -11.5f);
+        framing.CameraRotation_Tablet = new Vector3(5f, 0f, 0f);
         camera.gameObject.AddComponent<BlurOptimized>().enabled = false;
         camera.gameObject.AddComponent<Physics2DRaycaster>();
         Wire(Add<SceneSound>("SceneSound"));
@@ -35,6 +39,7 @@ public static class GameScene
         scene.Glow = Add<MeshRenderer>("Glow", scene.transform);
         CharacterSelectionDock dock = Add<CharacterSelectionDock>("CharacterSelectionDock", camera.transform);
         dock.bottomAnchor = Obj("BottomAnchor", dock.transform, 0f, -3.2f, 5.5f).transform;
+        AnchorToEdges(dock.bottomAnchor, camera, new Vector3(0.5f, 0f, 5.5f), LocateInEdge2D.Edges.Bottom);
         Transform tray = Obj("Tray", dock.bottomAnchor).transform;
         dock.charactersGroup = Obj("Characters", tray, 0f, 0.9f).transform;
         dock.slider = Add<CharacterSelectionDockSlider>("Slider", tray);
@@ -51,6 +56,15 @@ public static class GameScene
         foreach (GameObject pool in new[] { EffectsController.instance.TapParticles, EffectsController.instance.DustParticles, EffectsController.instance.SuccessParticles })
             for (int i = 0; i < 3; i++) Burst(Obj("Particle " + i, pool.transform));
         return scene;
+    }
+
+    /// <summary>A piece kept at the screen's edges, 5.5 in front of the camera: each edge's distance measured on this
+    /// camera's frame (the edges CameraController2D computes are an orthographic camera's, none here).</summary>
+    static void AnchorToEdges(Transform piece, Camera camera, Vector3 viewport, params LocateInEdge2D.Edges[] edges)
+    {
+        Vector3 at = camera.transform.InverseTransformPoint(camera.ViewportToWorldPoint(viewport));
+        piece.gameObject.AddComponent<LocateInEdge2D>().AdjustProperties = edges.Select(edge => new LocateInEdge2D.EdgesToLocate
+            { ToEdge = edge, Desviation = edge == LocateInEdge2D.Edges.Left || edge == LocateInEdge2D.Edges.Right ? at.x : at.y }).ToArray();
     }
 
     /// <summary>The room a test or the example plays in (room 1, where the game starts).</summary>
@@ -88,6 +102,7 @@ public static class GameScene
         AmbientLightSelection selector = Wire(Add<AmbientLightSelection>("AmbientLightSelection", camera, 0f, 0f, 5.5f), "ambientLight");
         selector.ambientLight = light;
         selector.topRightAnchor.SetParent(camera, false);
+        AnchorToEdges(selector.topRightAnchor, Camera.main, new Vector3(1f, 1f, 5.5f), LocateInEdge2D.Edges.Right, LocateInEdge2D.Edges.Top);
         selector.transform.SetParent(selector.topRightAnchor, false);
         selector.sliderKnobTransform.SetParent(selector.sliderGroup, false);
         selector.sliderKnobTransform.localPosition = new Vector3(-0.75f, -0.4f, 0f);
@@ -131,7 +146,7 @@ public static class GameScene
     {
         CharacterSelectionButton button = Add<CharacterSelectionButton>("Button " + character.name, dock.charactersGroup);
         button.originalCharacter = character;
-        Obj("View", button.transform, 0f, -1.3f, -0.4f);
+        Obj("View", button.transform, 0f, -1.3f, -0.4f).AddComponent<KeepRotation>();  // its character stands upright under the tilted camera
         BoxCollider2D touch = Add<BoxCollider2D>("TouchDetector", button.transform, 0f, 0f, -0.5f);
         touch.size = new Vector2(0.6f, 0.8f);
         touch.gameObject.AddComponent<CharacterSelectionButtonTouchDetector>().dock = dock;

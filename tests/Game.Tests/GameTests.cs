@@ -41,6 +41,26 @@ public class GameTests : GameTest
     }
 
     [Fact]
+    public void CameraTakesThePhoneFramingPiecesKeepToTheScreenEdgesAndDockedCharactersStandUpright()
+    {
+        while (Object.FindObjectOfType<GameDelegate>() == null) Engine.Step();
+        CameraController2D framing = Camera.main.GetComponent<CameraController2D>();
+        Assert.Equal(framing.CameraPosition_Phone, Camera.main.transform.localPosition);
+
+        ToPlaying();
+        GameUIManager.instance.OnTapChangeRoomButton(1);
+        Engine.Run(1.2f);
+        Vector3 corner = Play.Screen(GameDelegate.instance.ambientLightSelection.topRightAnchor.position);
+        Assert.Equal(Screen.width, corner.x, 0);
+        Assert.Equal(Screen.height, corner.y, 0);
+        Assert.Equal(0f, Play.Screen(SceneController.instance.characterSelectionDock.bottomAnchor.position).y, 0);
+        Assert.NotEqual(Quaternion.identity, Camera.main.transform.rotation);
+        Play.Tap(SceneController.instance.characterSelectionDock.slider.transform.position);
+        Engine.Run(1f);
+        Assert.All(SceneController.instance.characterSelectionDock.characterSelectionButtons, b => Assert.Equal(Quaternion.identity, b.originalCharacter.transform.rotation));
+    }
+
+    [Fact]
     public void StatesShowTheTitleOrTheMenuAndAllowTouchOnlyWhilePlaying()
     {
         ToTitle();

@@ -231,24 +231,4 @@ public class SceneTests : GameTest
         Assert.Single(street.cars, c => c.gameObject.activeSelf);
         Assert.True(Mathf.Abs(car.position.x) > 19f || car != street.cars.Single(c => c.gameObject.activeSelf));
     }
-
-    [Fact]
-    public void OrthographicCameraFramesTheScreenAndAnchorsPiecesToItsEdges()
-    {
-        LocateInEdge2D badge = null;
-        Engine.Build(() =>
-        {
-            Camera ui = SceneBuilder.Add<Camera>("UICamera");
-            ui.orthographic = true;
-            ui.gameObject.AddComponent<CameraController2D>();
-            badge = SceneBuilder.Add<LocateInEdge2D>("Badge", ui.transform);
-            badge.AdjustProperties = new[] { new LocateInEdge2D.EdgesToLocate { ToEdge = LocateInEdge2D.Edges.Right, Desviation = -1f } };
-            SceneBuilder.Add<KeepRotation>("Upright", badge.transform);
-        });
-        badge.transform.parent.rotation = Quaternion.Euler(0f, 0f, 30f);
-        Engine.Step();
-        Assert.Equal(6.4f, badge.transform.parent.GetComponent<Camera>().orthographicSize);
-        Assert.Equal(CameraController2D.Right.x - 1f, badge.transform.localPosition.x, 3);
-        Assert.Equal(Quaternion.identity, badge.GetComponentInChildren<KeepRotation>().transform.rotation);
-    }
 }
