@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 /// <summary>The host: registers the scenes, loads the boot scene and runs the frame loop as a player would play.</summary>
@@ -28,5 +30,14 @@ public static class Program
         GameUIManager.instance.OnTapChangeRoomButton(1);
         Engine.Run(2f);
         Console.WriteLine("Room " + SceneController.instance.GetActualRoomNumber() + ", camera at " + Camera.main.transform.position);
+
+        KitchenTap tap = UnityEngine.Object.FindObjectOfType<KitchenTap>();
+        Console.WriteLine("Player taps the kitchen tap");
+        EventSystem.Press(Camera.main.WorldToScreenPoint(tap.transform.position));
+        Engine.Step();
+        EventSystem.Release();
+        Engine.Run(0.5f);
+        Console.WriteLine("Kitchen tap: water running " + tap.IsRunningWater + ", room sounds: " +
+                          string.Join(", ", SceneController.instance.GetActualRoom().RoomAudioSources.Select(s => s.clip.name)));
     }
 }
