@@ -251,10 +251,14 @@ public class KitchenTests : StageTest
         KitchenTap tap = Scene(() => Kitchen.Tap(At(11f, 2.5f)));
         PotReceiver pot = Scene(() => Kitchen.Pot(At(8f)));
         Jug jug = Scene(() => Kitchen.Jug(At(9f)));
+        InteractableDrinkable glass = Scene(() => Kitchen.Glass(At(12.5f)));
         Interactable tomato = Food(RecipeIngredients.TOMATO, 10f);
         DropOn(tomato, pot);
-        for (int i = 0; i < 3; i++) jug.OnServedContent();
-        Assert.False(jug.JugContent.activeSelf);
+        Play.Drag(jug.transform.position, Play.Below(glass.transform.position + Vector3.up * 0.4f));
+        Engine.Run(1f);
+        Play.MoveTo(At(9f, 2f));
+        Play.Release();
+        Assert.Equal(0.5f, jug.JugContent.transform.localScale.y);
 
         Play.Tap(tap.transform.position);
         Assert.True(tap.IsRunningWater && tap.Water.activeSelf);
@@ -264,7 +268,7 @@ public class KitchenTests : StageTest
         Assert.False(pot.potInteractable.GetComponent<InteractableServing>().hasContent);
         Assert.Equal(0, pot.CoockedDishInstance.numServings);
         DropOn(jug.GetComponent<Interactable>(), tap.KitchenReceiver);
-        Assert.True(jug.JugContent.activeSelf);
+        Assert.Equal(Vector3.one, jug.JugContent.transform.localScale);
         Assert.Contains(SceneSound.instance.JarRefill, AudioSource.played);
 
         Play.Tap(tap.transform.position);
