@@ -77,10 +77,11 @@ public static class Bathroom
         return brush;
     }
 
-    /// <summary>A styling tool (the hair dryer or the shaver): over a head it changes the style it is made for.</summary>
-    public static ChangeStyle Styler<T>(string name, Vector3 position, StyleType style) where T : Component
+    /// <summary>A styling tool (scissors, or the hair dryer or shaver with its sound): over a head it changes the style
+    /// it is made for.</summary>
+    public static ChangeStyle Styler(string name, Vector3 position, StyleType style, params Type[] sound)
     {
-        ChangeStyle styler = Item(name, position, InteractableType.GENERIC, typeof(T), typeof(ChangeStyle)).GetComponent<ChangeStyle>();
+        ChangeStyle styler = Item(name, position, InteractableType.GENERIC, sound).gameObject.AddComponent<ChangeStyle>();
         styler.styleType = style;
         return styler;
     }

@@ -256,8 +256,9 @@ public static class GameScene
         Bathroom.Tool<BathroomMop>("Mop", At(5, 0.8f), InteractableType.BATHROOM_MOP);
         Bathroom.Tool<Broom_MoveOnDrag>("Broom", At(5, 1.6f));
         Bathroom.Tool<Parfum>("Perfume", At(5, 2.4f));
-        Bathroom.Styler<HairDryer>("Dryer", At(5, 3.2f), StyleType.HairColor);
-        Bathroom.Styler<Shaver>("Shaver", At(5, 4f), StyleType.Beard);
+        Bathroom.Styler("Scissors", At(5, 3.2f, 0.7f, -1.5f), StyleType.Haircut);
+        Bathroom.Styler("Dryer", At(5, 3.2f), StyleType.HairColor, typeof(HairDryer));
+        Bathroom.Styler("Shaver", At(5, 4f), StyleType.Beard, typeof(Shaver));
 
         Garden.Orchard(At(6, 0f, 0.5f, -2f));
         Garden.BirdHouse(At(6, -3.5f, 2.8f, 1.5f));

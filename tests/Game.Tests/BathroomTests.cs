@@ -228,8 +228,8 @@ public class BathroomTests : RoomTest
     {
         Character father = Scene(() => GameScene.Member("Father", CharacterType.Adult_Male, GameScene.Room(Bathroom.Room), At(0f)));
         Character cat = Scene(() => Props.Character("Cat", CharacterType.Cat, GameScene.Room(Bathroom.Room), At(-1.6f)));
-        Interactable dryer = Scene(() => Bathroom.Styler<HairDryer>("Dryer", At(2.5f), StyleType.HairColor)).GetComponent<Interactable>();
-        Interactable shaver = Scene(() => Bathroom.Styler<Shaver>("Shaver", At(3.5f), StyleType.Beard)).GetComponent<Interactable>();
+        Interactable dryer = Scene(() => Bathroom.Styler("Dryer", At(2.5f), StyleType.HairColor, typeof(HairDryer))).GetComponent<Interactable>();
+        Interactable shaver = Scene(() => Bathroom.Styler("Shaver", At(3.5f), StyleType.Beard, typeof(Shaver))).GetComponent<Interactable>();
         CharacterOutfit outfit = father.GetComponent<CharacterOutfit>();
         outfit.ToggleHairCut(true);
         outfit.ToggleHairColor(true);
