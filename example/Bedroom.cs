@@ -6,7 +6,6 @@ using static SceneBuilder;
 /// <summary>The bedroom, nursery and living room's objects as their scenes hold them.</summary>
 public static class Bedroom
 {
-
     static T Tappable<T>(string name, Vector3 position) where T : Component
     {
         T part = Add<T>(name, GameScene.Room(position));
