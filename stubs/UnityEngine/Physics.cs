@@ -89,14 +89,13 @@ namespace UnityEngine
         public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
 
         /// <summary>Moves by velocity and gravity, then comes to rest on the solid boxes it lands on.</summary>
-        internal void Integrate(float dt, Physics.Grid solids)
+        internal void Integrate(float dt, Physics.Grid solids, List<Collider> own)
         {
             if (isKinematic) { contacts.Clear(); return; }
             if (useGravity) velocity += Physics.gravity * dt;
             Vector3 step = velocity * dt;
             transform.position += step;
             if (!detectCollisions) return;
-            Collider[] own = solids.Own(this);
             var touching = new HashSet<Collider>();
             foreach (Collider mine in own)
             {
@@ -117,7 +116,7 @@ namespace UnityEngine
                 if (!contacts.Contains(c))
                 {
                     gameObject.SendMessage("OnCollisionEnter", new Collision { collider = c });
-                    if (own.Length > 0) c.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = own[0] });
+                    if (own.Count > 0) c.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = own[0] });
                 }
             contacts.Clear();
             contacts.UnionWith(touching);
@@ -211,12 +210,6 @@ namespace UnityEngine
                 return near;
             }
 
-            /// <summary>The live colliders a rigidbody carries, solid ones, in their order.</summary>
-            public Collider[] Own(Rigidbody body)
-            {
-                return owned.TryGetValue(body, out List<Collider> list) ? list.ToArray() : new Collider[0];
-            }
-            internal readonly Dictionary<Rigidbody, List<Collider>> owned = new Dictionary<Rigidbody, List<Collider>>();
         }
 
         /// <summary>One physics step: bodies move and land, then trigger enter/exit messages for the overlapping pairs.</summary>
@@ -224,14 +217,16 @@ namespace UnityEngine
         {
             List<Body> before = Bodies();
             var solids = new Grid(before.Where(b => b.collider is BoxCollider && !b.collider.isTrigger).ToList());
+            // The live solid colliders each rigidbody carries, in their order.
+            var owned = new Dictionary<Rigidbody, List<Collider>>();
             foreach (Body b in before)
                 if (b.rigidbody != null && !b.collider.isTrigger)
                 {
-                    if (!solids.owned.TryGetValue(b.rigidbody, out List<Collider> list)) solids.owned[b.rigidbody] = list = new List<Collider>();
+                    if (!owned.TryGetValue(b.rigidbody, out List<Collider> list)) owned[b.rigidbody] = list = new List<Collider>();
                     list.Add(b.collider);
                 }
             foreach (Rigidbody body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToArray())
-                body.Integrate(dt, solids);
+                body.Integrate(dt, solids, owned.TryGetValue(body, out List<Collider> own) ? own : new List<Collider>());
             List<Body> live = Bodies();
             var near = new Grid(live);
             List<Body> triggers = live.Where(b => b.collider.isTrigger).ToList();
