@@ -45,7 +45,9 @@ public static class GameScene
         dock.slider = Add<CharacterSelectionDockSlider>("Slider", tray);
         dock.slider.selectionDock = dock;
         dock.slider.dockTransform = tray;
-        dock.slider.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.5f);
+        BoxCollider2D bag = dock.slider.gameObject.AddComponent<BoxCollider2D>();
+        bag.size = new Vector2(0.8f, 0.5f);
+        bag.offset = new Vector2(0f, 0.25f);  // the bag stands on the screen's bottom edge, where a finger reaches it
         dock.dockButton = dock.slider.transform;
         dock.characterDetector = Props.Receiver<CharacterSelectionDetector>("EmptyDockDetector", dock.charactersGroup, Vector3.zero, new Vector3(3f, 1.5f, 0.5f)).GetComponent<BoxCollider>();
         dock.characterDetector.GetComponent<CharacterSelectionDetector>().dock = dock;

@@ -249,7 +249,8 @@ public static class Kitchen
 
     public static KitchenTap Tap(Vector3 position)
     {
-        KitchenTap tap = Wire(Add<BoxCollider2D>("Tap", GameScene.Room(position), position.x, position.y, position.z).gameObject.AddComponent<KitchenTap>(), "KitchenReceiver", "RoomController");
+        KitchenTap tap = Wire(Add<BoxCollider2D>("Tap", GameScene.Room(position)).gameObject.AddComponent<KitchenTap>(), "KitchenReceiver", "RoomController");
+        tap.transform.position = position;
         tap.RoomController = SceneController.instance.GetRoom(GameScene.RoomOf(position));
         KitchenTapReceiver receiver = Props.Receiver<KitchenTapReceiver>("Sink", GameScene.Room(position), position + new Vector3(0f, -1f, 0f), new Vector3(1f, 2f, 1f));
         receiver.KitchenTap = tap;

@@ -100,6 +100,7 @@ namespace UnityEngine.EventSystems
 
         static RaycastResult HitTest(Vector2 screen)
         {
+            if (screen.x < 0f || screen.y < 0f || screen.x > Screen.width || screen.y > Screen.height) return default(RaycastResult);  // no finger there
             foreach (GameObject go in Engine.objects.Where(g => g.activeInHierarchy).ToArray())
                 foreach (Physics2DRaycaster r in go.GetComponents<Physics2DRaycaster>())
                     if (r.enabled && r.Raycast(screen, out RaycastResult hit)) return hit;

@@ -276,7 +276,7 @@ public class FrameworkTests : StageTest
         GameObject shelfDetector = null;
         Door door = Scene(() =>
         {
-            Door d = SceneBuilder.Add<BoxCollider2D>("DoorTouch", GameScene.Room(), 10f, 1.5f, -0.5f).gameObject.AddComponent<Door>();
+            Door d = SceneBuilder.Add<BoxCollider2D>("DoorTouch", GameScene.Room(), 0.5f, 1.5f, -0.5f).gameObject.AddComponent<Door>();
             d.DoorTransform = SceneBuilder.Obj("Door", GameScene.Room()).transform;
             d.ColliderScaleOpen = d.ColliderScaleClosed = Vector3.one;
             d.ColliderPositionOpen = d.ColliderPositionClosed = d.transform.localPosition;

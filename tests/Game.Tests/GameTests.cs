@@ -55,7 +55,7 @@ public class GameTests : GameTest
         Assert.Equal(Screen.height, corner.y, 0);
         Assert.Equal(0f, Play.Screen(SceneController.instance.characterSelectionDock.bottomAnchor.position).y, 0);
         Assert.NotEqual(Quaternion.identity, Camera.main.transform.rotation);
-        Play.Tap(SceneController.instance.characterSelectionDock.slider.transform.position);
+        Play.Tap(Play.Centre(SceneController.instance.characterSelectionDock.slider.GetComponent<BoxCollider2D>()));
         Engine.Run(1f);
         Assert.All(SceneController.instance.characterSelectionDock.characterSelectionButtons, b => Assert.Equal(Quaternion.identity, b.originalCharacter.transform.rotation));
     }

@@ -55,6 +55,9 @@ public static class Play
         Release();
     }
 
+    /// <summary>The centre of a touch area, where a finger presses it.</summary>
+    public static Vector3 Centre(BoxCollider2D area) { return area.transform.TransformPoint(area.offset); }
+
     public static void Tap(Vector3 world)
     {
         EventSystem.Press(Screen(world));

@@ -8,6 +8,7 @@ public class SceneTests : GameTest
 {
     readonly GameManager manager;
     CharacterSelectionDock Dock { get { return SceneController.instance.characterSelectionDock; } }
+    Vector3 Bag { get { return Play.Centre(Dock.slider.GetComponent<BoxCollider2D>()); } }
 
     public SceneTests()
     {
@@ -31,7 +32,7 @@ public class SceneTests : GameTest
         ToPlaying();
         GameUIManager.instance.OnTapChangeRoomButton(1);
         Engine.Run(1.2f);
-        Play.Tap(Dock.slider.transform.position);
+        Play.Tap(Bag);
         Engine.Run(1f);
     }
 
@@ -45,12 +46,12 @@ public class SceneTests : GameTest
         Assert.All(buttons, b => Assert.Same(b.view, b.originalCharacter.transform.parent));
         Assert.All(buttons, b => Assert.True(b.originalCharacter.isCharacterInDock));
 
-        Play.Tap(Dock.slider.transform.position);
+        Play.Tap(Bag);
         Engine.Run(0.6f);
         Assert.False(Dock.slider.dockOpened);
         Assert.All(buttons, b => Assert.Equal(-1.3f, b.view.localPosition.y, 2));
 
-        Vector3 slider = Dock.slider.transform.position;
+        Vector3 slider = Bag;
         Play.DragAndDrop(slider, Play.Above(slider, 150f));
         Engine.Run(0.6f);
         Assert.True(Dock.slider.dockOpened);
