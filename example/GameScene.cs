@@ -115,21 +115,24 @@ public static class GameScene
         selector.knobDragDetector.AddComponent<AmbientLightKnobTouchDetector>().ambientLightSelection = selector;
 
         Transform room = scene.GetRoom(1).transform;
+        // The seats start before the introduction seats the first adult, and stand clear of its walks and where they end.
+        CaptureCharacter sofa = Props.Seat("Sofa", room, new Vector3(RoomDistance - 4.2f, 1f, 2.3f));
+        CaptureCharacter catBed = Props.Seat("CatBed", room, new Vector3(RoomDistance + 2.5f, 0.8f, 2.3f));
+        catBed.CharacterType = CharacterType.Cat;
         GameObject director = Obj("GameDelegate");
         Introduction introduction = director.AddComponent<Introduction>();
         introduction.charactersGroup = Obj("Characters", room, -RoomDistance, 1f).transform;
         for (int i = 0; i < family.Length; i++) Member(family[i], familyTypes[i], introduction.charactersGroup, new Vector3(RoomDistance + i - 2.5f, 1f, 1f));
         foreach (Transform member in introduction.charactersGroup) DockButton(scene.characterSelectionDock, member.GetComponent<Character>());
-        introduction.sofa = Props.Seat("Sofa", room, new Vector3(RoomDistance - 2f, 1f, 1.5f));
-        introduction.catBed = Props.Seat("CatBed", room, new Vector3(RoomDistance + 2.5f, 0.8f, 1.5f));
-        introduction.catBed.CharacterType = CharacterType.Cat;
-        introduction.houseDoor = Obj("HouseDoor", room, 2.4f).transform;
+        introduction.sofa = sofa;
+        introduction.catBed = catBed;
+        introduction.houseDoor = Obj("HouseDoor", room, 2.4f - RoomDistance).transform;
         introduction.camera = camera;
         introduction.dockSlider = scene.characterSelectionDock.slider;
-        introduction.FatherShirt2 = Outfit("FatherShirt2", CharacterType.Adult_Male, OutfitType.SHIRT2, -3.5f);
-        introduction.MotherDress2 = Outfit("MotherDress2", CharacterType.Adult_Female, OutfitType.DRESS2, -4f);
-        introduction.SonShirt2 = Outfit("SonShirt2", CharacterType.Kid_Male, OutfitType.SHIRT2, 3f);
-        introduction.DaugtherDress2 = Outfit("DaugtherDress2", CharacterType.Kid_Female, OutfitType.DRESS2, 3.5f);
+        introduction.FatherShirt2 = Outfit("FatherShirt2", CharacterType.Adult_Male, OutfitType.SHIRT2, 2.3f);
+        introduction.MotherDress2 = Outfit("MotherDress2", CharacterType.Adult_Female, OutfitType.DRESS2, 3f);
+        introduction.SonShirt2 = Outfit("SonShirt2", CharacterType.Kid_Male, OutfitType.SHIRT2, 3.7f);
+        introduction.DaugtherDress2 = Outfit("DaugtherDress2", CharacterType.Kid_Female, OutfitType.DRESS2, 4.4f);
         ui.Introduction = introduction;
 
         Furniture(room, light);
@@ -195,15 +198,16 @@ public static class GameScene
     {
         Bathroom.Laundry(At(0, -2f, 1f, 0f));
 
-        Bedroom.RockingChair(At(1, 4.2f, 0.8f, 1.5f));
+        // Room 1's things stand clear of the introduction's walks, of where they end and of the way down to the dock.
+        Bedroom.RockingChair(At(1, 4.2f, 0.8f, 2.3f));
         Bedroom.Arrow(At(1, 0f, 3.2f, 1.5f));
-        Bedroom.Laptop(At(1, -1.5f, 0.7f, -3.5f));
-        Bedroom.Radio(At(1, -0.5f, 0.7f, -3.5f));
-        Bedroom.Plant(At(1, 0.5f, 0.7f, -3.5f));
-        Bedroom.Handheld<Phone_Ring>("Phone", At(1, -1.2f));
-        Bedroom.Handheld<Duster_MoveOnDrag>("Duster", At(1, -0.3f));
-        Bedroom.Guitar(At(1, 0.6f));
-        Bedroom.Skate(At(1, 2f, 1.2f));
+        Bedroom.Laptop(At(1, -1.9f, 0.7f, -3.5f));
+        Bedroom.Radio(At(1, -0.9f, 0.7f, -3.5f));
+        Bedroom.Plant(At(1, 0.1f, 0.7f, -3.5f));
+        Bedroom.Handheld<Phone_Ring>("Phone", At(1, -4.1f));
+        Bedroom.Handheld<Duster_MoveOnDrag>("Duster", At(1, 3.1f, 0.7f, -0.3f));
+        Bedroom.Guitar(At(1, -3.3f));
+        Bedroom.Skate(At(1, 2.7f, 1.2f));
         Bedroom.Wall(At(1, 3.5f));
 
         Interactable bag = Kitchen.Item("CatFood", At(2, 3f), InteractableType.CAT_FOOD);

@@ -148,6 +148,17 @@ public class GameTests : GameTest
         Assert.Contains(father, new[] { OutfitType.SHIRT1, OutfitType.SHIRT2 });
         Assert.Contains(mother, new[] { OutfitType.DRESS1, OutfitType.DRESS2 });
         Assert.True(father == OutfitType.SHIRT2 || mother == OutfitType.DRESS2);
+        foreach (Character a in family)  // on the floor or its seat, on nobody and nothing, clear of the others
+        {
+            if (!a.IsCaptured) Assert.Equal(1f, a.transform.position.y, 2);
+            Assert.All(family.Where(b => b != a), b => Assert.True(Mathf.Max(Mathf.Abs(a.transform.position.x - b.transform.position.x), Mathf.Abs(a.transform.position.z - b.transform.position.z)) >= 1.2f));
+        }
+
+        Character seated = family.Single(c => c.IsCaptured && (c.CharacterType & CharacterType.Any_Adult) != 0);
+        Play.Drag(Play.Centre(introduction.sofa.TouchDetector), new Vector3(9.5f, 1.5f, -1f));
+        Assert.True(seated.GetComponent<Interactable>().DragAndDrop.IsDragging);
+        Play.Release();
+        Assert.False(seated.IsCaptured || introduction.sofa.IsSomeoneCaptured);
     }
 
     [Fact]
