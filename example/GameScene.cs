@@ -50,6 +50,7 @@ public static class GameScene
         bag.offset = new Vector2(0f, 0.25f);  // the bag stands on the screen's bottom edge, where a finger reaches it
         dock.dockButton = dock.slider.transform;
         dock.characterDetector = Props.Receiver<CharacterSelectionDetector>("EmptyDockDetector", dock.charactersGroup, Vector3.zero, new Vector3(3f, 1.5f, 0.5f)).GetComponent<BoxCollider>();
+        dock.characterDetector.transform.localPosition = Vector3.zero;  // on the strip, where the buttons' detectors are
         dock.characterDetector.GetComponent<CharacterSelectionDetector>().dock = dock;
         Wire(dock.slider);
         Wire(dock);

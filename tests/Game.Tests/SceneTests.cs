@@ -108,6 +108,27 @@ public class SceneTests : GameTest
     }
 
     [Fact]
+    public void CharacterDroppedOnTheOpenEmptyDockIsParkedThereAndPulledOutInAnotherRoom()
+    {
+        ToPlaying();
+        Play.Tap(Bag);
+        Engine.Run(1f);
+        Character son = SceneController.instance.GetRoom(1).RoomCharacters.First(c => c.CharacterType == CharacterType.Kid_Male);
+        Play.DragAndDrop(son.transform.position, Play.Below(Dock.characterDetector.transform.position));
+        Engine.Run(0.5f);
+        Assert.Same(son.selectionButton.view, son.transform.parent);
+        Assert.DoesNotContain(son, SceneController.instance.GetRoom(1).RoomCharacters);
+
+        GameUIManager.instance.OnTapChangeRoomButton(1);
+        Engine.Run(1.2f);
+        Play.Tap(Bag);
+        Engine.Run(1f);
+        Vector3 start = son.selectionButton.touchDetector.transform.position;
+        Play.DragAndDrop(start, Play.Above(start, 300f));
+        Assert.Contains(son, SceneController.instance.GetRoom(2).RoomCharacters);
+    }
+
+    [Fact]
     public void DayNightKnobDrivesTheLightTurnsLampsOnAndCollapsesAfterThreeSeconds()
     {
         ToPlaying();
