@@ -70,6 +70,12 @@ public static class BootScene
         foreach (MoreAppsPopup popup in new[] { orientations["moreAppsPopupPortrait"], orientations["moreAppsPopupLandscape"] })
             Wire(UI("AdTile", ((MoreAppsPopup)popup).adsGroup).AddComponent<MoreAppsAd>());
         Wire(root.AddComponent<AndroidButtonController>());
+        ui.moreAppsButton = UI("MoreAppsButton", root.transform);  // its Button's OnClick calls ShowMoreApps
+        MoreAppsButton moreApps = ui.moreAppsButton.AddComponent<MoreAppsButton>();
+        moreApps.moreAppsButtonCanvas = ui.moreAppsButton.AddComponent<Canvas>();
+        moreApps.moreAppsButtonGroup = (RectTransform)UI("Group", ui.moreAppsButton.transform).transform;
+        moreApps.iconImage = UI("Icon", moreApps.moreAppsButtonGroup).AddComponent<Image>();
+        moreApps.iconTransform = (RectTransform)moreApps.iconImage.transform;
         foreach (var field in orientations)
             typeof(UIController).GetField(field.Key, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ui, field.Value);
         return Wire(ui);

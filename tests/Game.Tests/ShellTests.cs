@@ -86,6 +86,13 @@ public class ShellTests : GameTest
         Engine.Run(0.5f);
         Assert.False(UI.infoTextWindow.gameObject.activeSelf);
         Assert.False(UI.background.gameObject.activeSelf || blur.enabled);
+
+        UI.loadingWindow.Show();
+        Engine.Run(0.5f);
+        UI.loadingWindow.Close();
+        UI.loadingWindow.Show();
+        Engine.Run(0.5f);
+        Assert.True(Showing(UI.loadingWindow));
     }
 
     [Fact]
@@ -361,6 +368,27 @@ public class ShellTests : GameTest
             Engine.Run(0.5f);
             PassGate();
             Assert.Contains("market://details?id=com.example.zoo", Application.openedURLs);
+        }
+    }
+
+    [Fact]
+    public void MoreAppsButtonDropsInOnTheTitleWithAnotherAppsIconAndLeavesInPlay()
+    {
+        using (var server = new LocalServer())
+        {
+            GameManager manager = Launch(ServeBundle(server));
+            MoreAppsButton button = UI.moreAppsButton.GetComponent<MoreAppsButton>();
+            Until(() => manager.gameState == GameState.GameTitle && manager.adBundleLoader.isAdBundleLoaded);
+            Engine.Run(2.5f);
+            Assert.True(button.gameObject.activeInHierarchy);
+            Assert.Equal(0f, button.moreAppsButtonGroup.anchoredPosition.y, 1);
+            Assert.Equal("Farm", button.iconImage.sprite.name);
+            UI.ShowMoreApps();
+            Engine.Run(0.5f);
+            Assert.True(Showing(UI.moreAppsPopup));
+
+            manager.SetGameState(GameState.Playing);
+            Assert.False(button.gameObject.activeSelf);
         }
     }
 

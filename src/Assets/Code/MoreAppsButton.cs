@@ -40,10 +40,11 @@ public class MoreAppsButton : MonoBehaviour
     {
         switch (GameManager.instance.gameState)
         {
-            case GameState.Intro:
             case GameState.GameTitle:
-                gameObject.SetActive(false);
+                gameObject.SetActive(true);
+                StartCoroutine(StartAnimatingIcon());
                 break;
+            case GameState.Intro:
             case GameState.Playing:
                 gameObject.SetActive(false);
                 break;

@@ -42,6 +42,8 @@ public class PopupUIManagerWindowBase : MonoBehaviour
     public void UnHide(float delay = 0f)
     {
         gameObject.SetActive(true);
+        canvasGroup.DOKill();
+        transform.DOKill();
         canvasGroup.alpha = 0f;
         transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);
         canvasGroup.DOFade(1f, 0.1f).SetEase(Ease.OutQuad).SetDelay(delay);

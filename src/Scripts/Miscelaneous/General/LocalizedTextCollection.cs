@@ -26,7 +26,7 @@ public class LocalizedTextCollection : ScriptableObject
 
 			Debug.Log("<color=yellow>Localized Text Not Found</color>");
 			
-			return localizations[0].text;
+			return localizations[0].text.Replace("<n>","\n");
 		}
 
 		private set{}

@@ -142,6 +142,9 @@ public class AdBundleLoader : MonoBehaviour
 		bundlePath = moreAppsInfo.bundlepathios;
 		#endif
 
+		if(string.IsNullOrEmpty(bundlePath))
+			yield break;
+
 		int adBundleVersionLocal = PlayerPrefs.GetInt("AdBundleLoaderLocalVersion");
 
 		WWW adBundle;
@@ -175,6 +178,12 @@ public class AdBundleLoader : MonoBehaviour
 			
 			AssetBundle ab = adBundle.assetBundle;
 
+			if(ab == null)
+			{
+				adBundle.Dispose();
+				yield break;
+			}
+
 			AssetBundleRequest abr = ab.LoadAssetAsync("MoreAppsBundle", typeof(GameObject));
 			yield return abr;
 			
@@ -198,7 +207,12 @@ public class AdBundleLoader : MonoBehaviour
 				if(debugAdBundleLoader)
 					Debug.Log("<color=green>Ad Bundle Loader Event: Ad Bundle Completed Loading</color>");	
 			}
+			else
+				ab.Unload(false);
 		}
+
+		if(adBundle != null)
+			adBundle.Dispose();
 	}
 
 	private struct MoreAppsInfo
