@@ -69,6 +69,7 @@ public static class Props
         animations.EyesNormal = Obj("EyesNormal", face);
         animations.EyesSurprise = Obj("EyesSurprise", face);
         animations.EyesSmile = Obj("EyesSmile", face);
+        foreach (GameObject part in new[] { animations.Mouth, animations.EyesSurprise, animations.EyesSmile }) part.SetActive(false);  // the open eyes show
         character.HeadPivot = Obj("HeadPivot", item.View.transform, 0f, 1f).transform;
         character.LeftHandPivot = Obj("LeftHandPivot", item.View.transform, -0.4f, 0.5f).transform;
         character.RightHandPivot = Obj("RightHandPivot", item.View.transform, 0.4f, 0.5f).transform;

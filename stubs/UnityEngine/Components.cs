@@ -79,6 +79,9 @@ namespace UnityEngine
             if (normalizedTime == 0f) Fire(-1f, 0f);
         }
 
+        /// <summary>Advances the current state by deltaTime (Play takes effect at once here).</summary>
+        public void Update(float deltaTime) { ((ITickable)this).Tick(deltaTime); }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             State s = current == null ? null : states[current];

@@ -304,6 +304,7 @@ public class FrameworkTests : StageTest
     {
         Character father = Father();
         Animator animator = father.GetComponent<Interactable>().View.GetComponent<Animator>();
+        Assert.True(father.characterAnimation.EyesNormal.activeSelf);
 
         father.characterAnimation.ShowAnimation(CharacterAnimation.SURPRISE);
         Engine.Run(0.6f);
@@ -311,9 +312,16 @@ public class FrameworkTests : StageTest
         Assert.True(father.characterAnimation.EyesSurprise.activeSelf);
         Assert.True(father.GetComponent<Interactable>().GetBusy());
 
-        Engine.Run(3f);
+        Engine.Run(1.1f);  // the surprise lasts its own second, not the idle's two
         Assert.Equal("Adult Idle", animator.currentState);
         Assert.True(father.characterAnimation.EyesNormal.activeSelf);
+        Assert.False(father.GetComponent<Interactable>().GetBusy());
+
+        father.characterAnimation.ShowAnimation(CharacterAnimation.DRESS);
+        Engine.Run(0.6f);
+        Assert.Equal("Adult Wearing", animator.currentState);
+        Engine.Run(1.3f);
+        Assert.Equal("Adult Idle", animator.currentState);
         Assert.False(father.GetComponent<Interactable>().GetBusy());
 
         float smallest = 1f;
@@ -333,7 +341,7 @@ public class FrameworkTests : StageTest
 
         SceneController.instance.ChangeMusic(0);
         Engine.Run(0.6f);
-        Assert.Equal(musics[2], AudioSource.played.Last(c => musics.Contains(c)));
+        Assert.Equal(musics[0], AudioSource.played.Last(c => musics.Contains(c)));
     }
 
     [Fact]

@@ -48,6 +48,7 @@ public class CameraController2D : MonoBehaviour
             screenProportion = 3.0f / 2.0f;
         }
         float aspectRatio = (float)Screen.height / (float)Screen.width;
+        IsPhone = aspectRatio <= screenProportion;
 
         if (GetComponent<Camera>().orthographic)
         {

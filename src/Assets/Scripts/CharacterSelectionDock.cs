@@ -433,7 +433,7 @@ public class CharacterSelectionDock : MonoBehaviour
             if (activeButtons[i].isAnimating)
             {
                 // Reposition only x position (do not apply animation)
-                activeButtons[i].transform.localPosition = new Vector3(initial + (i * 0.7f), 0, 0);
+                activeButtons[i].transform.localPosition = new Vector3(initial + (i * 0.7f), activeButtons[i].transform.localPosition.y, activeButtons[i].transform.localPosition.z);
             }
             else
             {

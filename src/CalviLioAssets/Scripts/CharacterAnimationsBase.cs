@@ -132,16 +132,16 @@ public class CharacterAnimationsBase : MonoBehaviour
         {
             actualAnimation = CharacterAnimation.SURPRISE;
             animator.Play(AnimationName);
+            animator.Update(0f);
             ShowEyesSurprise();
         });
-        _s.AppendInterval(animator.GetCurrentAnimatorStateInfo(0).length);
-
-        _s.OnComplete(() =>
+        // Waits for the length of the state now playing
+        _s.OnComplete(() => DOTween.Sequence().AppendInterval(animator.GetCurrentAnimatorStateInfo(0).length).OnComplete(() =>
         {
             ShowAnimation(CharacterAnimation.IDLE);
             ShowEyesNormal();
             interactable.SetBusy(false);
-        });
+        }));
     }
 
 
@@ -156,15 +156,13 @@ public class CharacterAnimationsBase : MonoBehaviour
         {
             actualAnimation = CharacterAnimation.SURPRISE;
             animator.Play(AnimationName);
-
+            animator.Update(0f);
         });
-        _s.AppendInterval(animator.GetCurrentAnimatorStateInfo(0).length + 0.3f);
-
-        _s.OnComplete(() =>
+        _s.OnComplete(() => DOTween.Sequence().AppendInterval(animator.GetCurrentAnimatorStateInfo(0).length + 0.3f).OnComplete(() =>
         {
             ShowAnimation(CharacterAnimation.IDLE);
             interactable.SetBusy(false);
-        });
+        }));
     }
 
     public void SetTopHairVisible(bool isTopHairVisible)
@@ -248,6 +246,12 @@ public class CharacterAnimationsBase : MonoBehaviour
         animator = interactable.View.GetComponent<Animator>();
 
         actualAnimation = InitialAnimation;
+
+        // The face starts as the scene holds it
+        isMouthActive = Mouth != null && Mouth.activeSelf;
+        isEyesNormalActive = EyesNormal.activeSelf;
+        isEyesSurpriseActive = EyesSurprise.activeSelf;
+        isEyesSmileActive = EyesSmile.activeSelf;
     }
 
     void Start()

@@ -49,6 +49,7 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
             
             if (scaleT > 1) {
                 ExecuteEvents.Execute (eventData.pointerPress, eventData, ExecuteEvents.endDragHandler);
+                eventData.pointerDrag = null;
             }
             
         } else if (y > expandedPosition) {
@@ -57,6 +58,7 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
             
             if (scaleT < -0.35f) {
                 ExecuteEvents.Execute (eventData.pointerPress, eventData, ExecuteEvents.endDragHandler);
+                eventData.pointerDrag = null;
             }
         }
         

@@ -25,7 +25,7 @@ public class SceneController : Singleton<SceneController>
 
 	    actualMusicNumber = -1;
 	    PlayMusic();
-        for (var i = 0; i < 7; i++)
+        for (var i = 0; i < RoomList.Length; i++)
         {
             RoomList[i].OnRoomExited();
         }
@@ -49,9 +49,9 @@ public class SceneController : Singleton<SceneController>
 
     public void ChangeRoom(int roomDelta)
     {
-        SavePlayingTimeAnalytics();
         var newRoom = actualRoom + roomDelta;
         if (newRoom > 7 || newRoom < 0) return;
+        SavePlayingTimeAnalytics();
         previousRoom = actualRoom;
         actualRoom = newRoom;
 
@@ -77,6 +77,7 @@ public class SceneController : Singleton<SceneController>
         {
             backgroundMusic.Stop();
             backgroundMusic.volume = 1;
+            actualMusicNumber = newMusic - 1;
             PlayMusic();
         });
     }

@@ -122,6 +122,7 @@ public class CharacterSelectionButton : MonoBehaviour
     public void Pop(float delay)
     {  
         view.transform.DOKill();
+        isAnimating = false;
         if (originalCharacter != null)
         {
             SetCharacterInDock();
@@ -137,6 +138,7 @@ public class CharacterSelectionButton : MonoBehaviour
     public void GoDown()
     {
         view.transform.DOKill();
+        isAnimating = false;
         view.transform.DOLocalMoveY(hiddenVerticalPosition, 0.5f).SetEase(Ease.OutExpo);
     }
 
