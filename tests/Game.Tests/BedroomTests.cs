@@ -57,6 +57,30 @@ public class BedroomTests : StageTest
     }
 
     [Fact]
+    public void APlushPushedOutOfTheBedLaterLiesInTheCradleAndDraggingItOutFreesItsPlace()
+    {
+        KidsBed bed = Scene(() => Bedroom.KidsBed(At(10.5f, 0.8f), true));
+        Cradle cradle = Scene(() => Bedroom.Cradle(At(6.5f, 0.8f)));
+        Character son = Member("Son", CharacterType.Kid_Male, 8.5f);
+        BedPlush first = Scene(() => Bedroom.Plush(At(12.5f))), second = Scene(() => Bedroom.Plush(At(13f)));
+        DropOn(first, bed);
+        HandTo(son, second);
+        DropOn(son, bed);
+        Engine.Run(1f);
+        Assert.Same(bed.BedView, second.transform.parent);
+        Assert.NotSame(bed.BedView, first.transform.parent);
+
+        Play.DragAndDrop(bed.GetComponent<CaptureCharacter>().TouchDetector.transform.position, At(13f, 2.5f));
+        Engine.Run(1f);
+        DropOn(first, cradle);
+        Assert.Same(cradle.cradleView, first.transform.parent);
+        Play.DragAndDrop(first.transform.position, At(8f, 2.5f));
+        Engine.Run(1f);
+        DropOn(first, cradle);
+        Assert.Equal(0.3f, first.transform.localPosition.x, 2);
+    }
+
+    [Fact]
     public void PullingTheBlanketUpPutsTheOccupantToSleepAndDownWakesIt()
     {
         KidsBed bed = Scene(() => Bedroom.KidsBed(At(10f, 0.8f), false));

@@ -13,6 +13,7 @@ public class Tree_ReleaseLeaves : MonoBehaviour, IPointerClickHandler {
 	void  IPointerClickHandler.OnPointerClick (PointerEventData eventData) {
 	    if (isBusy)
 	        return;
+	    isBusy = true;
 	    
 	    LeavesParticlesBurst.SetActive (false);
 	    TreeView.DOScale (new Vector3 (1.1f, 0.9f, 1.0f), 0.1f);

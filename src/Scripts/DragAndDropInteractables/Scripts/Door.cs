@@ -102,6 +102,9 @@ public class Door : MonoBehaviour, IPointerClickHandler {
 		if (doorTweener != null)
 			doorTweener.Kill();
 
+		if (drawerTweener != null)
+			drawerTweener.Kill();
+
 		if (OnDoorClosedClip != null)
 			ZenraNia.Singleton<GameManager>.instance.soundKit.PlayClip(OnDoorClosedClip, ZenraNia.SoundKitChannel.SFX_CHANNEL);
 		else
@@ -111,7 +114,13 @@ public class Door : MonoBehaviour, IPointerClickHandler {
 		SetCollidersActivatedWhenOpened();
 		SetTouchColliderTransform();
 
+		if (doorEvents != null)
+			doorEvents.OnDoorChanged(IsDoorOpen);
+
 		doorTweener = DoorTransform.DOLocalRotate(DoorClosedAngle, 0.3f).SetEase(Ease.InOutQuad);
+
+		if (IsDrawer)
+			drawerTweener = DoorTransform.DOLocalMove(DrawerPositionClosed, 0.3f).SetEase(Ease.OutQuint);
 	}
 
 	public bool GetIfDoorOpen()

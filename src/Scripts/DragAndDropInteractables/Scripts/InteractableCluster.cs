@@ -63,6 +63,9 @@ public class InteractableCluster : MonoBehaviour {
 	public void ReleaseFromCluster(PointerEventData eventData)
 	{
 		IsInCluster = false;
+		if (positionTweener != null)
+			positionTweener.Kill();
+		interactable.SetBusy(false);
 		interactable.Rigidbody.useGravity = false;
 		interactable.Rigidbody.isKinematic = false;
 		interactable.SurfaceCollider.enabled = true;
@@ -77,7 +80,7 @@ public class InteractableCluster : MonoBehaviour {
 	private void EndCollectMovement()
 	{
 		interactable.SetBusy(false);
-		if (ParentCluster.HideMembers)
+		if (ParentCluster.HideMembers || HideAfterCollected)
 			gameObject.SetActive(false);
 	}
 }

@@ -45,6 +45,7 @@ public class Phone_Ring : MonoBehaviour, IWhileDragAndDropEvents
 
 	void OnDisable ()
 	{
+		GameManager.instance.gameStateChanged -= OnGameStateChanged;
 		isCounting = false;
 		PhoneView.DOKill (false);
 		PhoneView.localPosition = Vector3.zero;

@@ -118,7 +118,7 @@ public class Cradle : MonoBehaviour, ICaptureCharacterEvents
 		{
 			plushInBedLeftHand.TouchCollider.enabled = false;
 		}
-		else if (plushInBedRightHand != null)
+		if (plushInBedRightHand != null)
 		{
 			plushInBedRightHand.TouchCollider.enabled = false;
 		}

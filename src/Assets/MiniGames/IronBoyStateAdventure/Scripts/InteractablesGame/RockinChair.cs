@@ -107,7 +107,7 @@ public class RockinChair : MonoBehaviour, ICaptureCharacterEvents
 			endBalanceTween = null;
 		}
 
-		RockingChairView.DOLocalRotate(Vector3.zero, 0.5f);
+		endBalanceTween = RockingChairView.DOLocalRotate(Vector3.zero, 0.5f);
 	}
 
 	void Start()

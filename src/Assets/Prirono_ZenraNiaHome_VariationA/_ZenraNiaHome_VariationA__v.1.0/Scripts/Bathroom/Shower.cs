@@ -239,6 +239,8 @@ public class Shower : MonoBehaviour, ICaptureCharacterEvents
             roomController.RemoveAudioSource(runningWaterSource);
             runningWaterSource.loop = false;
             runningWaterSource.Stop();
+            RunningWaterParticles.SetActive(false);
+            isWaterRunning = false;
         }
     }
 

@@ -130,6 +130,7 @@ public class WashingMachine : MonoBehaviour, IDragAndDropEvents
                     // Release control of the detergent.
                     interactable.SetBusy(false);
                     interactable.Rigidbody.isKinematic = false;
+                    interactable.Rigidbody.useGravity = true;
                     interactable.Rigidbody.velocity = Vector3.zero;
                     interactable.BetweenInteractablesCollider.enabled = true;
                 }

@@ -33,6 +33,7 @@ public class DragAndDropFromVeggieDispenser : MonoBehaviour, IBeginDragHandler, 
 
         if (Cluster.OwnerDoor != null) {
             if (!Cluster.OwnerDoor.GetIfDoorOpen()) {
+                eventData.pointerDrag = null;
                 return;
             }
         }

@@ -100,6 +100,7 @@ public class WateringCan : InteractableWithCharacter {
         WateringParticles.SetActive(false);
 
         if (interactable.InteractableWearable.IsWeared) {
+            isAlreadyWateringFlower = false;
             return;
         }
 

@@ -102,6 +102,7 @@ public class BedPlush : MonoBehaviour, IWhileDragAndDropEvents
         transform.SetParent(bedView, true);
 
         cradle = newCradle;
+        bed = null;
 
         interactable.Rigidbody.isKinematic = true;
         interactable.Rigidbody.velocity = Vector3.zero;
