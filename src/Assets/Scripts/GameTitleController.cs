@@ -87,8 +87,8 @@ public class GameTitleController : MonoBehaviour
             this.timerAnimation = null;
         }
 
-        Smok1Anim();
-        this.timerAnimation = DOTween.Sequence().AppendInterval(1).AppendCallback(Smok2Anim);
+        Smoke1Anim();
+        this.timerAnimation = DOTween.Sequence().AppendInterval(1).AppendCallback(Smoke2Anim);
     }
 
     /// <summary>
@@ -110,7 +110,7 @@ public class GameTitleController : MonoBehaviour
     /// <summary>
     /// Animates first smoke.
     /// </summary>
-    private void Smok1Anim()
+    private void Smoke1Anim()
     {
         Color c = Smoke1Image.color;
         c.a = 1;
@@ -123,13 +123,13 @@ public class GameTitleController : MonoBehaviour
         Smoke1Transform.DOScale(Vector2.one, 2f).SetEase(Ease.OutElastic);
         Smoke1Transform.DOLocalRotate(new Vector3(0, 0, 90), 2f);
         Smoke1Transform.DOLocalMoveX(-40, 2f).SetEase(Ease.InOutQuad);
-        Smoke1Transform.DOLocalMoveY(550, 2f).SetEase(Ease.OutQuint).OnComplete(Smok1Anim);
+        Smoke1Transform.DOLocalMoveY(550, 2f).SetEase(Ease.OutQuint).OnComplete(Smoke1Anim);
     }
 
     /// <summary>
     /// Animates second smoke.
     /// </summary>
-    private void Smok2Anim()
+    private void Smoke2Anim()
     {
         Color c = Smoke2Image.color;
         c.a = 1;
@@ -142,7 +142,7 @@ public class GameTitleController : MonoBehaviour
         Smoke2Transform.DOScale(Vector2.one, 2f).SetEase(Ease.OutElastic);
         Smoke2Transform.DOLocalRotate(new Vector3(0, 0, 90), 2f);
         Smoke2Transform.DOLocalMoveX(-40, 2f).SetEase(Ease.InOutQuad);
-        Smoke2Transform.DOLocalMoveY(550, 2f).SetEase(Ease.OutQuint).OnComplete(Smok2Anim);
+        Smoke2Transform.DOLocalMoveY(550, 2f).SetEase(Ease.OutQuint).OnComplete(Smoke2Anim);
     }
 
     /// <summary>

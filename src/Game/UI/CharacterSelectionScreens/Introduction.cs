@@ -141,7 +141,7 @@ public class Introduction : MonoBehaviour
 
 	void SetSecondAdult(Interactable character)
 	{
-		Vector3[] waypoints2 = new Vector3[]
+		Vector3[] waypoints = new Vector3[]
 		{
 			new Vector3(4.7f, 0f, -0.54f),
 			new Vector3(6.124659f, 0f, 0.5868606f),
@@ -153,7 +153,7 @@ public class Introduction : MonoBehaviour
 		character.transform.localPosition = new Vector3(2.4f, 0f, 0);
 		character.InteractableCharacter.characterAnimation.ShowEyesSmile();
 
-		character.transform.DOLocalPath(waypoints2, 4, PathType.CatmullRom, PathMode.Full3D, 2, Color.red)
+		character.transform.DOLocalPath(waypoints, 4, PathType.CatmullRom, PathMode.Full3D, 2, Color.red)
 			.SetLookAt(0.01f, Vector3.back)
 			.SetDelay(4)
 			.SetEase(Ease.Linear)
@@ -170,7 +170,7 @@ public class Introduction : MonoBehaviour
 
 	void SetFirstChild(Interactable character)
 	{
-		Vector3[] waypoints1 = new Vector3[]
+		Vector3[] waypoints = new Vector3[]
 		{
 			new Vector3(4.7f, 0f, -0.54f),
 			new Vector3(7.82f, 0f, 1.18f),
@@ -182,7 +182,7 @@ public class Introduction : MonoBehaviour
 
 		character.transform.localPosition = new Vector3(2.4f, 0f, 0);
 		character.InteractableCharacter.characterAnimation.ShowEyesSmile();
-		character.transform.DOLocalPath(waypoints1, 6, PathType.CatmullRom, PathMode.Full3D, 2, Color.red)
+		character.transform.DOLocalPath(waypoints, 6, PathType.CatmullRom, PathMode.Full3D, 2, Color.red)
 			.SetLookAt(0.01f, Vector3.back)
 			.SetEase(Ease.Linear)
 			.OnStart(() => {
@@ -197,7 +197,7 @@ public class Introduction : MonoBehaviour
 
 	void SetSecondChild(Interactable character)
 	{
-		Vector3[] waypoints3 = new Vector3[]
+		Vector3[] waypoints = new Vector3[]
 		{
 			new Vector3(4.7f, 0f, -0.54f),
 			new Vector3(6.14f,0,-0.54f),
@@ -209,7 +209,7 @@ public class Introduction : MonoBehaviour
 		character.transform.localPosition = new Vector3(2.4f, 0f, 0);
 		character.InteractableCharacter.characterAnimation.ShowEyesSmile();
 
-		character.transform.DOLocalPath(waypoints3, 5, PathType.CatmullRom, PathMode.Full3D, 2, Color.red)
+		character.transform.DOLocalPath(waypoints, 5, PathType.CatmullRom, PathMode.Full3D, 2, Color.red)
 			.SetLookAt(0.01f, Vector3.back)
 			.SetDelay(2)
 			.SetEase(Ease.Linear)
@@ -270,8 +270,8 @@ public class Introduction : MonoBehaviour
 
 		for(int i = 0; i < characters.Length; i++)
 		{
-			int random1 = UnityEngine.Random.Range(0,2);
-			int random2 = UnityEngine.Random.Range(0,3);
+			int randomKidClothes = UnityEngine.Random.Range(0,2);
+			int randomDiaper = UnityEngine.Random.Range(0,3);
 			if(characters[i].CharacterType == CharacterType.Adult_Male)
 			{
 				if (randomAdultAtHome == 0)
@@ -288,27 +288,27 @@ public class Introduction : MonoBehaviour
 				}
 			}
 
-			else if(characters[i].CharacterType == CharacterType.Kid_Male && random1 == 0)
+			else if(characters[i].CharacterType == CharacterType.Kid_Male && randomKidClothes == 0)
 			{
 				SonShirt2.ChangeClothes(characters[i]);
 			}
 
-			else if(characters[i].CharacterType == CharacterType.Kid_Female && random1 == 0)
+			else if(characters[i].CharacterType == CharacterType.Kid_Female && randomKidClothes == 0)
 			{
 				DaugtherDress2.ChangeClothes(characters[i]);
 			}
 
 			else if(characters[i].CharacterType == CharacterType.Baby)
 			{
-				if(random2 == 0)
+				if(randomDiaper == 0)
 				{
 					characters[i].GetComponent<CharacterOutfit>().ChangeOutfit(OutfitType.DIAPER1);
 				}
-				else if (random2 == 1)
+				else if (randomDiaper == 1)
 				{
 					characters[i].GetComponent<CharacterOutfit>().ChangeOutfit(OutfitType.DIAPER2);
 				}
-				else if (random2 == 2)
+				else if (randomDiaper == 2)
 				{
 					characters[i].GetComponent<CharacterOutfit>().ChangeOutfit(OutfitType.DIAPER3);
 				}

@@ -180,9 +180,7 @@ public class ParentalGate : PopupUIManagerWindowBase
 				.AppendInterval (0.4f)
 				.AppendCallback (() => 
 					{
-						bool fade = false;
-						bool playSound = this.parentalGateSuccees;
-						Close (fade, 0f, playSound);
+						Close (false, 0f, this.parentalGateSuccees);
 					}
 				)
 				.AppendInterval (0.1f)

@@ -132,7 +132,7 @@ public class UIController : ZenraNia.Singleton<UIController> {
 
 	public void AddCameraBlur(BlurOptimized cameraBlur) {
 		camerasBlur.Add (cameraBlur);
-		cameraBlur.enabled = showingBlurCount > 0 ? true : false;
+		cameraBlur.enabled = showingBlurCount > 0;
 	}
 
 	public void RemoveCameraBlur(BlurOptimized cameraBlur) {

@@ -88,11 +88,11 @@ public class AdBundleLoader : MonoBehaviour
 	{
 		int lastCheckDate = PlayerPrefs.GetInt("AdBundleLoaderLastDate");
 		
-		System.DateTime ClrTime_DateTime1970 = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-		int UTC_TIME = (int)(System.DateTime.UtcNow - ClrTime_DateTime1970).TotalSeconds;
+		System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+		int utcTime = (int)(System.DateTime.UtcNow - epoch).TotalSeconds;
 
 			// Check the website once per week
-		if (UTC_TIME > (lastCheckDate + secondsToCheckWebsite))
+		if (utcTime > (lastCheckDate + secondsToCheckWebsite))
 		{
 			WWW www = new WWW(bundleInfoPHP);
 			
@@ -108,8 +108,8 @@ public class AdBundleLoader : MonoBehaviour
 					PlayerPrefs.SetString("AdBundleLoaderPath", moreAppsInfo.bundlepathios);
 
 				PlayerPrefs.SetInt("AdBundleLoaderLastVersion", moreAppsInfo.bundleversion);
-				PlayerPrefs.SetInt("AdBundleLoaderLastDate", UTC_TIME);
-				lastCheckDate = UTC_TIME;
+				PlayerPrefs.SetInt("AdBundleLoaderLastDate", utcTime);
+				lastCheckDate = utcTime;
 			}
 			else
 			{
@@ -191,7 +191,7 @@ public class AdBundleLoader : MonoBehaviour
 			
 			if (prefab != null)
 			{
-				GameObject newAdBundle = Instantiate(prefab,gameObject.transform) as GameObject;
+				GameObject newAdBundle = Instantiate(prefab,gameObject.transform);
 
 				loadedMoreAppsAssetBundle = newAdBundle.GetComponent<MoreAppsAssetBundle>();
 				ab.Unload(false);
