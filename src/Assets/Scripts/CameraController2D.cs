@@ -47,7 +47,7 @@ public class CameraController2D : MonoBehaviour
         {
             screenProportion = 3.0f / 2.0f;
         }
-        float aspectRatio = (float)Screen.height / (float)Screen.width;
+        float aspectRatio = (float)Screen.height / Screen.width;
         IsPhone = aspectRatio <= screenProportion;
 
         if (GetComponent<Camera>().orthographic)
@@ -87,13 +87,13 @@ public class CameraController2D : MonoBehaviour
         if (PixelWidth == 0 && GetComponent<Camera>().orthographic)
         {
             // calculate de world unit with of the camera
-            PixelWidth = Screen.width * GetComponent<Camera>().orthographicSize * PixelsPerUnit * 2f / (float)Screen.height;
+            PixelWidth = Screen.width * GetComponent<Camera>().orthographicSize * PixelsPerUnit * 2f / Screen.height;
             PixelHeight = GetComponent<Camera>().orthographicSize * PixelsPerUnit * 2;
 
-            Left = new Vector2(-PixelWidth / (float)PixelsPerUnit / 2, 0);
-            Right = new Vector2(PixelWidth / (float)PixelsPerUnit / 2, 0);
-            Top = new Vector2(0f, PixelHeight / (float)PixelsPerUnit / 2);
-            Bottom = new Vector2(0f, -PixelHeight / (float)PixelsPerUnit / 2);
+            Left = new Vector2(-PixelWidth / PixelsPerUnit / 2, 0);
+            Right = new Vector2(PixelWidth / PixelsPerUnit / 2, 0);
+            Top = new Vector2(0f, PixelHeight / PixelsPerUnit / 2);
+            Bottom = new Vector2(0f, -PixelHeight / PixelsPerUnit / 2);
 
             TopLeft = Left + Top;
             TopRight = Right + Top;

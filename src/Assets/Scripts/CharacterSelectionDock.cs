@@ -154,9 +154,9 @@ public class CharacterSelectionDock : MonoBehaviour
     {
         float distance = eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z;
 
-        Vector3 vector = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, distance));
+        Vector3 touchWorldPosition = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, distance));
 
-        startingTouchPosition = vector;
+        startingTouchPosition = touchWorldPosition;
         deltaTouchPosition = startingTouchPosition;
         lastTouchPosition = deltaTouchPosition;
         maxScrollDist = ((activeButtons.Count + 1) * 0.35f) - halfWidth;
@@ -177,21 +177,18 @@ public class CharacterSelectionDock : MonoBehaviour
     /// <param name="button">The button controller.</param>
     public void OnDragOnButton(PointerEventData eventData, CharacterSelectionButton button)
     {
-        // Get current character position
-        Vector3 _currentCharacterPosition = charactersGroup.localPosition;
-
         // Calculate touch position
         float distance = eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z;
-        Vector3 _position = new Vector3(eventData.position.x, eventData.position.y, distance);
+        Vector3 touchPosition = new Vector3(eventData.position.x, eventData.position.y, distance);
 
         // Convert touch position from pixel to world point
-        Vector3 vector = Camera.main.ScreenToWorldPoint(_position);
+        Vector3 touchWorldPosition = Camera.main.ScreenToWorldPoint(touchPosition);
 
         // Calculate the delta
-        deltaTouchPosition = vector - lastTouchPosition;
+        deltaTouchPosition = touchWorldPosition - lastTouchPosition;
 
         // Save last touch position
-        lastTouchPosition = vector;
+        lastTouchPosition = touchWorldPosition;
 
         // Move the button new height position
         Vector3 buttonPos = actualButton.view.transform.localPosition;
@@ -210,7 +207,7 @@ public class CharacterSelectionDock : MonoBehaviour
         actualButton.view.transform.localPosition = buttonPos;
 
         // If user start slidding and touch is close to another character
-        if (Mathf.Abs(startingTouchPosition.x - vector.x) > 1.1f)
+        if (Mathf.Abs(startingTouchPosition.x - touchWorldPosition.x) > 1.1f)
         {
             OnDragEndOnButton(eventData, button);
             eventData.pointerDrag = null;
@@ -234,14 +231,14 @@ public class CharacterSelectionDock : MonoBehaviour
     /// <param name="button">The button controller.</param>
     public void OnDragEndOnButton(PointerEventData eventData, CharacterSelectionButton button)
     {
-        Vector3 _currentCharacterPosition = charactersGroup.localPosition;
+        Vector3 scrollPosition = charactersGroup.localPosition;
 
         // Keep the scroll position within its limits
-        if (_currentCharacterPosition.x < -maxScrollDist && maxScrollDist > 0)
+        if (scrollPosition.x < -maxScrollDist && maxScrollDist > 0)
         {
             scrollTweener = charactersGroup.DOLocalMoveX(-maxScrollDist, 0.5f).SetEase(Ease.OutExpo);
         }
-        else if (_currentCharacterPosition.x > maxScrollDist && maxScrollDist > 0)
+        else if (scrollPosition.x > maxScrollDist && maxScrollDist > 0)
         {
             scrollTweener = charactersGroup.DOLocalMoveX(maxScrollDist, 0.5f).SetEase(Ease.OutExpo);
         }
@@ -444,14 +441,14 @@ public class CharacterSelectionDock : MonoBehaviour
 
         // Recalculate the max scroll distance
         maxScrollDist = ((activeButtons.Count + 1) * 0.35f) - halfWidth;
-        Vector3 _currentCharacterPosition = charactersGroup.localPosition;
+        Vector3 scrollPosition = charactersGroup.localPosition;
 
         // Keep the scroll position within its limits
-        if (_currentCharacterPosition.x < -maxScrollDist && maxScrollDist > 0)
+        if (scrollPosition.x < -maxScrollDist && maxScrollDist > 0)
         {
             scrollTweener = charactersGroup.DOLocalMoveX(-maxScrollDist, 0.2f).SetEase(Ease.OutExpo);
         }
-        else if (_currentCharacterPosition.x > maxScrollDist && maxScrollDist > 0)
+        else if (scrollPosition.x > maxScrollDist && maxScrollDist > 0)
         {
             scrollTweener = charactersGroup.DOLocalMoveX(maxScrollDist, 0.2f).SetEase(Ease.OutExpo);
         }

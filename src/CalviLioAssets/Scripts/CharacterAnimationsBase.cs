@@ -58,64 +58,64 @@ public class CharacterAnimationsBase : MonoBehaviour
 
             ShowEyesSmile();
 
-            var _s = DOTween.Sequence();
+            var sequence = DOTween.Sequence();
 
-            _s.AppendCallback(() => {
+            sequence.AppendCallback(() => {
                 this.Mouth.SetActive(true);
             });
 
-            _s.AppendInterval(0.2f);
+            sequence.AppendInterval(0.2f);
 
-            _s.AppendCallback(() =>
+            sequence.AppendCallback(() =>
             {
                 this.Mouth.SetActive(false);
             });
 
-            _s.AppendInterval(0.2f);
+            sequence.AppendInterval(0.2f);
 
-            _s.AppendCallback(() =>
+            sequence.AppendCallback(() =>
             {
                 this.Mouth.SetActive(true);
             });
 
-            _s.AppendInterval(0.2f);
+            sequence.AppendInterval(0.2f);
 
-            _s.AppendCallback(() =>
+            sequence.AppendCallback(() =>
             {
                 this.Mouth.SetActive(false);
             });
 
-            _s.AppendInterval(0.2f);
+            sequence.AppendInterval(0.2f);
 
-            _s.AppendCallback(() =>
+            sequence.AppendCallback(() =>
             {
                 this.Mouth.SetActive(true);
             });
 
-            _s.AppendInterval(0.2f);
+            sequence.AppendInterval(0.2f);
 
-            _s.AppendCallback(() =>
+            sequence.AppendCallback(() =>
             {
                 this.Mouth.SetActive(false);
             });
 
-            _s.AppendInterval(0.2f);
+            sequence.AppendInterval(0.2f);
 
-            _s.AppendCallback(() =>
+            sequence.AppendCallback(() =>
             {
                 this.Mouth.SetActive(true);
             });
 
-            _s.AppendInterval(0.2f);
+            sequence.AppendInterval(0.2f);
 
-            _s.AppendCallback(() =>
+            sequence.AppendCallback(() =>
             {
                 this.Mouth.SetActive(false);
             });
 
-            _s.AppendInterval(0.2f);
+            sequence.AppendInterval(0.2f);
 
-            _s.AppendCallback(ShowEyesNormal);
+            sequence.AppendCallback(ShowEyesNormal);
 
         }
     }
@@ -125,10 +125,10 @@ public class CharacterAnimationsBase : MonoBehaviour
     {
         interactable.SetBusy(true);
 
-        var _s = DOTween.Sequence();
+        var sequence = DOTween.Sequence();
 
-        _s.AppendInterval(0.5f);
-        _s.AppendCallback(() =>
+        sequence.AppendInterval(0.5f);
+        sequence.AppendCallback(() =>
         {
             actualAnimation = CharacterAnimation.SURPRISE;
             animator.Play(AnimationName);
@@ -136,7 +136,7 @@ public class CharacterAnimationsBase : MonoBehaviour
             ShowEyesSurprise();
         });
         // Waits for the length of the state now playing
-        _s.OnComplete(() => DOTween.Sequence().AppendInterval(animator.GetCurrentAnimatorStateInfo(0).length).OnComplete(() =>
+        sequence.OnComplete(() => DOTween.Sequence().AppendInterval(animator.GetCurrentAnimatorStateInfo(0).length).OnComplete(() =>
         {
             ShowAnimation(CharacterAnimation.IDLE);
             ShowEyesNormal();
@@ -149,16 +149,16 @@ public class CharacterAnimationsBase : MonoBehaviour
     {
         interactable.SetBusy(true);
 
-        var _s = DOTween.Sequence();
+        var sequence = DOTween.Sequence();
 
-        _s.AppendInterval(0.5f);
-        _s.AppendCallback(() =>
+        sequence.AppendInterval(0.5f);
+        sequence.AppendCallback(() =>
         {
             actualAnimation = CharacterAnimation.SURPRISE;
             animator.Play(AnimationName);
             animator.Update(0f);
         });
-        _s.OnComplete(() => DOTween.Sequence().AppendInterval(animator.GetCurrentAnimatorStateInfo(0).length + 0.3f).OnComplete(() =>
+        sequence.OnComplete(() => DOTween.Sequence().AppendInterval(animator.GetCurrentAnimatorStateInfo(0).length + 0.3f).OnComplete(() =>
         {
             ShowAnimation(CharacterAnimation.IDLE);
             interactable.SetBusy(false);

@@ -30,7 +30,7 @@ public class AmbientLightSelection : MonoBehaviour
 
     Tween countDownToCollapseTween;
 
-    float delta;
+    float lastTouchX;
 
     public void Hide()
     {
@@ -47,7 +47,7 @@ public class AmbientLightSelection : MonoBehaviour
     void UpdateLight(bool isStart = false)
     {
         float posX = sliderKnobTransform.localPosition.x;
-        float normalValueX = (posX - minSlide) / 0.5f;
+        float normalValueX = (posX - minSlide) / (maxSlide - minSlide);
         if (isStart)
             normalValueX = 0;
 
@@ -64,7 +64,7 @@ public class AmbientLightSelection : MonoBehaviour
         float z = eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z;
         Vector3 currentPosition = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, z));
 
-        delta = currentPosition.x;
+        lastTouchX = currentPosition.x;
     }
 
     public void OnTouch(PointerEventData eventData)
@@ -74,13 +74,13 @@ public class AmbientLightSelection : MonoBehaviour
 
         Vector3 knobPosition = sliderKnobTransform.localPosition;
 
-        knobPosition.x += (currentPosition.x - delta) * 0.5f;
+        knobPosition.x += (currentPosition.x - lastTouchX) * 0.5f;
         knobPosition.x = Mathf.Max(knobPosition.x, minSlide);
         knobPosition.x = Mathf.Min(knobPosition.x, maxSlide);
 
         sliderKnobTransform.localPosition = knobPosition;
 
-        delta = currentPosition.x;
+        lastTouchX = currentPosition.x;
         UpdateLight();
     }
 

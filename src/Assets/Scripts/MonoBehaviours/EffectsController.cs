@@ -33,11 +33,11 @@ public class EffectsController : ZenraNia.Singleton<EffectsController> {
 	{
 		Vector3 worldPosition = CalculateWorldPosition(gesturePosition);
 
-		Transform tapTransform = DustParticles.transform.GetChild(numDust);
+		Transform dustTransform = DustParticles.transform.GetChild(numDust);
 
-		tapTransform.gameObject.SetActive(false);
-		tapTransform.position = worldPosition;
-		tapTransform.gameObject.SetActive(true);
+		dustTransform.gameObject.SetActive(false);
+		dustTransform.position = worldPosition;
+		dustTransform.gameObject.SetActive(true);
 
 		numDust++;
 
@@ -51,11 +51,11 @@ public class EffectsController : ZenraNia.Singleton<EffectsController> {
 	{
 		Vector3 worldPosition = CalculateWorldPosition(gesturePosition);
 
-		Transform tapTransform = SuccessParticles.transform.GetChild(numSuccess);
+		Transform successTransform = SuccessParticles.transform.GetChild(numSuccess);
 
-		tapTransform.gameObject.SetActive(false);
-		tapTransform.position = worldPosition;
-		tapTransform.gameObject.SetActive(true);
+		successTransform.gameObject.SetActive(false);
+		successTransform.position = worldPosition;
+		successTransform.gameObject.SetActive(true);
 
 		numSuccess++;
 

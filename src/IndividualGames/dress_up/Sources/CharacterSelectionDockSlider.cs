@@ -22,21 +22,21 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
 	void IBeginDragHandler.OnBeginDrag (PointerEventData eventData) {
 		isDragging = true;
         float worldPosZ = eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z;
-        Vector3 m = Camera.main.ScreenToWorldPoint (new Vector3 (eventData.position.x, eventData.position.y, worldPosZ));
+        Vector3 touchWorldPosition = Camera.main.ScreenToWorldPoint (new Vector3 (eventData.position.x, eventData.position.y, worldPosZ));
 
         deltaY = dockTransform.localPosition.y;
         touchStart = deltaY;
-	    deltaTouchPosition = m.y;
-	    lastTouchPosition = m.y;
+	    deltaTouchPosition = touchWorldPosition.y;
+	    lastTouchPosition = touchWorldPosition.y;
 	}
 
 	void IDragHandler.OnDrag (PointerEventData eventData) {
 		isDragging = true;
         float worldPosZ = eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z;
-        Vector3 m = Camera.main.ScreenToWorldPoint (new Vector3 (eventData.position.x, eventData.position.y, worldPosZ));
+        Vector3 touchWorldPosition = Camera.main.ScreenToWorldPoint (new Vector3 (eventData.position.x, eventData.position.y, worldPosZ));
 
-		deltaTouchPosition = m.y - lastTouchPosition;
-		lastTouchPosition = m.y;
+		deltaTouchPosition = touchWorldPosition.y - lastTouchPosition;
+		lastTouchPosition = touchWorldPosition.y;
         
         deltaY += deltaTouchPosition;
         

@@ -45,7 +45,7 @@ public class Curtains : MonoBehaviour
         if (Sunbeam != null)
         {
             Color c = Sunbeam.startColor;
-            c.a = ((globalLightIntensity - minLightIntensity) * 0.098f) / 0.399999976f;
+            c.a = ((globalLightIntensity - minLightIntensity) * 0.098f) / (maxLightIntensity - minLightIntensity);
 
             c.a = c.a * (1f - ambientLight.actualDayTime);
             Sunbeam.startColor = c;

@@ -8,7 +8,7 @@ public class CurtainsTouchDetector : MonoBehaviour, IBeginDragHandler, IDragHand
 	public bool isLeftSide;
 	public bool isRightSide;
 
-	private float delta;
+	private float lastTouchX;
 
 	void IBeginDragHandler.OnBeginDrag (PointerEventData eventData)
 	{
@@ -19,7 +19,7 @@ public class CurtainsTouchDetector : MonoBehaviour, IBeginDragHandler, IDragHand
 		Vector3 p = new Vector3(eventData.position.x, eventData.position.y, z);
 		Vector3 w = Camera.main.ScreenToWorldPoint(p);
 
-		delta = w.x;
+		lastTouchX = w.x;
 	}
 
 	void IEndDragHandler.OnEndDrag (PointerEventData eventData){}
@@ -35,13 +35,13 @@ public class CurtainsTouchDetector : MonoBehaviour, IBeginDragHandler, IDragHand
 
 		if (isLeftSide)
 		{
-			curtains.OnLeftCurtainTouchDown(w.x - delta);
+			curtains.OnLeftCurtainTouchDown(w.x - lastTouchX);
 		}
 		else if (isRightSide)
 		{
-			curtains.OnRightCurtainTouchDown(w.x - delta);
+			curtains.OnRightCurtainTouchDown(w.x - lastTouchX);
 		}
 
-		delta = w.x;
+		lastTouchX = w.x;
 	}
 }

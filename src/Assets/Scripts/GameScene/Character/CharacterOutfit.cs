@@ -33,7 +33,7 @@ public class CharacterOutfit : MonoBehaviour
 
     public void ChangeOutfit(OutfitType outfit)
     {
-        if (((int)character.CharacterType & 15) > 0)
+        if ((character.CharacterType & CharacterType.Any_GrownUp) > 0)
         {
             for (int i = 0; i < Dress1Outfit.Length; i++)
             {
@@ -147,7 +147,7 @@ public class CharacterOutfit : MonoBehaviour
             hairNum++;
         }
 
-        if (((int)character.CharacterType & 15) > 0 && hairNum > maxHairs)
+        if ((character.CharacterType & CharacterType.Any_GrownUp) > 0 && hairNum > maxHairs)
         {
             hairNum = 0;
         }
@@ -167,7 +167,7 @@ public class CharacterOutfit : MonoBehaviour
     {
         if (isStart)
         {
-            if (((int)character.CharacterType & 15) > 0)
+            if ((character.CharacterType & CharacterType.Any_GrownUp) > 0)
             {
                 hairColorNum = 3;
             }

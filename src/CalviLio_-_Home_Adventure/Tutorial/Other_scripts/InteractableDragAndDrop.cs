@@ -175,7 +175,7 @@ public class InteractableDragAndDrop : MonoBehaviour, IBeginDragHandler, IDragHa
 			(RaycastHit hit1, RaycastHit hit2) => hit1.point.z.CompareTo(hit2.point.z)
 		));
 
-		// exit receivers in array1 but not in array2
+		// exit receivers hit before but not hit now
 		foreach (IDragAndDropEvents receiver in dragAndDropReceivers) {
 			bool stillHit = false;
 			for (int i = 0; i < newRaycastHits.Length; i++) {
