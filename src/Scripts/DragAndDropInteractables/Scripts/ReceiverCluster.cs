@@ -24,9 +24,6 @@ public class ReceiverCluster : MonoBehaviour, IDragAndDropEvents {
 
     private IClusterEvents clusterEvents;
 
-	public ReceiverCluster() {
-	}
-
 	public void OnDraggingOver(Interactable interactable) {
 	}
 

@@ -18,9 +18,9 @@ public class KitchenTrash : MonoBehaviour, IDragAndDropEvents {
         if (interactable.InteractableDisposable != null) {
             Singleton<GameManager>.instance.soundKit.PlayClip(Singleton<SceneSound>.instance.OnSmoke, SoundKitChannel.SFX_CHANNEL);
 
-            var poolPosition = Camera.main.WorldToScreenPoint(transform.position);
-            poolPosition.y += ParticlesPosition;
-            Singleton<EffectsController>.instance.ShowSmokeParticles(poolPosition);
+            var particlesPosition = Camera.main.WorldToScreenPoint(transform.position);
+            particlesPosition.y += ParticlesPosition;
+            Singleton<EffectsController>.instance.ShowSmokeParticles(particlesPosition);
 
             interactable.InteractableDisposable.Dispose();
 

@@ -16,7 +16,7 @@ public class InteractableEdible : InteractableWithCharacter {
 
 	public override bool OnReleasedOnCharacter(Character character)
 	{
-		if (((int)character.CharacterType & (int)(CharacterType.Any_Adult | CharacterType.Any_Kid)) > 0)
+		if ((character.CharacterType & (CharacterType.Any_Adult | CharacterType.Any_Kid)) > 0)
 		{
 			if (allowToEat)
 			{
@@ -30,7 +30,7 @@ public class InteractableEdible : InteractableWithCharacter {
 
 	public override void OnDraggingOverCharacter(Character character)
 	{
-		if (((int)character.CharacterType & (int)(CharacterType.Baby)) > 0)
+		if ((character.CharacterType & CharacterType.Baby) > 0)
 			return;
 
 		if (allowToEat == false)

@@ -21,8 +21,8 @@ public class CookedDish : MonoBehaviour, IWhileDragAndDropEvents, IDisposeEvents
         if (!isCaptured) {
             Singleton<GameManager>.instance.soundKit.PlayClip(Singleton<SceneSound>.instance.OnSmoke, SoundKitChannel.SFX_CHANNEL);
 
-            var poolPosition = Camera.main.WorldToScreenPoint(transform.position);
-            Singleton<EffectsController>.instance.ShowSmokeParticles(poolPosition);
+            var particlesPosition = Camera.main.WorldToScreenPoint(transform.position);
+            Singleton<EffectsController>.instance.ShowSmokeParticles(particlesPosition);
 
             GetComponent<Interactable>().InteractableDisposable.Dispose();
         }

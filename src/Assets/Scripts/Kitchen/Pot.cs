@@ -23,8 +23,8 @@ public class Pot: MonoBehaviour, IServingEvents {
 
     public void CleanContent () {
         if (interactableServing.hasContent) {
-            var poolPosition = Camera.main.WorldToScreenPoint(transform.position);
-            Singleton<EffectsController>.instance.ShowSmokeParticles(poolPosition);
+            var particlesPosition = Camera.main.WorldToScreenPoint(transform.position);
+            Singleton<EffectsController>.instance.ShowSmokeParticles(particlesPosition);
 
             cookedDishInstance.CleanContent();
             interactableServing.hasContent = false;
