@@ -8,7 +8,7 @@ public interface ICaptureCharacterEvents
 
     bool OnOtherInteractableCaptured(Interactable interactable);
 
-    void OnDragWithoutCapturedCharacter(Interactable ineractable);
+    void OnDragWithoutCapturedCharacter(Interactable interactable);
 
     void OnDragCharacterOver(Interactable interactable);
 

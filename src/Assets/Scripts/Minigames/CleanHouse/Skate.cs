@@ -47,7 +47,7 @@ public class Skate : MonoBehaviour, ICaptureCharacterEvents
 		return false;
 	}
 
-	public void OnDragWithoutCapturedCharacter (Interactable ineractable)
+	public void OnDragWithoutCapturedCharacter (Interactable interactable)
 	{
 
 	}

@@ -44,7 +44,7 @@ public class Tricycle_RideCharacter : MonoBehaviour, ICaptureCharacterEvents
 		return false;
 	}
 
-	public void OnDragWithoutCapturedCharacter (Interactable ineractable)
+	public void OnDragWithoutCapturedCharacter (Interactable interactable)
 	{
 		
 	}

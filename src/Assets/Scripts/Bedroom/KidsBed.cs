@@ -24,7 +24,7 @@ public class KidsBed : MonoBehaviour, ICaptureCharacterEvents
     private Interactable plushInBedRightHand;
 
     private bool isBalancing;
-    private float touchDelta;
+    private float lastTouchY;
     private float bedSpreadsScaleInZ = 1;
 
     public void OnCharacterCaptured(Interactable interactable)
@@ -184,7 +184,7 @@ public class KidsBed : MonoBehaviour, ICaptureCharacterEvents
         return false;
     }
 
-    public void OnDragWithoutCapturedCharacter(Interactable ineractable)
+    public void OnDragWithoutCapturedCharacter(Interactable interactable)
     {
 
     }
@@ -193,7 +193,7 @@ public class KidsBed : MonoBehaviour, ICaptureCharacterEvents
     {
         float distance = eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z;
         Vector3 startMousePosition = new Vector3(eventData.position.x, eventData.position.y, distance);
-        touchDelta = Camera.main.ScreenToWorldPoint(startMousePosition).y;
+        lastTouchY = Camera.main.ScreenToWorldPoint(startMousePosition).y;
     }
 
     public void OnBedSpreadTouch(PointerEventData eventData)
@@ -202,7 +202,7 @@ public class KidsBed : MonoBehaviour, ICaptureCharacterEvents
         float distance = eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z;
         Vector3 currentMousePosition = new Vector3(eventData.position.x, eventData.position.y, distance);
 
-        float delta = Camera.main.ScreenToWorldPoint(currentMousePosition).y - touchDelta;
+        float delta = Camera.main.ScreenToWorldPoint(currentMousePosition).y - lastTouchY;
 
         newScale.z += delta;
         newScale.z = Mathf.Clamp(newScale.z, 0.3f, 1);
@@ -210,7 +210,7 @@ public class KidsBed : MonoBehaviour, ICaptureCharacterEvents
         BedSheet.localScale = newScale;
         bedSpreadsScaleInZ = newScale.z;
 
-        touchDelta = Camera.main.ScreenToWorldPoint(currentMousePosition).y;
+        lastTouchY = Camera.main.ScreenToWorldPoint(currentMousePosition).y;
     }
 
     public void OnBedSpreadTouchEnd(PointerEventData eventData)

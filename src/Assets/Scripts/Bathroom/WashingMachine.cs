@@ -67,23 +67,23 @@ public class WashingMachine : MonoBehaviour, IDragAndDropEvents
             BathroomClothes bathroomCloth = interactable.GetComponent<BathroomClothes>();
             bathroomCloth.Collect();
 
-            int tempCount = 0;
+            int clothesInside = 0;
 
             for(int i = 0; i < Clothes.Length; i ++)
             {
                 if(Clothes[i].IsInsideWashingMachine)
                 {
-                    tempCount++;
+                    clothesInside++;
                 }
             }
 
-            if (tempCount >= Clothes.Length )
+            if (clothesInside >= Clothes.Length )
             {
                 WaitForDetergent();
             }
 
             WashingMachineContent.SetActive(true);
-            WashingMachineContent.transform.DOLocalMoveY(-0.28f + (tempCount * 0.166f), 0.2f);
+            WashingMachineContent.transform.DOLocalMoveY(-0.28f + (clothesInside * 0.166f), 0.2f);
 
             // Play the particles that represent the fact that the bathroom cloth had been accepted.
             EffectsController.instance.ShowSuccessParticles(Camera.main.WorldToScreenPoint(new Vector3(45.75f, 0.6f, 2.28f)));

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using TE.Utils;
 
 [System.Flags]
 public enum StyleType { Haircut, HairColor, Beard }
@@ -61,28 +60,28 @@ public class ChangeStyle : InteractableWithCharacter
             return;
         }
 
-        var clampPos = Camera.main.WorldToScreenPoint(characterToChangeStyle.transform.position);
+        var particlesPosition = Camera.main.WorldToScreenPoint(characterToChangeStyle.transform.position);
 
-        if (((int)characterToChangeStyle.CharacterType & 3) > 0)
+        if ((characterToChangeStyle.CharacterType & CharacterType.Any_Adult) > 0)
         {
-            clampPos.y += 200;
+            particlesPosition.y += 200;
         }
         else
         {
-            clampPos.y += 100;
+            particlesPosition.y += 100;
         }
 
         switch (styleType)
         {
             case StyleType.Haircut:
                 characterToChangeStyle.GetComponent<CharacterOutfit>().ToggleHairCut(false);
-                EffectsController.instance.ShowSuccessParticles(clampPos);
+                EffectsController.instance.ShowSuccessParticles(particlesPosition);
                 GameManager.instance.soundKit.PlayClip(SceneSound.instance.OnSuccess);
 
                 break;
             case StyleType.HairColor:
                 characterToChangeStyle.GetComponent<CharacterOutfit>().ToggleHairColor(false);
-                EffectsController.instance.ShowSuccessParticles(clampPos);
+                EffectsController.instance.ShowSuccessParticles(particlesPosition);
                 GameManager.instance.soundKit.PlayClip(SceneSound.instance.OnSuccess);
 
                 if (hairDryer != null)
@@ -96,8 +95,8 @@ public class ChangeStyle : InteractableWithCharacter
                 if (characterToChangeStyle.CharacterType == CharacterType.Adult_Male)
                 {
                     characterToChangeStyle.GetComponent<CharacterOutfit>().ToggleBeard(false);
-                    clampPos.y -= 50f;
-                    EffectsController.instance.ShowSuccessParticles(clampPos);
+                    particlesPosition.y -= 50f;
+                    EffectsController.instance.ShowSuccessParticles(particlesPosition);
                     GameManager.instance.soundKit.PlayClip(SceneSound.instance.OnSuccess);
                 }
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using TE.Utils;
 
 public class BabyDiapers : InteractableWithCharacter, IWhileDragAndDropEvents
 {
@@ -32,13 +31,13 @@ public class BabyDiapers : InteractableWithCharacter, IWhileDragAndDropEvents
     {
         if (character.CharacterType == CharacterType.Baby)
         {
-            var tempOutfit = character.characterOutfit;
+            var previousOutfit = character.characterOutfit;
             character.GetComponent<CharacterOutfit>().ChangeOutfit(outfitType);
-            outfitType = tempOutfit;
+            outfitType = previousOutfit;
 
 
-            var clampPos = Camera.main.WorldToScreenPoint(character.transform.position);
-            EffectsController.instance.ShowSuccessParticles(clampPos);
+            var particlesPosition = Camera.main.WorldToScreenPoint(character.transform.position);
+            EffectsController.instance.ShowSuccessParticles(particlesPosition);
             GameManager.instance.soundKit.PlayClip(SceneSound.instance.OnSuccess);
 
             if (!character.isLying && !character.isSitting)

@@ -31,8 +31,8 @@ public class ToiletCaptureCharacter : MonoBehaviour, ICaptureCharacterEvents
     /// This method handles the drag & drop system when an interactable is dragged without another
     /// interactable inside. Nothing happens in here.
     /// </summary>
-    /// <param name="ineractable">Ineractable.</param>
-    public void OnDragWithoutCapturedCharacter(Interactable ineractable)
+    /// <param name="interactable">Interactable.</param>
+    public void OnDragWithoutCapturedCharacter(Interactable interactable)
     {
     }
 

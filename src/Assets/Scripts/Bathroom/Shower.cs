@@ -59,8 +59,8 @@ public class Shower : MonoBehaviour, ICaptureCharacterEvents
     /// <summary>
     /// Called when the user drags an interactable while no character is inside this object. Nothing happens in here.
     /// </summary>
-    /// <param name="ineractable">Ineractable.</param>
-    public void OnDragWithoutCapturedCharacter(Interactable ineractable)
+    /// <param name="interactable">Interactable.</param>
+    public void OnDragWithoutCapturedCharacter(Interactable interactable)
     {
     }
 
@@ -91,7 +91,7 @@ public class Shower : MonoBehaviour, ICaptureCharacterEvents
         characterInShower = interactable.InteractableCharacter;
         isCharacterInside = true;
 
-        if(this.WashingMachine.State == WashingMachineState.CLOSED && ((int)characterInShower.CharacterType & 15) > 0)
+        if(this.WashingMachine.State == WashingMachineState.CLOSED && (characterInShower.CharacterType & CharacterType.Any_GrownUp) > 0)
         {
             for (int i = 0; i < this.Clothes.Length; i ++)
             {

@@ -45,21 +45,21 @@ public class Rocket : MonoBehaviour, IWhileDragAndDropEvents
 		SmokeParticles.SetActive(true);
 
 		PlayRocketPrepareSound();
-		Sequence s = DOTween.Sequence();
-		s.AppendInterval(1f);
-		s.AppendCallback(PlayRocketLaunchSound);
-		s.AppendInterval(2f);
-		s.AppendCallback(PlayRocketFloorSound);
-		s.AppendInterval(0.55f);
-		s.AppendCallback(PlayRocketFloorSound);
+		Sequence soundSequence = DOTween.Sequence();
+		soundSequence.AppendInterval(1f);
+		soundSequence.AppendCallback(PlayRocketLaunchSound);
+		soundSequence.AppendInterval(2f);
+		soundSequence.AppendCallback(PlayRocketFloorSound);
+		soundSequence.AppendInterval(0.55f);
+		soundSequence.AppendCallback(PlayRocketFloorSound);
 
-		Sequence s2 = DOTween.Sequence();
-		s2.AppendInterval(4f);
-		s2.AppendCallback(AfterMovingRocket);
+		Sequence endSequence = DOTween.Sequence();
+		endSequence.AppendInterval(4f);
+		endSequence.AppendCallback(AfterMovingRocket);
 
-		Sequence s3 = DOTween.Sequence();
-		s3.AppendInterval(2f);
-		s3.AppendCallback(StopSmoke);
+		Sequence smokeSequence = DOTween.Sequence();
+		smokeSequence.AppendInterval(2f);
+		smokeSequence.AppendCallback(StopSmoke);
 	}
 
 	private void StopSmoke()

@@ -19,7 +19,7 @@ public class RockinChair : MonoBehaviour, ICaptureCharacterEvents
 		return false;
 	}
 
-	public void OnDragWithoutCapturedCharacter(Interactable ineractable)
+	public void OnDragWithoutCapturedCharacter(Interactable interactable)
 	{
 		
 	}

@@ -26,7 +26,7 @@ public class Cradle : MonoBehaviour, ICaptureCharacterEvents
 	private int actualDecoration;
 	private bool isBalancing;
 
-	private float touchDelta;
+	private float lastTouchY;
 	private float bedSpreadsScaleInZ = 1f;
 
 	public void OnDraggingOver(Interactable interactable)
@@ -49,7 +49,7 @@ public class Cradle : MonoBehaviour, ICaptureCharacterEvents
 		
 	}
 
-	public void OnDragWithoutCapturedCharacter(Interactable ineractable)
+	public void OnDragWithoutCapturedCharacter(Interactable interactable)
 	{
 		
 	}
@@ -207,7 +207,7 @@ public class Cradle : MonoBehaviour, ICaptureCharacterEvents
 	public void OnBedSpreadTouchBegin(PointerEventData eventData)
 	{
 		var p = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z));
-		touchDelta = p.y;
+		lastTouchY = p.y;
 	}
 
 	public void OnBedSpreadTouch(PointerEventData eventData)
@@ -216,7 +216,7 @@ public class Cradle : MonoBehaviour, ICaptureCharacterEvents
 
 		var p = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z));
 
-		var diff = p.y - touchDelta;
+		var diff = p.y - lastTouchY;
 		newScale.z += diff;
 		newScale.z = Mathf.Max(newScale.z, 0.3f);
 		newScale.z = Mathf.Min(newScale.z, 1f);
@@ -224,7 +224,7 @@ public class Cradle : MonoBehaviour, ICaptureCharacterEvents
 		bedSpread.localScale = newScale;
 		bedSpreadsScaleInZ = newScale.z;
 
-		touchDelta = p.y;
+		lastTouchY = p.y;
 	}
 
 	public void OnBedSpreadTouchEnd(PointerEventData eventData)
