@@ -206,17 +206,17 @@ public class Cradle : MonoBehaviour, ICaptureCharacterEvents
 
 	public void OnBedSpreadTouchBegin(PointerEventData eventData)
 	{
-		var p = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z));
-		lastTouchY = p.y;
+		var touchWorldPosition = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z));
+		lastTouchY = touchWorldPosition.y;
 	}
 
 	public void OnBedSpreadTouch(PointerEventData eventData)
 	{
 		var newScale = bedSpread.localScale;
 
-		var p = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z));
+		var touchWorldPosition = Camera.main.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, eventData.pointerPressRaycast.worldPosition.z - Camera.main.transform.position.z));
 
-		var diff = p.y - lastTouchY;
+		var diff = touchWorldPosition.y - lastTouchY;
 		newScale.z += diff;
 		newScale.z = Mathf.Max(newScale.z, 0.3f);
 		newScale.z = Mathf.Min(newScale.z, 1f);
@@ -224,7 +224,7 @@ public class Cradle : MonoBehaviour, ICaptureCharacterEvents
 		bedSpread.localScale = newScale;
 		bedSpreadsScaleInZ = newScale.z;
 
-		lastTouchY = p.y;
+		lastTouchY = touchWorldPosition.y;
 	}
 
 	public void OnBedSpreadTouchEnd(PointerEventData eventData)
@@ -338,7 +338,7 @@ public class Cradle : MonoBehaviour, ICaptureCharacterEvents
 		{
 			var pos = Camera.main.WorldToScreenPoint(transform.position);
 			pos.x += 35f;
-			pos.y -= balanceAngle;
+			pos.y -= 10f;
 			EffectsController.instance.ShowTapParticles(pos);
 		}
 	}

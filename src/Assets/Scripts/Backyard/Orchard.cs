@@ -189,14 +189,14 @@ public class Orchard : MonoBehaviour, IDragAndDropEvents {
 			});
 			interactable.View.transform.DOLocalMove (new Vector3 (0f, .5f, 0), .2f, false).SetEase (Ease.InOutQuad);
 
-			Vector3[] p = new Vector3[6];
-			p[0] = new Vector3(56.6f,1f,-2.8f);
-			p[1] = new Vector3(56.6f,1f,-1.8f);
-			p[2] = new Vector3(57.6f,1f,-1.8f);
-			p[3] = new Vector3(57.6f,1f,-2.8f);
-			p[4] = new Vector3(58.6f,1f,-2.9f);
-			p[5] = new Vector3(58.6f,1f,-1.8f);
-			interactable.View.transform.DOPath (p, 2.8f, PathType.CatmullRom, PathMode.Ignore, 2, Color.red).SetDelay(.2f).SetEase (Ease.Linear).OnComplete (() => {
+			Vector3[] wateringPath = new Vector3[6];
+			wateringPath[0] = new Vector3(56.6f,1f,-2.8f);
+			wateringPath[1] = new Vector3(56.6f,1f,-1.8f);
+			wateringPath[2] = new Vector3(57.6f,1f,-1.8f);
+			wateringPath[3] = new Vector3(57.6f,1f,-2.8f);
+			wateringPath[4] = new Vector3(58.6f,1f,-2.9f);
+			wateringPath[5] = new Vector3(58.6f,1f,-1.8f);
+			interactable.View.transform.DOPath (wateringPath, 2.8f, PathType.CatmullRom, PathMode.Ignore, 2, Color.red).SetDelay(.2f).SetEase (Ease.Linear).OnComplete (() => {
 				StopWateringSound();
 				interactable.DragAndDrop.ReturnToStartingPosition ();
 			});
