@@ -171,9 +171,7 @@ public class InteractableDragAndDrop : MonoBehaviour, IBeginDragHandler, IDragHa
 		rayForReceivers.direction = (Interactable.gameObject.transform.position - Camera.main.transform.position).normalized;
 
 		Physics.RaycastNonAlloc(rayForReceivers, newRaycastHits, 20f, layerMaskForReceiversRaycast);
-		System.Array.Sort<RaycastHit>(newRaycastHits, new System.Comparison<RaycastHit> (
-			(RaycastHit hit1, RaycastHit hit2) => hit1.point.z.CompareTo(hit2.point.z)
-		));
+		System.Array.Sort(newRaycastHits, (hit1, hit2) => hit1.point.z.CompareTo(hit2.point.z));
 
 		// exit receivers hit before but not hit now
 		foreach (IDragAndDropEvents receiver in dragAndDropReceivers) {
