@@ -16,8 +16,6 @@ public class AdBundleLoader : MonoBehaviour
 
 	private int secondsToCheckWebsite = 604800; // One Week | 604 800
 
-	private Object Obj;
-
 	private MoreAppsInfo moreAppsInfo;
 
 
